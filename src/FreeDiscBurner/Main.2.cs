@@ -1,0 +1,281 @@
+using System;
+using System.Windows.Forms;
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi.Defs;
+using DVDVideoSoft.BurnUtils;
+using DVDVideoSoft.DiscBurnerApi;
+using DVDVideoSoft.DiscBurnerApi.Defs;
+using DVDVideoSoft.DiscBurnerApi.InputParams;
+using System.IO;
+using DVDVideoSoft.DialogForms;
+using DVDVideoSoft.Resources;
+using DVDVideoSoft.Utils;
+
+namespace FreeDiscBurner
+{
+    public partial class Main : DvsMain
+    {
+        #region Обработка кнопок формы
+
+        #region private void _burnerForm_BtnStartClick(object sender, System.EventArgs e)
+        /// <summary>
+        /// Click на Btn Start 
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void _burnerForm_BtnStartClick(object sender, System.EventArgs e)
+        {
+            if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Start");
+
+            if (!CheckRecorder())
+            {
+                RefreshDriveInfo(false);
+                return;
+            }
+
+            // Which branch runs depends on both the allowed actions and whether an image path is
+            // set: an empty path means a data-file burn, a non-empty one an ISO burn.
+            if (XteOzfcMkD.Contains(BurnAction.WriteData) && d8Q0IKQ8VF == "")
+            {
+                #region Запись данных на диск
+                if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Write data");
+
+                // Temp folder setup runs before the data files are prepared. If either fails, the
+                // burn is abandoned and the drive info is refreshed.
+                if (!IsTempDirectory() || !PrepareDataFiles())
+                {
+                    RefreshDriveInfo(false);
+                    return;
+                }
+
+                // Controls stay disabled and the progress window cannot be closed while the worker
+                // runs.
+                SetControlsEnabled(false);
+                xKyOBt6tgL.HideAndClear();
+                PrepareWorker();
+                TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), false, null, true, WriteFilesInputParams(), false, null, false, null, false, null), locMgr.CurrentCulture);
+                xKyOBt6tgL.ShowProgressForm(string.Empty, false);
+                xKyOBt6tgL.EnableBtnClose(false);
+                return;
+                #endregion
+            }
+
+            if (XteOzfcMkD.Contains(BurnAction.WriteIso) && d8Q0IKQ8VF != "")
+            {
+                #region Запись ISO образа на диск
+                if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Write ISO image");
+
+                SetControlsEnabled(false);
+                xKyOBt6tgL.HideAndClear();
+                PrepareWorker();
+                TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), false, null, false, null, true, WriteIsoInputParams(), false, null, false, null), locMgr.CurrentCulture);
+                xKyOBt6tgL.ShowProgressForm(string.Empty, false);
+                xKyOBt6tgL.EnableBtnClose(false);
+                return;
+                #endregion
+            }
+
+            // Reached only when neither direct write applies. The disc holds data, so the user
+            // must agree before an erase-then-write task is started.
+            if (XteOzfcMkD.Contains(BurnAction.NeedEraseBeforeWriteIso) && d8Q0IKQ8VF != "")
+            {
+                #region Очистка диска и запись ISO образа
+                if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Show ask dialog");
+
+                string s = StringResources.DiscContainsData + Environment.NewLine + StringResources.DiscWillBeCleaned + Environment.NewLine + StringResources.WriteAnotherMediaType;
+                if (MessageBox.Show(s, StringResources.DiscBurnerAppTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                {
+                    if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Erase disc and write ISO image");
+
+                    // Очистка перед записью
+                    SetControlsEnabled(false);
+                    xKyOBt6tgL.HideAndClear();
+                    PrepareWorker();
+                    // One task carries both the erase and the ISO parameters, so the erase and the
+                    // write run in sequence under a single progress window.
+                    TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), true, EraseInputParams(), false, null, true, WriteIsoInputParams(), false, null, false, null), locMgr.CurrentCulture);
+                    xKyOBt6tgL.ShowProgressForm(string.Empty, false);
+                    xKyOBt6tgL.EnableBtnClose(false);
+                    return;
+                }
+
+                if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Cancel write to erased disc");
+                // On "No" nothing is burned and the drive state is read again.
+                RefreshDriveInfo(true);
+                #endregion
+            }
+        }
+        #endregion
+
+        #region private void _burnerForm_BtnOpenFolderClick(object sender, System.EventArgs e)
+        /// <summary>
+        /// Click на Btn Open Folder 
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void _burnerForm_BtnOpenFolderClick(object sender, System.EventArgs e)
+        {
+            VoP0C5wpPc = new OpenFileDialog();
+            VoP0C5wpPc.FilterIndex = 8;
+            VoP0C5wpPc.Multiselect = true;
+            VoP0C5wpPc.RestoreDirectory = true;
+
+            string folderPath = GetProvider().Get(DVDVideoSoft.AppFxApi.Defs.PN.OutputFolder.ToString(), "");
+
+            VoP0C5wpPc.InitialDirectory = folderPath;
+
+            if (VoP0C5wpPc.ShowDialog() == DialogResult.OK)
+            {
+                foreach (string selname in VoP0C5wpPc.FileNames)
+                    AppendSelectedFile(selname);
+
+                // FileName holds the first selected file, not a folder. It is stored as the next
+                // initial directory.
+                GetProvider().set(DVDVideoSoft.AppFxApi.Defs.PN.OutputFolder.ToString(), VoP0C5wpPc.FileName);
+            }
+
+            // The list is refreshed even when the dialog is cancelled.
+            RefreshFileList();
+        }
+        #endregion
+
+        #endregion
+
+        #region private void _cmbRecorders_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void _cmbRecorders_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            if (Log.IsInfoEnabled) Log.Info("[MenuRecorders_SelectedIndexChanged]");
+
+            // The recorder index is saved at once because every burn task reads it back from the
+            // provider.
+            GetProvider().set(PN.RecorderIndex.ToString(), wxm0jwKBAt.SelectedIndex);
+
+            RefreshDriveInfo(true);
+
+            if (Log.IsInfoEnabled) Log.Info("[MenuRecorders_SelectedIndexChanged] Done");
+        }
+        #endregion
+
+        #region private InputParamsToBurnIso WriteIsoInputParams()
+        /// <summary>
+        /// Записать образ на диск - входные параметры 
+        /// </summary>
+        /// <returns></returns>
+        private InputParamsToBurnIso WriteIsoInputParams()
+        {
+            if (Log.IsInfoEnabled) Log.Info("[WriteIsoInputParams] Burn ISO image parameters");
+
+            #region InputParamsToBurnIso r;
+
+            InputParamsToBurnIso r = new InputParamsToBurnIso();
+            r.FilePath = d8Q0IKQ8VF;
+            r.EjectMedia = GetProvider().getBool(PN.Eject.ToString());
+            // The disc is closed and multisession is off, so no further sessions can be added
+            // after this burn.
+            r.CloseMedia = true;
+            r.ExclusiveAccess = true;
+            // An empty or missing disc title falls back to the default volume name.
+            r.VolumeName = String.IsNullOrEmpty(GetProvider().getString(PN.DiscTitle.ToString())) ? DefaultVolumeName() : GetProvider().getString(PN.DiscTitle.ToString());
+            r.VerificationLevel = BurnVerificationType.None;
+            r.DiscWriteSpeed = GetProvider().getInt(PN.SpeedIndex.ToString());
+            r.MaxWaitToFinishSeconds = WJIOJT2lue;
+            r.ClientName = "freediscburner";
+            r.ContinueMultiSession = false;
+            #endregion // InputParamsToBurnIso
+
+            return r;
+        }
+        #endregion
+
+        #region private InputParamsToErase EraseInputParams()
+        /// <summary>
+        /// Стереть диск - входные параметры 
+        /// </summary>
+        /// <returns></returns>
+        private InputParamsToErase EraseInputParams()
+        {
+            if (Log.IsInfoEnabled) Log.Info("[EraseInputParams] Erase disc parameters");
+
+            #region InputParamsToErase r;
+            InputParamsToErase r = new InputParamsToErase();
+            // The disc is not ejected after erasing because the ISO write follows on the same
+            // disc.
+            r.EjectMedia = false;
+            r.ExclusiveAccess = true;
+            r.ClientName = "freediscburner";
+            r.RepairUnrecognizedRwMedia = false;
+            // A quick erase is used, not a full one.
+            r.FullErase = false;
+            #endregion // InputParamsToErase
+
+            return r;
+        }
+        #endregion
+
+        #region private bool IsTempDirectory()
+        /// <summary>
+        /// Синхронизация временного каталога
+        /// </summary>
+        /// <returns></returns>
+        private bool IsTempDirectory()
+        {
+            if (Log.IsInfoEnabled) Log.Info("[IsTempDirectory] Try using ");
+
+            string tmpDir = GetProvider().getString(PN.TempDirectory.ToString());
+            string prefix = "FreeDiscBurner";
+
+            // Normalising to exactly one trailing backslash lets the root comparison below match,
+            // e.g. "D:" and "D:\\\\" both become "D:\\", the same as Path.GetPathRoot.
+            tmpDir = tmpDir.TrimEnd('\\') + "\\";
+
+            // When the configured temp folder is a drive root, a subfolder is used instead so work
+            // files never land directly in the root. The first free name wins: "FreeDiscBurner",
+            // then "FreeDiscBurner1", "FreeDiscBurner2" and so on.
+            if (tmpDir.ToLower() == Path.GetPathRoot(tmpDir).ToLower())
+            {
+                string folder = prefix;
+                int counter = 1;
+                while (Directory.Exists(Path.Combine(tmpDir, folder)))
+                    folder = prefix + counter++;
+
+                tmpDir = Path.Combine(tmpDir, folder);
+            }
+
+            // If the chosen folder cannot be created, the stash folder is used, but only when it
+            // already exists; otherwise the burn is refused.
+            if (!FileUtils.CreateDirectoryWithAlternate(tmpDir, JZmOp6R186.GetTempDirectoryForStashFiles()))
+            {
+                if (!Directory.Exists(JZmOp6R186.GetTempDirectoryForStashFiles()))
+                {
+                    MessageBox.Show("Cannot create the temporary folder.");
+                    if (Log.IsErrorEnabled) Log.Error("Error cant init temp folder" + tmpDir);
+                    return false;
+                }
+
+                tmpDir = JZmOp6R186.GetTempDirectoryForStashFiles();
+            }
+
+            // The resolved folder is written back, so the next call starts from it and no longer
+            // from the root.
+            GetProvider().set(PN.TempDirectory.ToString(), tmpDir);
+
+            if (Log.IsInfoEnabled) Log.Info("[IsTempDirectory] tmpFiles " + tmpDir);
+
+            return true;
+        }
+        #endregion
+
+        #region внутреннии функции
+
+        private void UpdateData(int p)
+        {
+            if (Log.IsInfoEnabled) Log.Info("[UpdateData] Update data to provider");
+
+            UpdateProviderData(true);
+
+            if (Log.IsInfoEnabled) Log.Info("[UpdateData] Update data to cur configuration provider");
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,277 @@
+using AlnoZa.AppFx;
+using AlnoZa.AppFxApi;
+using AlnoZa.AppFxApi.ScreenApi;
+using AlnoZa.BurnUtils;
+using AlnoZa.DiscBurnerApi;
+using AlnoZa.DiscBurnerApi.MediaItem;
+using AlnoZa.DiscUtils;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace FreeDiscBurner
+{
+    public partial class Main : DvsMain
+    {
+        void AddFolder_Click(object sender, EventArgs e)
+        {
+            HU80oATcKY.SelectedPath = GetProvider().Get(Defs.PN.OutputFolder.ToString(), "");
+            UpdateControls();
+
+            if (HU80oATcKY.ShowDialog() == DialogResult.OK)
+            {
+                // The progress indicator is shown and the status text repainted before AddPath,
+                // which runs on the UI thread, so they appear while a large folder is being added.
+                Ks70T0lqxb.Visible = true;
+                nhp0ArXWum.Visible = false;
+                nhp0ArXWum.Refresh();
+                Ks70T0lqxb.Refresh();
+                p5F0Lttbe0.Text = StringResources.AddingFolder;
+                p5F0Lttbe0.Refresh();
+
+                AddPath(HU80oATcKY.SelectedPath);
+                // The chosen folder is saved only when the dialog is confirmed; the status text
+                // and content refresh run either way.
+                GetProvider().set(Defs.PN.OutputFolder.ToString(), HU80oATcKY.SelectedPath);
+            }
+
+            Ks70T0lqxb.Visible = false;
+            p5F0Lttbe0.Text = AlnoZa.BurnUtils.StringResources.PleaseInsertDisc;
+            RefreshContent();
+        }
+
+        void OpenImageFile_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "";
+            dialog.Title = "";
+            dialog.RestoreDirectory = true;
+
+            string folder = GetProvider().Get(Defs.PN.OutputFolder.ToString(), string.Empty);
+            dialog.InitialDirectory = folder;
+
+            if (dialog.ShowDialog() != DialogResult.OK)
+                return;
+
+            folder = Path.GetDirectoryName(dialog.FileName);
+            GetProvider().set(Defs.PN.OutputFolder.ToString(), folder);
+            d8Q0IKQ8VF = dialog.FileName;
+
+            // The compilation is cleared before the image is listed, so the list shows only the
+            // chosen image file.
+            ResetFolderHistory();
+            TDXO9pmJ5E.DelAll();
+            RefreshContent();
+
+            FileInfo info = new FileInfo(d8Q0IKQ8VF);
+            DateTime modified = info.LastWriteTime;
+            string date = modified.ToString();
+            double length = info.Length;
+            string size = Functions.ConvertBytesToStringWithSpace(length);
+
+            ListViewItem item = h0x0vZma1l.Items.Add(info.Name);
+            item.ImageIndex = GetIconIndex(d8Q0IKQ8VF);
+            string type = GetFileType(d8Q0IKQ8VF);
+            item.SubItems.Add(date);
+            item.SubItems.Add(type);
+            item.SubItems.Add(size);
+
+            UpdateControls();
+            Ekm0G7NAme.Enabled = false;
+            eOW0Wabnmf.Enabled = false;
+            UWM0fWi4eE.Enabled = false;
+            tfI0YjKoLj.Enabled = true;
+            MHm0UgN8B3.Enabled = true;
+            // While an image is loaded, adding more content is blocked: these controls are
+            // disabled and drops onto the list are refused.
+            Wah0aPkKXa.Enabled = false;
+            RB701xqodN.Enabled = false;
+            h0x0vZma1l.AllowDrop = false;
+
+            // Picking an image file sets the finalize and shut-down options, so the burn that
+            // follows finalizes the disc and powers the machine off.
+            GetProvider().set(Main.PN.FinalizeDisc.ToString(), (object)true);
+            GetProvider().set(Defs.PN.ShutDown.ToString(), (object)true);
+        }
+
+        void PushRootFolder()
+        {
+            int iconIndex = GetIconIndex("");
+            MyFolderItem root = new MyFolderItem("", "", iconIndex, 0);
+            rypOiHL1T9.Push(root);
+        }
+
+        /// <summary>
+        /// Pops one level of the folder stack and shows the new top; with an empty stack it does
+        /// nothing, and once emptied, GetCurrentFolder returns "", the root path.
+        /// </summary>
+        void FolderUp_Click(object sender, EventArgs e)
+        {
+            if (rypOiHL1T9.Count == 0)
+                return;
+
+            rypOiHL1T9.Pop();
+            ShowFolder(GetCurrentFolder());
+        }
+
+        string GetCurrentFolder()
+        {
+            if (rypOiHL1T9.Count != 0)
+                return ((MyFolderItem)rypOiHL1T9.Peek()).data;
+            return "";
+        }
+
+        /// <summary>
+        /// Pops every entry except the bottom one, leaving the root pushed by PushRootFolder; with
+        /// zero or one entry the loop does not run.
+        /// </summary>
+        void ResetFolderHistory()
+        {
+            int count = rypOiHL1T9.Count;
+            // Bound is count - 1, so for count 4 three pops run and one entry stays.
+            for (int i = 0; i < count - 1; i++)
+                rypOiHL1T9.Pop();
+        }
+
+        /// <summary>
+        /// Paths that are neither an existing file nor a directory are skipped silently; any
+        /// exception from adding is logged and shown as a message instead of being thrown.
+        /// </summary>
+        void AddPath(string path)
+        {
+            try
+            {
+                if (File.Exists(path))
+                {
+                    IMediaItem fileItem = TDXO9pmJ5E.SearchAnyItem(TDXO9pmJ5E.AddFile(path));
+                    ApplyDisplayNames(fileItem);
+                }
+                else if (Directory.Exists(path))
+                {
+                    IMediaItem folderItem = TDXO9pmJ5E.SearchAnyItem(TDXO9pmJ5E.AddDirectory(path));
+                    ApplyDisplayNames(folderItem);
+                }
+
+                h0x0vZma1l.Refresh();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+                MessageBox.Show(StringResources.CannotAddThisFolder, Application.ProductName);
+            }
+        }
+
+        /// <summary>
+        /// Copies each item's display name into the user-defined name, recursing through sub-items;
+        /// items with null SubItems end the recursion.
+        /// </summary>
+        void ApplyDisplayNames(IMediaItem item)
+        {
+            item.NameDefinedByUser = item.DisplayName;
+
+            if (item.SubItems == null)
+                return;
+
+            foreach (IMediaItem subItem in item.SubItems)
+                ApplyDisplayNames(subItem);
+        }
+
+        void RefreshContent()
+        {
+            ShowFolder(GetCurrentFolder());
+            UpdateControls();
+            // The control enabled here stays disabled while the compilation has no root items.
+            MHm0UgN8B3.Enabled = TDXO9pmJ5E.GetRootItemCount() != 0;
+        }
+
+        /// <summary>
+        /// Clicking the current sort column flips its order; clicking another column sorts it
+        /// ascending.
+        /// </summary>
+        void ContentList_ColumnClick(object sender, ColumnClickEventArgs e)
+        {
+            if (e.Column == tFtO2srj2N.SortColumn)
+            {
+                tFtO2srj2N.Order = tFtO2srj2N.Order == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+            }
+            else
+            {
+                tFtO2srj2N.SortColumn = e.Column;
+                tFtO2srj2N.Order = SortOrder.Ascending;
+            }
+
+            h0x0vZma1l.Sort();
+        }
+
+        void ContentList_DoubleClick(object sender, EventArgs e)
+        {
+            if (h0x0vZma1l.SelectedItems.Count != 1)
+                return;
+
+            if (GetCurrentFolder() != "")
+            {
+                Ekm0G7NAme.Enabled = true;
+                eOW0Wabnmf.Enabled = true;
+            }
+            else
+            {
+                Ekm0G7NAme.Enabled = false;
+                eOW0Wabnmf.Enabled = false;
+            }
+
+            ListViewItem selected = h0x0vZma1l.SelectedItems[0];
+
+            // A row with no tag and empty text is the parent-folder entry; double-clicking it acts
+            // like the folder-up button.
+            if (selected.Tag == null && selected.Text == "")
+            {
+                FolderUp_Click(this, null);
+                return;
+            }
+
+            // Only tagged rows drawn in black are entered as folders; any other colour is ignored.
+            if (selected.Tag == null || selected.ForeColor != Color.Black)
+                return;
+
+            IMediaItem mediaItem = TDXO9pmJ5E.SearchAnyItem(((IMediaItem)selected.Tag).Path, true);
+            if (mediaItem == null)
+                return;
+
+            string path = mediaItem.Path;
+            int iconIndex = GetIconIndex("");
+            // The new stack entry records the current depth, which is the stack count before the
+            // push.
+            MyFolderItem folder = new MyFolderItem(selected.Text, path, iconIndex, rypOiHL1T9.Count);
+            rypOiHL1T9.Push(folder);
+            ShowFolder(path);
+        }
+
+        void ContentList_DragDrop(object sender, DragEventArgs e)
+        {
+            // Drops are taken only at the root; inside a subfolder they are ignored.
+            if (GetCurrentFolder() != "")
+                return;
+
+            string[] files = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+            for (int i = 0; i < files.Length; i++)
+                AddPath(files[i]);
+
+            rBw0yWmGKI.Enabled = true;
+            RefreshContent();
+
+            if (h0x0vZma1l.Items.Count != 0)
+                UWM0fWi4eE.Enabled = false;
+        }
+
+        void ContentList_DragEnter(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+                e.Effect = DragDropEffects.All;
+            else
+                e.Effect = DragDropEffects.None;
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using AlnoZa.AppFx;
+using AlnoZa.DiscBurnerApi;
+using System;
+using System.Drawing;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Compare = AlnoZa.DiscUtils.Compare;
+using AlnoZa.Utils;
+using AlnoZa.DialogForms;
+using AlnoZa.BurnUtils;
+
+namespace FreeDiscBurner
+{
+	public partial class Main : DvsMain
+	{
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		private void ScanPath(String strScannedPath)
+		{
+			// The list is only rebuilt when this field is empty; otherwise the method only
+			// re-enables the control below.
+			if (d8Q0IKQ8VF == "")
+			{
+				h0x0vZma1l.Items.Clear();
+				uMW0h1Flqn.Enabled = false;
+				// An empty path means the top level: shared root items are listed, then the disc's
+				// own root items. Any other path lists that folder's children under a ".." entry.
+				if (strScannedPath != "")
+				{
+					ListViewItem lvi_up = h0x0vZma1l.Items.Add("..");
+					lvi_up.ImageIndex = FTcOHH0Rhx("");
+					lvi_up.Selected = true;
+					lvi_up.Focused = true;
+					// The lookup result is used without a null check, so the path must name an
+					// existing item.
+					MediaItem.IMediaItem item = TDXO9pmJ5E.SearchAnyItem(strScannedPath, true);
+					for(int index=0; index < item.SubItems.Length; index++)
+					{
+						ListViewItem lvi_sub = h0x0vZma1l.Items.Add(item.SubItems[index].NameDefinedByUser);
+						lvi_sub.ImageIndex = FTcOHH0Rhx(item.SubItems[index].Path);
+						lvi_sub.SubItems.Add(File.GetLastWriteTime(item.SubItems[index].Path).ToString());
+						lvi_sub.SubItems.Add(WSuO3JCIP8(item.SubItems[index].Path));
+						lvi_sub.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) item.SubItems[index].SizeOnDisc));
+						// Tag holds the media item so later handlers can reach it from the row.
+						lvi_sub.Tag = item.SubItems[index];
+					}
+				}
+				else
+				{
+					// These root items are always shown greyed.
+					for(int index=0; index < GQsOllOlBS.GetRootItemCount(); index++)
+					{
+						ListViewItem lvi_fail = h0x0vZma1l.Items.Add(GQsOllOlBS.GetRootItemByIndex(index).DisplayName);
+						lvi_fail.ForeColor = SystemColors.GrayText;
+						lvi_fail.ImageIndex = FTcOHH0Rhx(GQsOllOlBS.GetRootItemByIndex(index).Path);
+						lvi_fail.SubItems.Add(File.GetLastWriteTime(GQsOllOlBS.GetRootItemByIndex(index).Path).ToString());
+						lvi_fail.SubItems.Add(WSuO3JCIP8(GQsOllOlBS.GetRootItemByIndex(index).Path));
+						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) GQsOllOlBS.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_fail.Tag = GQsOllOlBS.GetRootItemByIndex(index);
+					}
+					for(int index=0; index < TDXO9pmJ5E.GetRootItemCount(); index++)
+					{
+						ListViewItem lvi_root = h0x0vZma1l.Items.Add(TDXO9pmJ5E.GetRootItemByIndex(index).NameDefinedByUser);
+						// Root items tagged -1 are shown greyed.
+						if(TDXO9pmJ5E.GetRootItemByIndex(index).Tag == -1)
+							lvi_root.ForeColor = SystemColors.GrayText;
+						lvi_root.ImageIndex = FTcOHH0Rhx(TDXO9pmJ5E.GetRootItemByIndex(index).Path);
+						lvi_root.SubItems.Add(File.GetLastWriteTime(TDXO9pmJ5E.GetRootItemByIndex(index).Path).ToString());
+						lvi_root.SubItems.Add(WSuO3JCIP8(TDXO9pmJ5E.GetRootItemByIndex(index).Path));
+						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) TDXO9pmJ5E.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_root.Tag = TDXO9pmJ5E.GetRootItemByIndex(index);
+						// The first disc root item gets selection and focus, matching ".." in the
+						// folder view.
+						if(index == 0)
+						{
+							lvi_root.Selected = true;
+							lvi_root.Focused = true;
+						}
+					}
+				}
+			}
+			// Runs on every path, including when the rebuild is skipped.
+			uMW0h1Flqn.Enabled = true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AddTextToFolderMessage(String m)
+		{
+			if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("AddTextToFolderMessage");
+			// The current culture is written before the new one is applied.
+			locMgr.WriteCurrentCulture();
+            locMgr.ApplyCultureForAll(m);
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("AddTextToFolderMessage: after ChangeCulture/XXX");
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowToolStripMenuItem0Click(object Sender, EventArgs sd)
+        {
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click");
+            if (UyI0OnYiid)
+            {
+                wxm0jwKBAt.SelectedIndexChanged -= new EventHandler(VuGO5IhRk6);
+                // Rebinding SelectedIndex would raise SelectedIndexChanged, so the handler is
+                // detached while the saved recorder index is restored and reattached afterwards;
+                // without this the restore would run the handler. The stored value defaults to 0
+                // when none is saved.
+                wxm0jwKBAt.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
+                wxm0jwKBAt.SelectedIndexChanged += new EventHandler(VuGO5IhRk6);
+                JWmO1spKfZ(false);
+            }
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click: ");
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckForUpdateMenuItemClick(object sender, EventArgs e)
+        {
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("CheckForUpdateMenuItemClick");
+            updateChecker.checkForUpdate(false, false);
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("CheckForUpdateMenuItemClick: done");
+        }
+	}
+}

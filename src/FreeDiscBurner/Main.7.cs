@@ -1,0 +1,191 @@
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using AlnoZa.BurnUtils;
+using AlnoZa.DiscBurnerApi;
+using AlnoZa.DiscBurnerApi.Defs;
+using AlnoZa.DiscBurnerApi.MediaItem;
+using AlnoZa.DiscUtils;
+using AlnoZa.Resources;
+
+namespace FreeDiscBurner
+{
+    public partial class Main : BrareniaMain
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateBurnActions(bool e = true)
+        {
+            if (Log.IsInfoEnabled)
+                Log.Info("UpdateBurnActions");
+
+            // The recorder index defaults to 0 when no value is stored, and the same lookup is
+            // repeated wherever the drive index is needed.
+            BurnerInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
+
+            // The action list is rebuilt from scratch on every call, and every branch below adds
+            // at least one entry, so the list is never left empty.
+            XteOzfcMkD.Clear();
+
+            if (Log.IsInfoEnabled)
+                Log.Info("RecorderIndex = " + GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0).ToString());
+
+            // The speed list is emptied and disabled on every call. Only the writable branches
+            // call QmwOPoVAkw, passing e along.
+            if (AJ7ObK1I6g.SpeedCombo != null)
+            {
+                AJ7ObK1I6g.SpeedCombo.Items.Clear();
+                AJ7ObK1I6g.SpeedCombo.Enabled = false;
+            }
+
+            // When the burner itself is invalid, the disc is ejected without looking at the media
+            // type.
+            if (!arBI.IsBurnerValid)
+            {
+                if (Log.IsInfoEnabled)
+                    Log.Info("burner is not valid");
+                UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
+                TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                XteOzfcMkD.Add(BurnAction.None);
+                GQsOllOlBS.DelAll();
+            }
+            else
+            {
+                if (Log.IsInfoEnabled)
+                    Log.Info("burner is valid");
+
+                if (arBI.discResolution == DiscResolution.NoDisc)
+                {
+                    if (Log.IsInfoEnabled)
+                        Log.Info("no disc");
+                    XteOzfcMkD.Add(BurnAction.NoDisc);
+                    GQsOllOlBS.DelAll();
+                }
+                else if (arBI.discResolution == DiscResolution.BurnerBusy)
+                {
+                    if (Log.IsInfoEnabled)
+                        Log.Info("burner is busy");
+                    GQsOllOlBS.DelAll();
+                    UpdateStatusText(AlnoZa.DiscUtils.StringResources.DriveBusy, MessageLevel.Information);
+                    XteOzfcMkD.Add(BurnAction.None);
+                }
+                else
+                {
+                    if (Log.IsInfoEnabled)
+                        Log.Info("disc inserted");
+
+                    if (arBI.DiscSize != null)
+                    {
+                        // Converts the disc's total size from bytes to KiB with integer division.
+                        // For example, 4,700,000,000 bytes becomes 4,589,843, and the remainder is
+                        // dropped.
+                        igFOK7w9Bi = arBI.DiscSize.TotalSize / 1024L;
+                        if (Log.IsInfoEnabled)
+                            Log.Info("    iIsoFileSize = " + igFOK7w9Bi.ToString());
+                    }
+                    else if (Log.IsInfoEnabled)
+                    {
+                        // When the disc reports no size, the value from the previous call is kept
+                        // and only logged.
+                        Log.Info("    no disc size, iIsoFileSize = " + igFOK7w9Bi.ToString());
+                    }
+
+                    switch (arBI.InsertedDiscRecorderType)
+                    {
+                        case BurnMediaPhysicalType.Cdr:
+                        case BurnMediaPhysicalType.Cdrom:
+                        case BurnMediaPhysicalType.Dvddashr:
+                        case BurnMediaPhysicalType.Dvdplusr:
+                        case BurnMediaPhysicalType.Dvdrom:
+                        case BurnMediaPhysicalType.DvddashrDuallayer:
+                        case BurnMediaPhysicalType.DvdplusrDuallayer:
+                        case BurnMediaPhysicalType.Bdr:
+                        case BurnMediaPhysicalType.Bdrom:
+                            if (Log.IsInfoEnabled)
+                                Log.Info("write-once disc");
+                            // A disc counts as writable only when all three checks pass. A disc
+                            // that fails any of them is ejected and reported as not writeable.
+                            if (arBI.CanWriteDisc && arBI.IsDiscValid && arBI.discResolution == DiscResolution.Success)
+                            {
+                                if (Log.IsInfoEnabled)
+                                    Log.Info("write-once disc is writable");
+                                QmwOPoVAkw(arBI, e);
+                                XteOzfcMkD.Add(BurnAction.WriteData);
+                                // Image and DVD-video writes are offered only on a blank disc,
+                                // while data writing is offered on any writable disc.
+                                if (arBI.IsInsertedDiscBlank)
+                                {
+                                    XteOzfcMkD.Add(BurnAction.WriteIso);
+                                    XteOzfcMkD.Add(BurnAction.WriteDVDVideo);
+                                }
+                            }
+                            else
+                            {
+                                if (Log.IsInfoEnabled)
+                                    Log.Info("write-once disc is not writable");
+                                GQsOllOlBS.DelAll();
+                                UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
+                                TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                                XteOzfcMkD.Add(BurnAction.NoDisc);
+                            }
+                            break;
+
+                        case BurnMediaPhysicalType.Cdrw:
+                        case BurnMediaPhysicalType.Dvddashrw:
+                        case BurnMediaPhysicalType.Dvdplusrw:
+                        case BurnMediaPhysicalType.Dvdram:
+                        case BurnMediaPhysicalType.DvdplusrwDuallayer:
+                        case BurnMediaPhysicalType.Bdre:
+                            if (Log.IsInfoEnabled)
+                                Log.Info("rewritable disc");
+                            // Erase is offered for every rewritable disc before its writability is
+                            // checked, so it stays available in both outcomes below.
+                            XteOzfcMkD.Add(BurnAction.Erase);
+                            if (arBI.CanWriteDisc && arBI.IsDiscValid && arBI.discResolution == DiscResolution.Success)
+                            {
+                                if (Log.IsInfoEnabled)
+                                    Log.Info("rewritable disc is writable");
+                                QmwOPoVAkw(arBI, e);
+                                XteOzfcMkD.Add(BurnAction.WriteData);
+                                if (arBI.IsInsertedDiscBlank)
+                                {
+                                    XteOzfcMkD.Add(BurnAction.WriteIso);
+                                    XteOzfcMkD.Add(BurnAction.WriteDVDVideo);
+                                }
+                            }
+                            else
+                            {
+                                if (Log.IsInfoEnabled)
+                                    Log.Info("rewritable disc needs erase");
+                                GQsOllOlBS.DelAll();
+                                UpdateStatusText(StringResources.EraseBeforeBurning, MessageLevel.Warning);
+                                // A rewritable disc that fails the writability checks gets only
+                                // the erase-first variants, alongside the Erase entry added above.
+                                XteOzfcMkD.Add(BurnAction.NeedEraseBeforeWriteIso);
+                                XteOzfcMkD.Add(BurnAction.NeedEraseBeforeWriteDVDVideo);
+                            }
+                            break;
+
+                        // Any physical type not listed above is treated as unusable: the disc is
+                        // ejected and the user is asked to insert one.
+                        default:
+                            if (Log.IsInfoEnabled)
+                                Log.Info("unknown disc type");
+                            UpdateStatusText(AlnoZa.BurnUtils.StringResources.PleaseInsertDisc, MessageLevel.Information);
+                            TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                            XteOzfcMkD.Add(BurnAction.NoDisc);
+                            GQsOllOlBS.DelAll();
+                            break;
+                    }
+                }
+            }
+
+            // These final steps run on every path, after the action list has been rebuilt.
+            ckXODUtIdb(true);
+            NJS0rtd0wy = false;
+            H1xOCYNs5F();
+
+            if (Log.IsInfoEnabled)
+                Log.Info("UpdateBurnActions done");
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using BurnUtils = AlnoZa.BurnUtils;
+using DiscBurnerApi = AlnoZa.DiscBurnerApi;
+using StringTable = po6XHRjYDHb5gh0QJb.hBB8dmqBwQSkXcCBt9;
+
+namespace FreeDiscBurner
+{
+	public partial class Main : DvsMain
+	{
+		private void btnErase_Click(object sender, EventArgs e)
+		{
+			if (Main.Log.IsInfoEnabled)
+			{
+				Main.Log.Info(StringTable.vNk0cDdWGr(3160));
+			}
+			// Erase starts only when the current disc state offers it. Otherwise the user is told
+			// whether the disc is missing or cannot be erased.
+			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.Erase))
+			{
+				// The controls are disabled and the progress form is cleared before the task
+				// starts, so a second click cannot start another erase.
+				ckXODUtIdb(false);
+				DiscBurnerApi.InputParams.InputParamsToErase inputParamsToErase = new DiscBurnerApi.InputParams.InputParamsToErase();
+				inputParamsToErase.ClientName = StringTable.vNk0cDdWGr(3356);
+				inputParamsToErase.ExclusiveAccess = true;
+				inputParamsToErase.RepairUnrecognizedRwMedia = false;
+				// This always asks for a full erase and never tries to repair unrecognized
+				// rewritable media.
+				inputParamsToErase.FullErase = true;
+				inputParamsToErase.EjectMedia = this.GetProvider().Get(StringTable.vNk0cDdWGr(3386), true);
+				this.xKyOBt6tgL.HideAndClear();
+				SqwOF2CGQu();
+				// The recorder index falls back to 0 when no value is stored. The closing button
+				// stays disabled while the task runs.
+				this.TtFOwoHcIX.Start(new BurnUtils.BurnerTaskDef(false, this.GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0), true, inputParamsToErase, false, null, false, null, false, null, false, null), this.locMgr.CurrentCulture);
+				this.xKyOBt6tgL.ShowProgressForm(string.Empty, false);
+				this.xKyOBt6tgL.EnableBtnClose(false);
+				if (Main.Log.IsInfoEnabled)
+				{
+					Main.Log.Info(StringTable.vNk0cDdWGr(3424));
+				}
+				return;
+			}
+			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NoDisc))
+			{
+				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
+				if (Main.Log.IsInfoEnabled)
+				{
+					Main.Log.Info(StringTable.vNk0cDdWGr(3204));
+				}
+			}
+			else
+			{
+				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
+				if (Main.Log.IsInfoEnabled)
+				{
+					Main.Log.Info(StringTable.vNk0cDdWGr(3278));
+				}
+			}
+			// Controls are re-enabled only on the paths that did not start an erase.
+			JWmO1spKfZ(true);
+		}
+
+		private bool CheckFreeSpaceOfTempDrive()
+		{
+			// Integer division by 1024 truncates before the double conversion, so sizes below 1 KB
+			// count as 0 here. The raw byte count is still used for the real comparison further
+			// down.
+			double sizeOnDiscKb = this.TDXO9pmJ5E.GetSizeOnDisc() / 1024L;
+			double sizeOnDiscMb = sizeOnDiscKb / 1024d;
+			double sizeOnDiscGb = sizeOnDiscMb / 1024d;
+			string requiredSpaceText;
+			// Values above 1 GB are shown in gigabytes and anything else in megabytes, e.g. 1536
+			// MB is 1.5 GB.
+			if (sizeOnDiscGb > 1d)
+			{
+				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3468), sizeOnDiscGb.ToString(StringTable.vNk0cDdWGr(3474)), StringTable.vNk0cDdWGr(3482));
+			}
+			else
+			{
+				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3494), sizeOnDiscMb.ToString(StringTable.vNk0cDdWGr(3500)), StringTable.vNk0cDdWGr(3508));
+			}
+			string tempDirectory = this.GetProvider().getString(Main.PN.TempDirectory.ToString());
+			DriveInfo driveInfo = new DriveInfo((string)mHTXKqhe9j7mnTO0n7n(tempDirectory));
+			double freeSpaceKb = lecY9JhFHQt3Sc59Foi(driveInfo) / 1024L;
+			double freeSpaceMb = freeSpaceKb / 1024d;
+			double freeSpaceGb = freeSpaceMb / 1024d;
+			string freeSpaceText;
+			if (freeSpaceGb > 1d)
+			{
+				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3520), freeSpaceGb.ToString(StringTable.vNk0cDdWGr(3526)), StringTable.vNk0cDdWGr(3534));
+			}
+			else
+			{
+				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3546), freeSpaceMb.ToString(StringTable.vNk0cDdWGr(3552)), StringTable.vNk0cDdWGr(3560));
+			}
+			// The check compares raw byte counts, not the rounded text, so an exact match still
+			// passes.
+			if (lecY9JhFHQt3Sc59Foi(driveInfo) >= this.TDXO9pmJ5E.GetSizeOnDisc())
+			{
+				return true;
+			}
+			string[] message = new string[9];
+			message[0] = BurnUtils.StringResources.NotEnoughFreeSpace;
+			message[1] = StringTable.vNk0cDdWGr(3572);
+			message[2] = BurnUtils.StringResources.FreeSpace;
+			message[3] = freeSpaceText;
+			message[4] = StringTable.vNk0cDdWGr(3580);
+			message[5] = BurnUtils.StringResources.RequiredSpace;
+			message[6] = requiredSpaceText;
+			message[7] = StringTable.vNk0cDdWGr(3586);
+			message[8] = BurnUtils.StringResources.ClearPlace;
+			// A Yes answer lets the burn go on even though the temp drive looks too small. Only No
+			// stops it and re-enables the controls.
+			if (ToD6ZHhXnbNkPYLAk3I(SUormthHsAKNdU5nIFy(message), wlCRuShNUDIqw8n0DZ1(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			{
+				return true;
+			}
+			if (Main.Log.IsInfoEnabled)
+			{
+				Main.Log.Info(StringTable.vNk0cDdWGr(3594));
+			}
+			JWmO1spKfZ(false);
+			return false;
+		}
+
+		private bool ValidateBeforeBurn()
+		{
+			if (Main.Log.IsInfoEnabled)
+			{
+				Main.Log.Info(StringTable.vNk0cDdWGr(3664));
+			}
+			// Validation goes on only if the disc state allows a data write, an ISO write, or an
+			// ISO write after erasing.
+			if (!this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteData) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteIso) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
+			{
+				if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NoDisc))
+				{
+					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
+					if (Main.Log.IsInfoEnabled)
+					{
+						Main.Log.Info(StringTable.vNk0cDdWGr(3698));
+					}
+				}
+				else
+				{
+					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
+					if (Main.Log.IsInfoEnabled)
+					{
+						Main.Log.Info(StringTable.vNk0cDdWGr(3746));
+					}
+				}
+				return false;
+			}
+			// The data path is taken only when d8Q0IKQ8VF passes pCZq3IhLJCvB6jKtZJ3. Otherwise
+			// control falls through to the ISO checks.
+			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteData) && pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
+			{
+				// Data written together with the content from GQsOllOlBS must stay strictly below
+				// the disc capacity, so an exact fit is refused. The ISO check further down allows
+				// an exact fit (<=).
+				if (this.TDXO9pmJ5E.GetSizeOnDisc() + this.GQsOllOlBS.GetSizeOnDisc() >= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+				{
+					imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), zKIJ29h8WymbHwU71Gj());
+					if (Main.Log.IsInfoEnabled)
+					{
+						Main.Log.Info(StringTable.vNk0cDdWGr(3820));
+					}
+					return false;
+				}
+				if (this.TDXO9pmJ5E.GetRootItemCount() == 0)
+				{
+					imcACDh32L8BMSKlSHC(n6u8hhhYeFu7P3kEf50(), o3yRJ0hGN8s2L72D0Ah());
+					if (Main.Log.IsInfoEnabled)
+					{
+						Main.Log.Info(StringTable.vNk0cDdWGr(3886));
+					}
+					return false;
+				}
+				return true;
+			}
+			// The disc state allows a data write, but no data path was taken and no ISO action is
+			// available, so nothing more is checked.
+			if (!this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteIso) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
+			{
+				return true;
+			}
+			// When d8Q0IKQ8VF fails pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
+			// check is skipped and validation passes.
+			if (!pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
+			{
+				return true;
+			}
+			if (KdK3Tgh95QKBI1NihCo(new FileInfo(this.d8Q0IKQ8VF)) <= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+			{
+				return true;
+			}
+			if (Main.Log.IsInfoEnabled)
+			{
+				Main.Log.Info(StringTable.vNk0cDdWGr(3936));
+			}
+			imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), e3cwG7hBqaj6vGQMZVH());
+			return false;
+		}
+
+		private DiscBurnerApi.InputParams.InputParamsToBurnFiles GetInputParamsToBurnFiles()
+		{
+			if (Main.Log.IsInfoEnabled)
+			{
+				Main.Log.Info(StringTable.vNk0cDdWGr(4002));
+			}
+			DiscBurnerApi.InputParams.InputParamsToBurnFiles inputParamsToBurnFiles = new DiscBurnerApi.InputParams.InputParamsToBurnFiles();
+			inputParamsToBurnFiles.ClientName = StringTable.vNk0cDdWGr(4054);
+			inputParamsToBurnFiles.ExclusiveAccess = true;
+			inputParamsToBurnFiles.EjectMedia = this.GetProvider().getBool(Main.PN.Eject.ToString());
+			inputParamsToBurnFiles.VerificationLevel = DiscBurnerApi.Defs.BurnVerificationType.None;
+			// When no disc title is stored, the volume name comes from MiTOgcjEAD.
+			inputParamsToBurnFiles.VolumeName = pCZq3IhLJCvB6jKtZJ3(this.GetProvider().getString(Main.PN.DiscTitle.ToString())) ? MiTOgcjEAD() : this.GetProvider().getString(Main.PN.DiscTitle.ToString());
+			inputParamsToBurnFiles.DiscWriteSpeed = this.GetProvider().getInt(Main.PN.SpeedIndex.ToString());
+			List<DiscBurnerApi.Defs.BurnFileSystemType> list = new List<DiscBurnerApi.Defs.BurnFileSystemType>();
+			if (this.GetProvider().getBool(Main.PN.ISO9660Check.ToString()))
+			{
+				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Iso9660);
+			}
+			if (this.GetProvider().getBool(Main.PN.JolietCheck.ToString()))
+			{
+				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Joliet);
+			}
+			if (this.GetProvider().getBool(Main.PN.UDFCheck.ToString()))
+			{
+				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Udf);
+			}
+			// When no file system is ticked, the list falls back to UDF alone, so the burner never
+			// gets an empty list.
+			if (rbcT2mhONokaBgTnwDZ(list) == 0)
+			{
+				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Udf);
+			}
+			inputParamsToBurnFiles.FileSystemTypes = list;
+			inputParamsToBurnFiles.MediaItems = this.TDXO9pmJ5E;
+			bool closeMedia = false;
+			// A layout of exactly two root folders with the names checked here, in either order,
+			// forces the disc to be closed. That overrides the finalize setting.
+			if (this.TDXO9pmJ5E.GetRootItemCount() == 2)
+			{
+				closeMedia = (this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.vNk0cDdWGr(4084))
+						&& this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.vNk0cDdWGr(4104)))
+					|| (this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.vNk0cDdWGr(4124))
+						&& this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.vNk0cDdWGr(4144)));
+			}
+			if (closeMedia)
+			{
+				inputParamsToBurnFiles.CloseMedia = true;
+				inputParamsToBurnFiles.ContinueMultiSession = false;
+			}
+			else
+			{
+				// A disc that is not finalized is left open for a further session, so these two
+				// flags are always opposite.
+				inputParamsToBurnFiles.CloseMedia = this.GetProvider().getBool(Main.PN.FinalizeDisc.ToString());
+				inputParamsToBurnFiles.ContinueMultiSession = !this.GetProvider().getBool(Main.PN.FinalizeDisc.ToString());
+			}
+			inputParamsToBurnFiles.TempDirectoryForStashFiles = this.GetProvider().getString(Main.PN.TempDirectory.ToString());
+			return inputParamsToBurnFiles;
+		}
+	}
+}
