@@ -1,7 +1,7 @@
 namespace BurnProgress {
 	using System;
-	using DVDVideoSoft.DiscBurnerApi;
-	using DVDVideoSoft.DiscBurnerApi.BurningState;
+	using AlnoZa.DiscBurnerApi;
+	using AlnoZa.DiscBurnerApi.BurningState;
 
 	/// <summary>
 	/// Payload for ReportProgress; exactly one of filesState, burnerError or OtherException is set,

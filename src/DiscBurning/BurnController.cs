@@ -2,11 +2,11 @@ namespace DiscBurning {
 	using System;
 	using System.ComponentModel;
 	using System.Collections.Generic;
-	using DVDVideoSoft.SimpleLogger;
-	using DVDVideoSoft.DiscBurnerApi;
-	using DVDVideoSoft.DiscBurnerApi.BurningState;
-	using DVDVideoSoft.DiscBurnerApi.InputParams;
-	using DVDVideoSoft.DiscBurnerApi.Defs;
+	using AlnoZa.SimpleLogger;
+	using AlnoZa.DiscBurnerApi;
+	using AlnoZa.DiscBurnerApi.BurningState;
+	using AlnoZa.DiscBurnerApi.InputParams;
+	using AlnoZa.DiscBurnerApi.Defs;
 	using DeviceScan;
 	using BurnProgress;
 	using FreeDiscBurner;
@@ -252,29 +252,29 @@ namespace DiscBurning {
 
 						// Takes the first three characters of the friendly name; throws if the
 						// name is shorter.
-						d.Letter = d.DevInfo.FriendlyName.Substring(0, 3);
+						d.DeviceLetter = d.DevInfo.FriendlyName.Substring(0, 3);
 
 						if (d.DiscInserted = BurnerList_[BurnerList_.Count - 1].IsDiscInserted()) {
-							d.IsBlank = BurnerList_[BurnerList_.Count - 1].IsInsertedDiscBlank();
+							d.IsInsertedDiscBlank = BurnerList_[BurnerList_.Count - 1].IsInsertedDiscBlank();
 							d.IsSupported = BurnerList_[BurnerList_.Count - 1].IsInsertedDiscSupported();
 							d.IsMultisession = BurnerList_[BurnerList_.Count - 1].IsInsertedMediaSupportMultisession();
-							d.IsWritable = BurnerList_[BurnerList_.Count - 1].CanWriteDisc();
-							d.RecordType = BurnerList_[BurnerList_.Count - 1].GetInsertedDiscRecorderType();
+							d.CanWriteDisc = BurnerList_[BurnerList_.Count - 1].CanWriteDisc();
+							d.InsertedDiscRecorderType = BurnerList_[BurnerList_.Count - 1].GetInsertedDiscRecorderType();
 							d.mediaStatus = BurnerList_[BurnerList_.Count - 1].GetCurrentMediaState();
 							d.writeSpeeds = BurnerList_[BurnerList_.Count - 1].GetMediaWriteSpeeds();
-							d.totalSize = BurnerList_[BurnerList_.Count - 1].GetDiscSize();
+							d.DiscSize = BurnerList_[BurnerList_.Count - 1].GetDiscSize();
 							d.BurnerException = null;
 							d.OtherException = null;
 						}
 						else {
-							d.IsBlank = false;
+							d.IsInsertedDiscBlank = false;
 							d.IsSupported = false;
 							d.IsMultisession = false;
-							d.IsWritable = false;
-							d.RecordType = BurnMediaPhysicalType.Unknown;
+							d.CanWriteDisc = false;
+							d.InsertedDiscRecorderType = BurnMediaPhysicalType.Unknown;
 							d.mediaStatus = null;
 							d.writeSpeeds = null;
-							d.totalSize = null;
+							d.DiscSize = null;
 							d.BurnerException = null;
 							d.OtherException = null;
 						}

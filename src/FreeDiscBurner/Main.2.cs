@@ -1,15 +1,16 @@
 using System;
 using System.Windows.Forms;
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFxApi.Defs;
-using DVDVideoSoft.BurnUtils;
-using DVDVideoSoft.DiscBurnerApi;
-using DVDVideoSoft.DiscBurnerApi.Defs;
-using DVDVideoSoft.DiscBurnerApi.InputParams;
+using AlnoZa.AppFx;
+using static AlnoZa.AppFxApi.Defs;
+using AlnoZa.BurnUtils;
+using AlnoZa.DiscBurnerApi;
+using AlnoZa.DiscBurnerApi.Defs;
+using AlnoZa.DiscBurnerApi.InputParams;
 using System.IO;
-using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.Resources;
-using DVDVideoSoft.Utils;
+using AlnoZa.DialogForms;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
+using PFbbYmLKas3WIEaESN;
 
 namespace FreeDiscBurner
 {
@@ -27,9 +28,9 @@ namespace FreeDiscBurner
         {
             if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Start");
 
-            if (!CheckRecorder())
+            if (!ValidateBeforeBurn())
             {
-                RefreshDriveInfo(false);
+                UpdateBurnActions(false);
                 return;
             }
 
@@ -42,9 +43,9 @@ namespace FreeDiscBurner
 
                 // Temp folder setup runs before the data files are prepared. If either fails, the
                 // burn is abandoned and the drive info is refreshed.
-                if (!IsTempDirectory() || !PrepareDataFiles())
+                if (!IsTempDirectory() || !CheckFreeSpaceOfTempDrive())
                 {
-                    RefreshDriveInfo(false);
+                    UpdateBurnActions(false);
                     return;
                 }
 
@@ -53,7 +54,7 @@ namespace FreeDiscBurner
                 SetControlsEnabled(false);
                 xKyOBt6tgL.HideAndClear();
                 PrepareWorker();
-                TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), false, null, true, WriteFilesInputParams(), false, null, false, null, false, null), locMgr.CurrentCulture);
+                TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnFiles = true, FilesParams = GetInputParamsToBurnFiles() });
                 xKyOBt6tgL.ShowProgressForm(string.Empty, false);
                 xKyOBt6tgL.EnableBtnClose(false);
                 return;
@@ -68,7 +69,7 @@ namespace FreeDiscBurner
                 SetControlsEnabled(false);
                 xKyOBt6tgL.HideAndClear();
                 PrepareWorker();
-                TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), false, null, false, null, true, WriteIsoInputParams(), false, null, false, null), locMgr.CurrentCulture);
+                TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnIso = true, IsoParams = WriteIsoInputParams() });
                 xKyOBt6tgL.ShowProgressForm(string.Empty, false);
                 xKyOBt6tgL.EnableBtnClose(false);
                 return;
@@ -93,7 +94,7 @@ namespace FreeDiscBurner
                     PrepareWorker();
                     // One task carries both the erase and the ISO parameters, so the erase and the
                     // write run in sequence under a single progress window.
-                    TtFOwoHcIX.Start(new BurnerTaskDef(false, GetProvider().Get(PN.RecorderIndex.ToString(), 0), true, EraseInputParams(), false, null, true, WriteIsoInputParams(), false, null, false, null), locMgr.CurrentCulture);
+                    TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = EraseInputParams(), BurnIso = true, IsoParams = WriteIsoInputParams() });
                     xKyOBt6tgL.ShowProgressForm(string.Empty, false);
                     xKyOBt6tgL.EnableBtnClose(false);
                     return;
@@ -101,7 +102,7 @@ namespace FreeDiscBurner
 
                 if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Cancel write to erased disc");
                 // On "No" nothing is burned and the drive state is read again.
-                RefreshDriveInfo(true);
+                UpdateBurnActions(true);
                 #endregion
             }
         }
@@ -120,22 +121,22 @@ namespace FreeDiscBurner
             VoP0C5wpPc.Multiselect = true;
             VoP0C5wpPc.RestoreDirectory = true;
 
-            string folderPath = GetProvider().Get(DVDVideoSoft.AppFxApi.Defs.PN.OutputFolder.ToString(), "");
+            string folderPath = GetProvider().Get(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), "");
 
             VoP0C5wpPc.InitialDirectory = folderPath;
 
             if (VoP0C5wpPc.ShowDialog() == DialogResult.OK)
             {
                 foreach (string selname in VoP0C5wpPc.FileNames)
-                    AppendSelectedFile(selname);
+                    AddPath(selname);
 
                 // FileName holds the first selected file, not a folder. It is stored as the next
                 // initial directory.
-                GetProvider().set(DVDVideoSoft.AppFxApi.Defs.PN.OutputFolder.ToString(), VoP0C5wpPc.FileName);
+                GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), VoP0C5wpPc.FileName);
             }
 
             // The list is refreshed even when the dialog is cancelled.
-            RefreshFileList();
+            RefreshContent();
         }
         #endregion
 
@@ -150,7 +151,7 @@ namespace FreeDiscBurner
             // provider.
             GetProvider().set(PN.RecorderIndex.ToString(), wxm0jwKBAt.SelectedIndex);
 
-            RefreshDriveInfo(true);
+            UpdateBurnActions(true);
 
             if (Log.IsInfoEnabled) Log.Info("[MenuRecorders_SelectedIndexChanged] Done");
         }

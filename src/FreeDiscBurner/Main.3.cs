@@ -1,9 +1,8 @@
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
-using AlnoZa.AppFxApi.ScreenApi;
 using AlnoZa.BurnUtils;
 using AlnoZa.DiscBurnerApi;
-using AlnoZa.DiscBurnerApi.MediaItem;
+using static AlnoZa.DiscBurnerApi.MediaItem;
 using AlnoZa.DiscUtils;
 using AlnoZa.Resources;
 using AlnoZa.Utils;
@@ -114,7 +113,7 @@ namespace FreeDiscBurner
                 return;
 
             rypOiHL1T9.Pop();
-            ShowFolder(GetCurrentFolder());
+            ScanPath(GetCurrentFolder());
         }
 
         string GetCurrentFolder()
@@ -181,7 +180,7 @@ namespace FreeDiscBurner
 
         void RefreshContent()
         {
-            ShowFolder(GetCurrentFolder());
+            ScanPath(GetCurrentFolder());
             UpdateControls();
             // The control enabled here stays disabled while the compilation has no root items.
             MHm0UgN8B3.Enabled = TDXO9pmJ5E.GetRootItemCount() != 0;
@@ -246,7 +245,7 @@ namespace FreeDiscBurner
             // push.
             MyFolderItem folder = new MyFolderItem(selected.Text, path, iconIndex, rypOiHL1T9.Count);
             rypOiHL1T9.Push(folder);
-            ShowFolder(path);
+            ScanPath(path);
         }
 
         void ContentList_DragDrop(object sender, DragEventArgs e)

@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.DiscBurnerApi;
-using DVDVideoSoft.Resources;
+using AlnoZa.AppFx;
+using AlnoZa.DiscBurnerApi;
+using AlnoZa.Resources;
 using ListViewItem = System.Windows.Forms.ListViewItem;
 
 namespace FreeDiscBurner
@@ -27,14 +27,14 @@ namespace FreeDiscBurner
                     Ekm0G7NAme.Enabled = true;
                     eOW0Wabnmf.Enabled = true;
                 }
-                FolderUpButton_Click(this, null);
+                FolderUp_Click(this, null);
             }
             else
             {
                 // Enter (13) acts like the add button.
                 if (o.KeyChar == 13)
                 {
-                    AddFileButton_Click(this, null);
+                    _burnerForm_BtnOpenFolderClick(this, null);
                     return;
                 }
                 if (o.KeyChar == '.')
@@ -131,7 +131,7 @@ namespace FreeDiscBurner
                 {
                     h0x0vZma1l.Items[index].Focused = true;
                 }
-                UpdateFileList();
+                RefreshContent();
                 return;
             }
 
@@ -143,7 +143,7 @@ namespace FreeDiscBurner
             RB701xqodN.Visible = true;
             tCn0Pya6aW.Visible = true;
             h0x0vZma1l.Enabled = true;
-            UpdateFileList();
+            RefreshContent();
         }
 
         private void RemoveAllButton_Click(object e, EventArgs o)
@@ -167,7 +167,7 @@ namespace FreeDiscBurner
             if (d8Q0IKQ8VF == "")
             {
                 TDXO9pmJ5E.DelAll();
-                SetActiveButtons();
+                UpdateControls();
             }
             else
             {
@@ -180,7 +180,7 @@ namespace FreeDiscBurner
             RB701xqodN.Visible = true;
             tCn0Pya6aW.Visible = true;
             h0x0vZma1l.Enabled = true;
-            UpdateFileList();
+            RefreshContent();
         }
 
         private void PasteMenuItem_Click(object e, EventArgs o)
@@ -205,13 +205,13 @@ namespace FreeDiscBurner
                 AddPath(file);
             }
             rBw0yWmGKI.Enabled = true;
-            UpdateFileList();
+            RefreshContent();
             if (h0x0vZma1l.Items.Count != 0)
             {
                 d8Q0IKQ8VF = "";
                 UWM0fWi4eE.Enabled = false;
             }
-            UpdateFileList();
+            RefreshContent();
         }
 
         private void OnSelectAll(object e, EventArgs o)

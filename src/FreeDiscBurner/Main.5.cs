@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Compare = AlnoZa.DiscUtils.Compare;
 using AlnoZa.Utils;
 using AlnoZa.DialogForms;
 using AlnoZa.BurnUtils;
@@ -28,7 +27,7 @@ namespace FreeDiscBurner
 				if (strScannedPath != "")
 				{
 					ListViewItem lvi_up = h0x0vZma1l.Items.Add("..");
-					lvi_up.ImageIndex = FTcOHH0Rhx("");
+					lvi_up.ImageIndex = GetIconIndex("");
 					lvi_up.Selected = true;
 					lvi_up.Focused = true;
 					// The lookup result is used without a null check, so the path must name an
@@ -37,9 +36,9 @@ namespace FreeDiscBurner
 					for(int index=0; index < item.SubItems.Length; index++)
 					{
 						ListViewItem lvi_sub = h0x0vZma1l.Items.Add(item.SubItems[index].NameDefinedByUser);
-						lvi_sub.ImageIndex = FTcOHH0Rhx(item.SubItems[index].Path);
+						lvi_sub.ImageIndex = GetIconIndex(item.SubItems[index].Path);
 						lvi_sub.SubItems.Add(File.GetLastWriteTime(item.SubItems[index].Path).ToString());
-						lvi_sub.SubItems.Add(WSuO3JCIP8(item.SubItems[index].Path));
+						lvi_sub.SubItems.Add(GetFileType(item.SubItems[index].Path));
 						lvi_sub.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) item.SubItems[index].SizeOnDisc));
 						// Tag holds the media item so later handlers can reach it from the row.
 						lvi_sub.Tag = item.SubItems[index];
@@ -48,15 +47,15 @@ namespace FreeDiscBurner
 				else
 				{
 					// These root items are always shown greyed.
-					for(int index=0; index < GQsOllOlBS.GetRootItemCount(); index++)
+					for(int index=0; index < m_GarbageLayout.GetRootItemCount(); index++)
 					{
-						ListViewItem lvi_fail = h0x0vZma1l.Items.Add(GQsOllOlBS.GetRootItemByIndex(index).DisplayName);
+						ListViewItem lvi_fail = h0x0vZma1l.Items.Add(m_GarbageLayout.GetRootItemByIndex(index).DisplayName);
 						lvi_fail.ForeColor = SystemColors.GrayText;
-						lvi_fail.ImageIndex = FTcOHH0Rhx(GQsOllOlBS.GetRootItemByIndex(index).Path);
-						lvi_fail.SubItems.Add(File.GetLastWriteTime(GQsOllOlBS.GetRootItemByIndex(index).Path).ToString());
-						lvi_fail.SubItems.Add(WSuO3JCIP8(GQsOllOlBS.GetRootItemByIndex(index).Path));
-						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) GQsOllOlBS.GetRootItemByIndex(index).SizeOnDisc));
-						lvi_fail.Tag = GQsOllOlBS.GetRootItemByIndex(index);
+						lvi_fail.ImageIndex = GetIconIndex(m_GarbageLayout.GetRootItemByIndex(index).Path);
+						lvi_fail.SubItems.Add(File.GetLastWriteTime(m_GarbageLayout.GetRootItemByIndex(index).Path).ToString());
+						lvi_fail.SubItems.Add(GetFileType(m_GarbageLayout.GetRootItemByIndex(index).Path));
+						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) m_GarbageLayout.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_fail.Tag = m_GarbageLayout.GetRootItemByIndex(index);
 					}
 					for(int index=0; index < TDXO9pmJ5E.GetRootItemCount(); index++)
 					{
@@ -64,9 +63,9 @@ namespace FreeDiscBurner
 						// Root items tagged -1 are shown greyed.
 						if(TDXO9pmJ5E.GetRootItemByIndex(index).Tag == -1)
 							lvi_root.ForeColor = SystemColors.GrayText;
-						lvi_root.ImageIndex = FTcOHH0Rhx(TDXO9pmJ5E.GetRootItemByIndex(index).Path);
+						lvi_root.ImageIndex = GetIconIndex(TDXO9pmJ5E.GetRootItemByIndex(index).Path);
 						lvi_root.SubItems.Add(File.GetLastWriteTime(TDXO9pmJ5E.GetRootItemByIndex(index).Path).ToString());
-						lvi_root.SubItems.Add(WSuO3JCIP8(TDXO9pmJ5E.GetRootItemByIndex(index).Path));
+						lvi_root.SubItems.Add(GetFileType(TDXO9pmJ5E.GetRootItemByIndex(index).Path));
 						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) TDXO9pmJ5E.GetRootItemByIndex(index).SizeOnDisc));
 						lvi_root.Tag = TDXO9pmJ5E.GetRootItemByIndex(index);
 						// The first disc root item gets selection and focus, matching ".." in the
@@ -99,14 +98,14 @@ namespace FreeDiscBurner
             if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click");
             if (UyI0OnYiid)
             {
-                wxm0jwKBAt.SelectedIndexChanged -= new EventHandler(VuGO5IhRk6);
+                wxm0jwKBAt.SelectedIndexChanged -= new EventHandler(_cmbRecorders_SelectedIndexChanged);
                 // Rebinding SelectedIndex would raise SelectedIndexChanged, so the handler is
                 // detached while the saved recorder index is restored and reattached afterwards;
                 // without this the restore would run the handler. The stored value defaults to 0
                 // when none is saved.
                 wxm0jwKBAt.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
-                wxm0jwKBAt.SelectedIndexChanged += new EventHandler(VuGO5IhRk6);
-                JWmO1spKfZ(false);
+                wxm0jwKBAt.SelectedIndexChanged += new EventHandler(_cmbRecorders_SelectedIndexChanged);
+                UpdateBurnActions(false);
             }
             if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click: ");
 		}

@@ -2,17 +2,17 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.BurnUtils;
-using DVDVideoSoft.DiscBurnerApi.Utils;
-using DVDVideoSoft.DiscUtils;
-using DVDVideoSoft.Utils;
+using AlnoZa.AppFx;
+using AlnoZa.BurnUtils;
+using AlnoZa.DiscBurnerApi.Utils;
+using AlnoZa.DiscUtils;
+using AlnoZa.Utils;
 
 namespace FreeDiscBurner
 {
     public partial class Main : DvsMain
     {
-        private void BurnerInfoHandler(object sender, BurnEventArgs e)
+        private void BurnerInfoHandler(object sender, DeviceScan.DeviceListEventArgs e)
         {
             if (Log.IsInfoEnabled)
             {
@@ -20,16 +20,16 @@ namespace FreeDiscBurner
             }
             // Keep the new burner list, then clear both combos so their items are rebuilt only
             // from this list.
-            LPDOXKxHDr = e.BurnerInfoList;
+            LPDOXKxHDr = e.Devices;
             wxm0jwKBAt.Items.Clear();
-            if (AJ7ObK1I6g.DriveCombo != null)
+            if (optionsForm.DriveCombo != null)
             {
-                AJ7ObK1I6g.DriveCombo.Items.Clear();
+                optionsForm.DriveCombo.Items.Clear();
             }
 
             if (LPDOXKxHDr.Count == 0)
             {
-                if (MessageBox.Show(String.Format("{0}. {1}", DVDVideoSoft.BurnUtils.StringResources.NoRecorders, ResourceSet.Resource.CheckForMediaType),
+                if (MessageBox.Show(String.Format("{0}. {1}", AlnoZa.BurnUtils.StringResources.NoRecorders, ResourceSet.Resource.CheckForMediaType),
                                     ResourceSet.Resource.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     var process = new Process();
@@ -48,11 +48,11 @@ namespace FreeDiscBurner
             double gb;
             for (var i = 0; i < LPDOXKxHDr.Count; ++i)
             {
-                if (AJ7ObK1I6g.DriveCombo != null)
+                if (optionsForm.DriveCombo != null)
                 {
                     // The item value is the burner's position in the list, which keeps this
                     // combo's indices in step with the burner list.
-                    AJ7ObK1I6g.DriveCombo.Items.Add(new ComboBoxItem<int>(i, LPDOXKxHDr[i].DeviceInfo.FriendlyName));
+                    optionsForm.DriveCombo.Items.Add(new ComboBoxItem<int>(i, LPDOXKxHDr[i].DevInfo.FriendlyName));
                 }
 
                 if (!LPDOXKxHDr[i].IsBurnerValid)
@@ -61,7 +61,7 @@ namespace FreeDiscBurner
                     // positions keep lining up with the burner list.
                     wxm0jwKBAt.Items.Add(new ComboBoxItem<long>(0,
                                                                 String.Concat(LPDOXKxHDr[i].DeviceLetter, ": ",
-                                                                              DVDVideoSoft.DiscUtils.StringResources.InvalidBurner)));
+                                                                              AlnoZa.DiscUtils.StringResources.InvalidBurner)));
                     continue;
                 }
 
@@ -83,7 +83,7 @@ namespace FreeDiscBurner
                                                                     String.Concat(LPDOXKxHDr[i].DeviceLetter, ": ",
                                                                                   CommonUtils.MediaPhysicalTypeToString(LPDOXKxHDr[i].InsertedDiscRecorderType),
                                                                                   " (", gb.ToString("0.0"), " GB) ",
-                                                                                  DVDVideoSoft.BurnUtils.StringResources.ProbablyBad)));
+                                                                                  AlnoZa.BurnUtils.StringResources.ProbablyBad)));
                     }
                     else
                     {
@@ -91,7 +91,7 @@ namespace FreeDiscBurner
                                                                     String.Concat(LPDOXKxHDr[i].DeviceLetter, ": ",
                                                                                   CommonUtils.MediaPhysicalTypeToString(LPDOXKxHDr[i].InsertedDiscRecorderType),
                                                                                   " (", mb.ToString("0"), " MB) ",
-                                                                                  DVDVideoSoft.BurnUtils.StringResources.ProbablyBad)));
+                                                                                  AlnoZa.BurnUtils.StringResources.ProbablyBad)));
                     }
                 }
                 else if (LPDOXKxHDr[i].discResolution == DiscResolution.NoDisc)
@@ -101,16 +101,16 @@ namespace FreeDiscBurner
                     wxm0jwKBAt.Items.Add(new ComboBoxItem<long>(0,
                                                                 String.Format("{0}: ({1})",
                                                                               LPDOXKxHDr[i].DeviceLetter,
-                                                                              DVDVideoSoft.DiscUtils.StringResources.NoDisc)));
+                                                                              AlnoZa.DiscUtils.StringResources.NoDisc)));
                 }
                 else if (LPDOXKxHDr[i].discResolution == DiscResolution.BurnerBusy)
                 {
                     wxm0jwKBAt.Items.Add(new ComboBoxItem<long>(0,
                                                                 String.Format("{0}: ({1})",
                                                                               LPDOXKxHDr[i].DeviceLetter,
-                                                                              DVDVideoSoft.DiscUtils.StringResources.BurnerBusy)));
+                                                                              AlnoZa.DiscUtils.StringResources.BurnerBusy)));
                 }
-                else if (LPDOXKxHDr[i].discResolution == DiscResolution.Ok)
+                else if (LPDOXKxHDr[i].discResolution == DiscResolution.Success)
                 {
                     mb = LPDOXKxHDr[i].DiscSize.TotalSize/1048576d;
                     gb = mb/1024d;
@@ -143,24 +143,24 @@ namespace FreeDiscBurner
             // Detach both selection handlers so that restoring the saved index below does not fire
             // them as if the user had picked a drive; they are reattached once both combos are
             // set.
-            wxm0jwKBAt.SelectedIndexChanged -= VuGO5IhRk6;
-            if (AJ7ObK1I6g.DriveCombo != null)
+            wxm0jwKBAt.SelectedIndexChanged -= _cmbRecorders_SelectedIndexChanged;
+            if (optionsForm.DriveCombo != null)
             {
-                AJ7ObK1I6g.DriveCombo.SelectedIndexChanged -= OUvO66AmXu;
+                optionsForm.DriveCombo.SelectedIndexChanged -= OUvO66AmXu;
             }
             // Both combos are filled in burner order, so the same saved index is applied to each.
             wxm0jwKBAt.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
-            if (AJ7ObK1I6g.DriveCombo != null)
+            if (optionsForm.DriveCombo != null)
             {
-                AJ7ObK1I6g.DriveCombo.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
+                optionsForm.DriveCombo.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
             }
-            wxm0jwKBAt.SelectedIndexChanged += VuGO5IhRk6;
-            if (AJ7ObK1I6g.DriveCombo != null)
+            wxm0jwKBAt.SelectedIndexChanged += _cmbRecorders_SelectedIndexChanged;
+            if (optionsForm.DriveCombo != null)
             {
-                AJ7ObK1I6g.DriveCombo.SelectedIndexChanged += OUvO66AmXu;
+                optionsForm.DriveCombo.SelectedIndexChanged += OUvO66AmXu;
             }
 
-            JWmO1spKfZ(true);
+            UpdateBurnActions(true);
 
             if (Log.IsInfoEnabled)
             {

@@ -4,13 +4,13 @@ using AlnoZa.AppFx;
 using AlnoZa.BurnUtils;
 using AlnoZa.DiscBurnerApi;
 using AlnoZa.DiscBurnerApi.Defs;
-using AlnoZa.DiscBurnerApi.MediaItem;
+using static AlnoZa.DiscBurnerApi.MediaItem;
 using AlnoZa.DiscUtils;
 using AlnoZa.Resources;
 
 namespace FreeDiscBurner
 {
-    public partial class Main : BrareniaMain
+    public partial class Main : DvsMain
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateBurnActions(bool e = true)
@@ -20,7 +20,7 @@ namespace FreeDiscBurner
 
             // The recorder index defaults to 0 when no value is stored, and the same lookup is
             // repeated wherever the drive index is needed.
-            BurnerInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
+            b.DeviceBurnInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
 
             // The action list is rebuilt from scratch on every call, and every branch below adds
             // at least one entry, so the list is never left empty.
@@ -30,11 +30,11 @@ namespace FreeDiscBurner
                 Log.Info("RecorderIndex = " + GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0).ToString());
 
             // The speed list is emptied and disabled on every call. Only the writable branches
-            // call QmwOPoVAkw, passing e along.
-            if (AJ7ObK1I6g.SpeedCombo != null)
+            // call SetSpeeds, passing e along.
+            if (optionsForm.SpeedCombo != null)
             {
-                AJ7ObK1I6g.SpeedCombo.Items.Clear();
-                AJ7ObK1I6g.SpeedCombo.Enabled = false;
+                optionsForm.SpeedCombo.Items.Clear();
+                optionsForm.SpeedCombo.Enabled = false;
             }
 
             // When the burner itself is invalid, the disc is ejected without looking at the media
@@ -46,7 +46,7 @@ namespace FreeDiscBurner
                 UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
                 TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
                 XteOzfcMkD.Add(BurnAction.None);
-                GQsOllOlBS.DelAll();
+                m_GarbageLayout.DelAll();
             }
             else
             {
@@ -58,13 +58,13 @@ namespace FreeDiscBurner
                     if (Log.IsInfoEnabled)
                         Log.Info("no disc");
                     XteOzfcMkD.Add(BurnAction.NoDisc);
-                    GQsOllOlBS.DelAll();
+                    m_GarbageLayout.DelAll();
                 }
                 else if (arBI.discResolution == DiscResolution.BurnerBusy)
                 {
                     if (Log.IsInfoEnabled)
                         Log.Info("burner is busy");
-                    GQsOllOlBS.DelAll();
+                    m_GarbageLayout.DelAll();
                     UpdateStatusText(AlnoZa.DiscUtils.StringResources.DriveBusy, MessageLevel.Information);
                     XteOzfcMkD.Add(BurnAction.None);
                 }
@@ -108,7 +108,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("write-once disc is writable");
-                                QmwOPoVAkw(arBI, e);
+                                SetSpeeds(arBI, e);
                                 XteOzfcMkD.Add(BurnAction.WriteData);
                                 // Image and DVD-video writes are offered only on a blank disc,
                                 // while data writing is offered on any writable disc.
@@ -122,7 +122,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("write-once disc is not writable");
-                                GQsOllOlBS.DelAll();
+                                m_GarbageLayout.DelAll();
                                 UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
                                 TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
                                 XteOzfcMkD.Add(BurnAction.NoDisc);
@@ -144,7 +144,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("rewritable disc is writable");
-                                QmwOPoVAkw(arBI, e);
+                                SetSpeeds(arBI, e);
                                 XteOzfcMkD.Add(BurnAction.WriteData);
                                 if (arBI.IsInsertedDiscBlank)
                                 {
@@ -156,7 +156,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("rewritable disc needs erase");
-                                GQsOllOlBS.DelAll();
+                                m_GarbageLayout.DelAll();
                                 UpdateStatusText(StringResources.EraseBeforeBurning, MessageLevel.Warning);
                                 // A rewritable disc that fails the writability checks gets only
                                 // the erase-first variants, alongside the Erase entry added above.
@@ -173,16 +173,16 @@ namespace FreeDiscBurner
                             UpdateStatusText(AlnoZa.BurnUtils.StringResources.PleaseInsertDisc, MessageLevel.Information);
                             TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
                             XteOzfcMkD.Add(BurnAction.NoDisc);
-                            GQsOllOlBS.DelAll();
+                            m_GarbageLayout.DelAll();
                             break;
                     }
                 }
             }
 
             // These final steps run on every path, after the action list has been rebuilt.
-            ckXODUtIdb(true);
+            SetControlsEnabled(true);
             NJS0rtd0wy = false;
-            H1xOCYNs5F();
+            UpdateControls();
 
             if (Log.IsInfoEnabled)
                 Log.Info("UpdateBurnActions done");

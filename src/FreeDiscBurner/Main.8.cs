@@ -6,7 +6,7 @@ using AlnoZa.DiscBurnerApi;
 using AlnoZa.DiscBurnerApi.Defs;
 using AlnoZa.DiscBurnerApi.DiscProperties;
 using AlnoZa.DiscBurnerApi.DiscSpec;
-using AlnoZa.DiscBurnerApi.MediaItem;
+using static AlnoZa.DiscBurnerApi.MediaItem;
 using AlnoZa.DiscUtils;
 using System.Collections.Generic;
 using System.Collections;
@@ -28,7 +28,7 @@ namespace FreeDiscBurner
         /// for the inserted disc kind, and when clearGarbage is set, refills m_GarbageLayout from
         /// the disc. optionsForm must be set before this is called.
         /// </summary>
-        private void SetSpeeds(BurnerInfo m_BurnerInfo, bool clearGarbage)
+        private void SetSpeeds(b.DeviceBurnInfo m_BurnerInfo, bool clearGarbage)
         {
             IList<DiscWriteSpeedInfo> discSpeedsArray;
             int i, speed;
@@ -49,7 +49,7 @@ namespace FreeDiscBurner
             {
                 optionsForm.SpeedCombo.Enabled = true;
 
-                discSpeedsArray = m_BurnerInfo.MediaWriteSpeeds;
+                discSpeedsArray = m_BurnerInfo.writeSpeeds;
 
                 if (discSpeedsArray != null)
                 {

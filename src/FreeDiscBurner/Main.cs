@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using AlnoZa.AppFx;
 using BurnUtils = AlnoZa.BurnUtils;
 using DiscBurnerApi = AlnoZa.DiscBurnerApi;
+using PFbbYmLKas3WIEaESN;
 using StringTable = po6XHRjYDHb5gh0QJb.hBB8dmqBwQSkXcCBt9;
 
 namespace FreeDiscBurner
@@ -23,7 +24,7 @@ namespace FreeDiscBurner
 			{
 				// The controls are disabled and the progress form is cleared before the task
 				// starts, so a second click cannot start another erase.
-				ckXODUtIdb(false);
+				SetControlsEnabled(false);
 				DiscBurnerApi.InputParams.InputParamsToErase inputParamsToErase = new DiscBurnerApi.InputParams.InputParamsToErase();
 				inputParamsToErase.ClientName = StringTable.vNk0cDdWGr(3356);
 				inputParamsToErase.ExclusiveAccess = true;
@@ -33,10 +34,10 @@ namespace FreeDiscBurner
 				inputParamsToErase.FullErase = true;
 				inputParamsToErase.EjectMedia = this.GetProvider().Get(StringTable.vNk0cDdWGr(3386), true);
 				this.xKyOBt6tgL.HideAndClear();
-				SqwOF2CGQu();
+				PrepareWorker();
 				// The recorder index falls back to 0 when no value is stored. The closing button
 				// stays disabled while the task runs.
-				this.TtFOwoHcIX.Start(new BurnUtils.BurnerTaskDef(false, this.GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0), true, inputParamsToErase, false, null, false, null, false, null, false, null), this.locMgr.CurrentCulture);
+				this.TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = this.GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = inputParamsToErase });
 				this.xKyOBt6tgL.ShowProgressForm(string.Empty, false);
 				this.xKyOBt6tgL.EnableBtnClose(false);
 				if (Main.Log.IsInfoEnabled)
@@ -62,7 +63,7 @@ namespace FreeDiscBurner
 				}
 			}
 			// Controls are re-enabled only on the paths that did not start an erase.
-			JWmO1spKfZ(true);
+			UpdateBurnActions(true);
 		}
 
 		private bool CheckFreeSpaceOfTempDrive()
@@ -124,7 +125,7 @@ namespace FreeDiscBurner
 			{
 				Main.Log.Info(StringTable.vNk0cDdWGr(3594));
 			}
-			JWmO1spKfZ(false);
+			UpdateBurnActions(false);
 			return false;
 		}
 
@@ -160,10 +161,10 @@ namespace FreeDiscBurner
 			// control falls through to the ISO checks.
 			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteData) && pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
 			{
-				// Data written together with the content from GQsOllOlBS must stay strictly below
+				// Data written together with the content from m_GarbageLayout must stay strictly below
 				// the disc capacity, so an exact fit is refused. The ISO check further down allows
 				// an exact fit (<=).
-				if (this.TDXO9pmJ5E.GetSizeOnDisc() + this.GQsOllOlBS.GetSizeOnDisc() >= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+				if (this.TDXO9pmJ5E.GetSizeOnDisc() + this.m_GarbageLayout.GetSizeOnDisc() >= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
 				{
 					imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
@@ -218,8 +219,8 @@ namespace FreeDiscBurner
 			inputParamsToBurnFiles.ExclusiveAccess = true;
 			inputParamsToBurnFiles.EjectMedia = this.GetProvider().getBool(Main.PN.Eject.ToString());
 			inputParamsToBurnFiles.VerificationLevel = DiscBurnerApi.Defs.BurnVerificationType.None;
-			// When no disc title is stored, the volume name comes from MiTOgcjEAD.
-			inputParamsToBurnFiles.VolumeName = pCZq3IhLJCvB6jKtZJ3(this.GetProvider().getString(Main.PN.DiscTitle.ToString())) ? MiTOgcjEAD() : this.GetProvider().getString(Main.PN.DiscTitle.ToString());
+			// When no disc title is stored, the volume name comes from DefaultVolumeName.
+			inputParamsToBurnFiles.VolumeName = pCZq3IhLJCvB6jKtZJ3(this.GetProvider().getString(Main.PN.DiscTitle.ToString())) ? DefaultVolumeName() : this.GetProvider().getString(Main.PN.DiscTitle.ToString());
 			inputParamsToBurnFiles.DiscWriteSpeed = this.GetProvider().getInt(Main.PN.SpeedIndex.ToString());
 			List<DiscBurnerApi.Defs.BurnFileSystemType> list = new List<DiscBurnerApi.Defs.BurnFileSystemType>();
 			if (this.GetProvider().getBool(Main.PN.ISO9660Check.ToString()))

@@ -169,7 +169,7 @@ namespace FreeDiscBurner
         internal static int GetBurnerInfoCount(
           object e
         ) =>
-                ((List<BurnerInfo>)e)
+                ((List<b.DeviceBurnInfo>)e)
               .Count;
 
         internal static object GetWantSolutionText() =>
@@ -794,5 +794,81 @@ namespace FreeDiscBurner
           object o
         ) =>
                 ((Form)e).Load += (EventHandler)o;
+
+        internal static object imcACDh32L8BMSKlSHC(
+          object e,
+          object o
+        ) =>
+                MessageBox.Show((string)e, (string)o);
+
+        internal static object zKIJ29h8WymbHwU71Gj() =>
+                StringResources.DiscBurnerAppTitle;
+
+        internal static object o3yRJ0hGN8s2L72D0Ah() =>
+                StringResources.DiscBurnerAppTitle;
+
+        internal static object e3cwG7hBqaj6vGQMZVH() =>
+                StringResources.DiscBurnerAppTitle;
+
+        internal static object wlCRuShNUDIqw8n0DZ1() =>
+                StringResources.DiscBurnerAppTitle;
+
+        internal static object saVfTNhrDxIWMyyU6fO() =>
+                StringResources.NotEnoughSpaceOnDisc;
+
+        internal static object n6u8hhhYeFu7P3kEf50() =>
+                StringResources.NoFilesToBurn;
+
+        internal static object E3dbJyhxTdtkTQhh0NB(
+          object e,
+          object o,
+          object u
+        ) =>
+                string.Concat(e, o, u);
+
+        internal static object SUormthHsAKNdU5nIFy(
+          object e
+        ) =>
+                string.Concat((string[])e);
+
+        internal static object mHTXKqhe9j7mnTO0n7n(
+          object e
+        ) =>
+                Path.GetPathRoot((string)e);
+
+        internal static long lecY9JhFHQt3Sc59Foi(
+          object e
+        ) =>
+                ((DriveInfo)e).AvailableFreeSpace;
+
+        internal static DialogResult ToD6ZHhXnbNkPYLAk3I(
+          object e,
+          object o,
+          MessageBoxButtons u,
+          MessageBoxIcon v
+        ) =>
+                MessageBox.Show((string)e, (string)o, u, v);
+
+        internal static bool pCZq3IhLJCvB6jKtZJ3(
+          object e
+        ) =>
+                string.IsNullOrEmpty((string)e);
+
+        internal static long KdK3Tgh95QKBI1NihCo(
+          object e
+        ) =>
+                ((FileInfo)e).Length;
+
+        internal static int rbcT2mhONokaBgTnwDZ(
+          object e
+        ) =>
+                ((List<AlnoZa.DiscBurnerApi.Defs.BurnFileSystemType>)e)
+              .Count;
+
+        internal static bool BP1fkIhbMTs9FNkCpjI(
+          object e,
+          object o
+        ) =>
+                (string)e == (string)o;
     }
 }

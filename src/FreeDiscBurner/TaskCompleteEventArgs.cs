@@ -1,6 +1,6 @@
 namespace FreeDiscBurner {
 	using System;
-	using DVDVideoSoft.DiscBurnerApi.Defs;
+	using AlnoZa.DiscBurnerApi.Defs;
 
 	/// <summary>
 	/// Sent when an erase or write finishes, including when it was cancelled.

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using FreeDiscBurner;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DiscBurner.Tests
+{
+    /// <summary>
+    /// Runs the program's main window on an STA thread over stand-in drives made in a temp folder,
+    /// answers its message boxes and file dialogs as a user would, and reads its private state.
+    /// </summary>
+    sealed class Harness : IDisposable
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "dbt" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Messages = new List<string>();
+        // What the next dialogs answer: a DialogResult for a message box, a path for a file dialog.
+        public readonly Queue<object> Answers = new Queue<object>();
+        public Main Form;
+        System.Windows.Forms.Timer timer;
+        Exception failure;
+
+        public static void Run(Action<Harness> body)
+        {
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    using (var harness = new Harness())
+                        body(harness);
+                }
+                catch (Exception e)
+                {
+                    error = e is TargetInvocationException ? e.InnerException : e;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        Harness()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "drives"));
+            Environment.SetEnvironmentVariable("DISCBURNER_DRIVES", Path.Combine(Root, "drives"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+        }
+
+        /// <summary>
+        /// Makes drive `letter`; type null leaves it empty. Returns the disc's content folder.
+        /// </summary>
+        public string AddDrive(string letter, string type, long capacity = 4700000000, bool closed = false, bool busy = false)
+        {
+            string drive = Path.Combine(Root, "drives", letter);
+            Directory.CreateDirectory(Path.Combine(drive, "c"));
+            if (type != null)
+                File.WriteAllText(Path.Combine(drive, "disc.txt"), "type=" + type + "\ncapacity=" + capacity + "\nclosed=" + (closed ? "yes" : "no") + "\nbusy=" + (busy ? "yes" : "no") + "\n");
+            return Path.Combine(drive, "c");
+        }
+
+        public string MakeFile(string relative, int size)
+        {
+            string path = Path.Combine(Root, "src", relative);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, Enumerable.Range(0, size).Select(i => (byte)i).ToArray());
+            return path;
+        }
+
+        public string DiscText(string letter) => File.ReadAllText(Path.Combine(Root, "drives", letter, "disc.txt"));
+
+        /// <summary>
+        /// Opens the main window and waits for its first drive scan.
+        /// </summary>
+        public void Start()
+        {
+            Application.ThreadException += (sender, e) => failure = failure ?? e.Exception;
+            timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (sender, e) => AnswerDialogs();
+            timer.Start();
+            Form = new Main();
+            Form.Show();
+            WaitFor(() => !Get<bool>("NJS0rtd0wy"));
+        }
+
+        public T Get<T>(string field) => (T)typeof(Main).GetField(field, Private).GetValue(Form);
+
+        public void Set(string field, object value) => typeof(Main).GetField(field, Private).SetValue(Form, value);
+
+        public object Call(string method, params object[] args) => typeof(Main).GetMethod(method, Private).Invoke(Form, args);
+
+        public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
+
+        public ListView List => Get<ListView>("h0x0vZma1l");
+
+        public string[] Rows => List.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+
+        public ComboBox Recorders => Get<ComboBox>("wxm0jwKBAt");
+
+        public AlnoZa.BurnUtils.BurnAction[] Actions => Get<List<AlnoZa.BurnUtils.BurnAction>>("XteOzfcMkD").ToArray();
+
+        public string[] ProgressLines => Get<Form>("xKyOBt6tgL").Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+
+        public void Select(params string[] rows)
+        {
+            foreach (ListViewItem item in List.Items)
+                item.Selected = rows.Contains(item.Text);
+        }
+
+        public void Drop(params string[] paths)
+        {
+            var data = new DataObject(DataFormats.FileDrop, paths);
+            Call("ContentList_DragDrop", List, new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
+        }
+
+        public void WaitFor(Func<bool> condition, int milliseconds = 30000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (failure != null)
+                    ExceptionDispatchInfo.Capture(failure).Throw();
+                if (DateTime.Now > end)
+                    throw new TimeoutException();
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// Waits for the end of a burn or erase job and the drive scan that follows it.
+        /// </summary>
+        public void WaitForJob() => WaitFor(() => Get<Control>("rBw0yWmGKI").Enabled && !Get<bool>("NJS0rtd0wy"));
+
+        void AnswerDialogs()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                Type type = form.GetType();
+                if (type.Name == "MessageBoxForm")
+                {
+                    Messages.Add((string)type.GetField("msgbox_text", Private).GetValue(form));
+                    form.DialogResult = Answers.Count > 0 && Answers.Peek() is DialogResult ? (DialogResult)Answers.Dequeue() : DialogResult.OK;
+                }
+                else if (type.GetField("owner", Private) != null)
+                {
+                    object dialog = type.GetField("owner", Private).GetValue(form);
+                    if (dialog is FileDialog)
+                    {
+                        ((Control)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(dialog)).Text = (string)Answers.Dequeue();
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(dialog)).PerformClick();
+                    }
+                    else
+                        ((Button)typeof(FolderBrowserDialog).GetField("okButton", Private).GetValue(dialog)).PerformClick();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            timer?.Stop();
+            Form?.Dispose();
+            try
+            {
+                Directory.Delete(Root, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
