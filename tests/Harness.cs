@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,10 +29,26 @@ namespace DiscBurner.Tests
         System.Windows.Forms.Timer timer;
         Exception failure;
 
+        // Mono's WinForms keeps to the thread that made the first window, so every test runs on this one.
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Harness()
+        {
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                    action();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
         public static void Run(Action<Harness> body)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            work.Add(() =>
             {
                 try
                 {
@@ -42,10 +59,10 @@ namespace DiscBurner.Tests
                 {
                     error = e is TargetInvocationException ? e.InnerException : e;
                 }
+                done.Set();
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            if (!done.Wait(120000))
+                throw new TimeoutException("The window's thread is stuck.");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -89,6 +106,8 @@ namespace DiscBurner.Tests
             timer.Tick += (sender, e) => AnswerDialogs();
             timer.Start();
             Form = new Main();
+            // The dialogs open in the folder used last.
+            Form.GetProvider().set("OutputFolder", Directory.CreateDirectory(Path.Combine(Root, "src")).FullName);
             Form.Show();
             WaitFor(() => !Get<bool>("NJS0rtd0wy"));
         }
@@ -97,7 +116,8 @@ namespace DiscBurner.Tests
 
         public void Set(string field, object value) => typeof(Main).GetField(field, Private).SetValue(Form, value);
 
-        public object Call(string method, params object[] args) => typeof(Main).GetMethod(method, Private).Invoke(Form, args);
+        public object Call(string method, params object[] args) =>
+            typeof(Main).GetMethods(Private).Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
 
         public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
 
@@ -131,7 +151,7 @@ namespace DiscBurner.Tests
                 if (failure != null)
                     ExceptionDispatchInfo.Capture(failure).Throw();
                 if (DateTime.Now > end)
-                    throw new TimeoutException();
+                    throw new TimeoutException("working=" + typeof(Main).Assembly.GetType("DiscBurning.BurnController").GetMethod("IsWorking").Invoke(Get<object>("TtFOwoHcIX"), null) + " recorders=" + Recorders.Items.Count + " cwd=" + Environment.CurrentDirectory + " sc=" + SynchronizationContext.Current);
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
@@ -144,26 +164,29 @@ namespace DiscBurner.Tests
 
         void AnswerDialogs()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+            Form box = forms.FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+            if (box != null)
             {
-                Type type = form.GetType();
-                if (type.Name == "MessageBoxForm")
-                {
-                    Messages.Add((string)type.GetField("msgbox_text", Private).GetValue(form));
-                    form.DialogResult = Answers.Count > 0 && Answers.Peek() is DialogResult ? (DialogResult)Answers.Dequeue() : DialogResult.OK;
-                }
-                else if (type.GetField("owner", Private) != null)
-                {
-                    object dialog = type.GetField("owner", Private).GetValue(form);
-                    if (dialog is FileDialog)
-                    {
-                        ((Control)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(dialog)).Text = (string)Answers.Dequeue();
-                        ((Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(dialog)).PerformClick();
-                    }
-                    else
-                        ((Button)typeof(FolderBrowserDialog).GetField("okButton", Private).GetValue(dialog)).PerformClick();
-                }
+                Messages.Add((string)box.GetType().GetField("msgbox_text", Private).GetValue(box));
+                box.DialogResult = Answers.Count > 0 && Answers.Peek() is DialogResult ? (DialogResult)Answers.Dequeue() : DialogResult.OK;
+                return;
             }
+            Form dialogForm = forms.FirstOrDefault(form => form.GetType().GetField("owner", Private) != null);
+            object dialog = dialogForm?.GetType().GetField("owner", Private).GetValue(dialogForm);
+            if (dialog is FileDialog && Answers.Count > 0 && Answers.Peek() is string)
+            {
+                ((Control)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(dialog)).Text = (string)Answers.Dequeue();
+                Press(dialogForm, (Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(dialog));
+            }
+            else if (dialog is FolderBrowserDialog)
+                Press(dialogForm, (Button)typeof(FolderBrowserDialog).GetField("okButton", Private).GetValue(dialog));
+        }
+
+        // Pressed after this tick, so that the timer can answer a message box that the press opens.
+        static void Press(Form form, Button button)
+        {
+            form.BeginInvoke((MethodInvoker)button.PerformClick);
         }
 
         public void Dispose()

@@ -57,13 +57,13 @@ namespace FreeDiscBurner
 
             folder = Path.GetDirectoryName(dialog.FileName);
             GetProvider().set(Defs.PN.OutputFolder.ToString(), folder);
-            d8Q0IKQ8VF = dialog.FileName;
 
             // The compilation is cleared before the image is listed, so the list shows only the
             // chosen image file.
             ResetFolderHistory();
             TDXO9pmJ5E.DelAll();
             RefreshContent();
+            d8Q0IKQ8VF = dialog.FileName;
 
             FileInfo info = new FileInfo(d8Q0IKQ8VF);
             DateTime modified = info.LastWriteTime;
@@ -223,9 +223,9 @@ namespace FreeDiscBurner
 
             ListViewItem selected = h0x0vZma1l.SelectedItems[0];
 
-            // A row with no tag and empty text is the parent-folder entry; double-clicking it acts
+            // A row with no tag and the text ".." is the parent-folder entry; double-clicking it acts
             // like the folder-up button.
-            if (selected.Tag == null && selected.Text == "")
+            if (selected.Tag == null && selected.Text == "..")
             {
                 FolderUp_Click(this, null);
                 return;
@@ -236,7 +236,7 @@ namespace FreeDiscBurner
                 return;
 
             IMediaItem mediaItem = TDXO9pmJ5E.SearchAnyItem(((IMediaItem)selected.Tag).Path, true);
-            if (mediaItem == null)
+            if (mediaItem == null || !mediaItem.IsDirectory)
                 return;
 
             string path = mediaItem.Path;

@@ -226,9 +226,9 @@ namespace FreeDiscBurner
             {
                 current.Selected = true;
             }
-            // The parent-folder row is recognised by having no Tag and empty text; it is
+            // The parent-folder row is recognised by having no Tag and the text ".."; it is
             // deselected so a following remove never targets it.
-            if (h0x0vZma1l.Items[0].Tag == null && h0x0vZma1l.Items[0].Text == "")
+            if (h0x0vZma1l.Items[0].Tag == null && h0x0vZma1l.Items[0].Text == "..")
             {
                 h0x0vZma1l.Items[0].Selected = false;
             }

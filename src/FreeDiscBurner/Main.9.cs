@@ -137,6 +137,7 @@ namespace FreeDiscBurner
         private void UpdateControls()
         {
             ScanPath(GetCurrentFolder());
+            h0x0vZma1l.Sort();
             Ekm0G7NAme.Enabled = GetCurrentFolder() != "";
             eOW0Wabnmf.Enabled = GetCurrentFolder() != "";
         }

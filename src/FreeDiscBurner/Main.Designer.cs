@@ -76,6 +76,7 @@ namespace FreeDiscBurner
             this.h0x0vZma1l.Location = new Point(8, 92);
             this.h0x0vZma1l.Size = new Size(624, 260);
             this.h0x0vZma1l.View = View.Details;
+            this.h0x0vZma1l.ForeColor = Color.Black;
             this.h0x0vZma1l.FullRowSelect = true;
             this.h0x0vZma1l.AllowDrop = true;
             this.h0x0vZma1l.ContextMenuStrip = this.contextMenu;

@@ -14,7 +14,6 @@ namespace AlnoZa.SimpleLogger
         public Log(string filePath)
         {
             this.filePath = Path.GetFullPath(filePath);
-            Directory.CreateDirectory(Path.GetDirectoryName(this.filePath));
         }
 
         public bool IsInfoEnabled
@@ -43,6 +42,7 @@ namespace AlnoZa.SimpleLogger
                 + " " + level + " " + message + Environment.NewLine;
             lock (Sync)
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                 File.AppendAllText(filePath, line);
             }
         }
