@@ -108,8 +108,8 @@ namespace DiscBurning {
 		}
 
 		/// <summary>
-		/// Only the first flag set in the request is acted on, checked in the order erase, files,
-		/// image, device list.
+		/// An erase runs first; then the first flag set of files, image and device list is acted
+		/// on, unless the erase was cancelled.
 		/// </summary>
 		void bw_DoWork(object sender_, DoWorkEventArgs e_) {
 			write_is_canceled_ = false;
@@ -119,11 +119,11 @@ namespace DiscBurning {
 				CurrBurner_ = BurnerList_[((BurnRequest)e_.Argument).BurnerIndex];
 				DoErase(((BurnRequest)e_.Argument).EraseParams);
 			}
-			else if (((BurnRequest)e_.Argument).BurnFiles) {
+			if (((BurnRequest)e_.Argument).BurnFiles && !write_is_canceled_) {
 				CurrBurner_ = BurnerList_[((BurnRequest)e_.Argument).BurnerIndex];
 				DoBurnFiles(((BurnRequest)e_.Argument).FilesParams);
 			}
-			else if (((BurnRequest)e_.Argument).BurnIso) {
+			else if (((BurnRequest)e_.Argument).BurnIso && !write_is_canceled_) {
 				CurrBurner_ = BurnerList_[((BurnRequest)e_.Argument).BurnerIndex];
 				DoBurnIso(((BurnRequest)e_.Argument).IsoParams);
 			}

@@ -190,9 +190,9 @@ namespace FreeDiscBurner
 			{
 				return true;
 			}
-			// When d8Q0IKQ8VF fails pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
+			// When d8Q0IKQ8VF passes pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
 			// check is skipped and validation passes.
-			if (!pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
+			if (pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
 			{
 				return true;
 			}
