@@ -54,17 +54,17 @@ namespace AlnoZa.Utils
         }
     }
 
+    /// <summary>
+    /// A combo box entry that shows its text; the program reads no value back from it.
+    /// </summary>
     public class ComboBoxItem<T>
     {
         private readonly string text;
 
         public ComboBoxItem(T value, string text)
         {
-            Value = value;
             this.text = text;
         }
-
-        public T Value { get; }
 
         public override string ToString()
         {
