@@ -159,7 +159,7 @@ namespace DiscBurner.Tests
                 h.Answers.Enqueue(image);
                 h.Click("OpenImageFile_Click");
                 Assert.Equal(new[] { "disc.iso" }, h.Rows);
-                Assert.False(h.Get<Button>("Wah0aPkKXa").Enabled);
+                Assert.False(h.Get<Button>("Ekm0G7NAme").Enabled);
                 Assert.False(h.List.AllowDrop);
 
                 h.Select("disc.iso");

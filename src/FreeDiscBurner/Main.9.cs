@@ -130,16 +130,20 @@ namespace FreeDiscBurner
             rBw0yWmGKI.Enabled = enable;
             btnErase.Enabled = enable;
             uMW0h1Flqn.Enabled = enable;
-            Wah0aPkKXa.Enabled = enable && d8Q0IKQ8VF == "";
-            RB701xqodN.Enabled = enable && d8Q0IKQ8VF == "";
+            Ekm0G7NAme.Enabled = enable;
+            eOW0Wabnmf.Enabled = enable;
         }
 
+        /// <summary>
+        /// Lists the current folder in the chosen order; adding is offered at the root only and
+        /// not while an image is open.
+        /// </summary>
         private void UpdateControls()
         {
             ScanPath(GetCurrentFolder());
             h0x0vZma1l.Sort();
-            Ekm0G7NAme.Enabled = GetCurrentFolder() != "";
-            eOW0Wabnmf.Enabled = GetCurrentFolder() != "";
+            Ekm0G7NAme.Enabled = GetCurrentFolder() == "" && d8Q0IKQ8VF == "";
+            eOW0Wabnmf.Enabled = GetCurrentFolder() == "" && d8Q0IKQ8VF == "";
         }
 
         private void UpdateStatusText(string text, MessageLevel level)

@@ -11,16 +11,17 @@ namespace FreeDiscBurner
             this.showMenuItem = new ToolStripMenuItem();
             this.checkForUpdateMenuItem = new ToolStripMenuItem();
             this.wxm0jwKBAt = new ComboBox();
-            this.Wah0aPkKXa = new Button();
-            this.RB701xqodN = new Button();
-            this.UWM0fWi4eE = new Button();
             this.Ekm0G7NAme = new Button();
+            this.eOW0Wabnmf = new Button();
+            this.UWM0fWi4eE = new Button();
+            this.btnUp = new Button();
             this.uMW0h1Flqn = new Button();
             this.rBw0yWmGKI = new Button();
             this.btnErase = new Button();
             this.h0x0vZma1l = new ListView();
             this.contextMenu = new ContextMenuStrip();
-            this.eOW0Wabnmf = new ToolStripMenuItem();
+            this.RB701xqodN = new ToolStripMenuItem();
+            this.Wah0aPkKXa = new ToolStripMenuItem();
             this.tfI0YjKoLj = new ToolStripMenuItem();
             this.MHm0UgN8B3 = new ToolStripMenuItem();
             this.tCn0Pya6aW = new ToolStripMenuItem();
@@ -48,22 +49,21 @@ namespace FreeDiscBurner
             //
             // buttons
             //
-            this.Wah0aPkKXa.Text = "Add files";
-            this.Wah0aPkKXa.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
-            this.RB701xqodN.Text = "Add folder";
-            this.RB701xqodN.Click += new System.EventHandler(this.AddFolder_Click);
+            this.Ekm0G7NAme.Text = "Add files";
+            this.Ekm0G7NAme.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
+            this.eOW0Wabnmf.Text = "Add folder";
+            this.eOW0Wabnmf.Click += new System.EventHandler(this.AddFolder_Click);
             this.UWM0fWi4eE.Text = "Open image";
             this.UWM0fWi4eE.Click += new System.EventHandler(this.OpenImageFile_Click);
-            this.Ekm0G7NAme.Text = "Up";
-            this.Ekm0G7NAme.Enabled = false;
-            this.Ekm0G7NAme.Click += new System.EventHandler(this.FolderUp_Click);
+            this.btnUp.Text = "Up";
+            this.btnUp.Click += new System.EventHandler(this.FolderUp_Click);
             this.uMW0h1Flqn.Text = "Remove";
             this.uMW0h1Flqn.Click += new System.EventHandler(this.RemoveButton_Click);
             this.rBw0yWmGKI.Text = "Burn";
             this.rBw0yWmGKI.Click += new System.EventHandler(this._burnerForm_BtnStartClick);
             this.btnErase.Text = "Erase";
             this.btnErase.Click += new System.EventHandler(this.btnErase_Click);
-            Button[] buttons = { this.Wah0aPkKXa, this.RB701xqodN, this.UWM0fWi4eE, this.Ekm0G7NAme, this.uMW0h1Flqn, this.rBw0yWmGKI, this.btnErase };
+            Button[] buttons = { this.Ekm0G7NAme, this.eOW0Wabnmf, this.UWM0fWi4eE, this.btnUp, this.uMW0h1Flqn, this.rBw0yWmGKI, this.btnErase };
             for (int i = 0; i < buttons.Length; i++)
             {
                 buttons[i].Location = new Point(8 + i * 88, 60);
@@ -92,11 +92,12 @@ namespace FreeDiscBurner
             //
             // contextMenu
             //
-            this.contextMenu.Items.AddRange(new ToolStripItem[] { this.eOW0Wabnmf, this.tfI0YjKoLj, this.MHm0UgN8B3, this.tCn0Pya6aW, this.selectAllMenuItem });
+            this.contextMenu.Items.AddRange(new ToolStripItem[] { this.RB701xqodN, this.Wah0aPkKXa, this.tfI0YjKoLj, this.MHm0UgN8B3, this.tCn0Pya6aW, this.selectAllMenuItem });
             this.contextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.OnContextMenuOpening);
-            this.eOW0Wabnmf.Text = "Up";
-            this.eOW0Wabnmf.Enabled = false;
-            this.eOW0Wabnmf.Click += new System.EventHandler(this.FolderUp_Click);
+            this.RB701xqodN.Text = "Open";
+            this.RB701xqodN.Click += new System.EventHandler(this.ContentList_DoubleClick);
+            this.Wah0aPkKXa.Text = "Add files";
+            this.Wah0aPkKXa.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
             this.tfI0YjKoLj.Text = "Remove";
             this.tfI0YjKoLj.Click += new System.EventHandler(this.RemoveButton_Click);
             this.MHm0UgN8B3.Text = "Remove all";
@@ -141,16 +142,17 @@ namespace FreeDiscBurner
         private ToolStripMenuItem showMenuItem;
         private ToolStripMenuItem checkForUpdateMenuItem;
         private ComboBox wxm0jwKBAt;
-        private Button Wah0aPkKXa;
-        private Button RB701xqodN;
-        private Button UWM0fWi4eE;
         private Button Ekm0G7NAme;
+        private Button eOW0Wabnmf;
+        private Button UWM0fWi4eE;
+        private Button btnUp;
         private Button uMW0h1Flqn;
         private Button rBw0yWmGKI;
         private Button btnErase;
         private ListView h0x0vZma1l;
         private ContextMenuStrip contextMenu;
-        private ToolStripMenuItem eOW0Wabnmf;
+        private ToolStripMenuItem RB701xqodN;
+        private ToolStripMenuItem Wah0aPkKXa;
         private ToolStripMenuItem tfI0YjKoLj;
         private ToolStripMenuItem MHm0UgN8B3;
         private ToolStripMenuItem tCn0Pya6aW;
