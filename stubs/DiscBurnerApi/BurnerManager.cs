@@ -112,14 +112,10 @@ namespace AlnoZa.DiscBurnerApi
 
         public Kind GetInsertedDiscRecorderType() => Read()?.Type ?? Kind.Unknown;
 
-        public BurnMediaState GetCurrentMediaState()
-        {
-            Disc d = Read();
-            if (d == null)
-                return BurnMediaState.Unknown;
-            BurnMediaState state = d.Closed ? BurnMediaState.Finalized : IsEmpty() ? BurnMediaState.Blank : BurnMediaState.Appendable;
-            return d.Busy ? state | BurnMediaState.Busy : state;
-        }
+        /// <summary>
+        /// Busy when disc.txt says so: another program holds the drive.
+        /// </summary>
+        public BurnMediaState GetCurrentMediaState() => Read() is Disc d && d.Busy ? BurnMediaState.Busy : BurnMediaState.Unknown;
 
         public IList<DiscWriteSpeedInfo> GetMediaWriteSpeeds() => Speeds(GetInsertedDiscRecorderType());
 

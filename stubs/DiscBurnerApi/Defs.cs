@@ -17,7 +17,7 @@ namespace AlnoZa.DiscBurnerApi.Defs
     public enum BurnWriteActionType { FormattingMedia, WritingData }
 
     [Flags]
-    public enum BurnMediaState { Unknown = 0, Blank = 1, Appendable = 2, Finalized = 4, Busy = 8 }
+    public enum BurnMediaState { Unknown = 0, Busy = 1 }
 }
 
 namespace AlnoZa.DiscBurnerApi.DiscProperties
