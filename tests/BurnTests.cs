@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AlnoZa.DiscBurnerApi.InputParams;
+using DiscBurning;
+using PFbbYmLKas3WIEaESN;
 using Xunit;
 using static AlnoZa.BurnUtils.BurnAction;
 using static AlnoZa.DiscBurnerApi.Defs.BurnFileSystemType;
@@ -178,7 +180,13 @@ namespace DiscBurner.Tests
                 h.Click("_burnerForm_BtnStartClick");
                 h.WaitForJob();
                 Assert.Equal(new[] { "The drive is busy." }, h.ProgressLines);
-                Assert.Equal(Color.Red, h.Get<Form>("xKyOBt6tgL").Controls.OfType<ListView>().Single().Items[0].ForeColor);
+                ListView lines = h.Get<Form>("xKyOBt6tgL").Controls.OfType<ListView>().Single();
+                Assert.Equal(Color.Red, lines.Items[0].ForeColor);
+
+                // A job that fails outside the drive, here on a recorder that the last scan did not list.
+                h.Get<BurnController>("TtFOwoHcIX").StartBurn(new BurnRequest { BurnerIndex = 1, BurnFiles = true });
+                h.WaitFor(() => lines.Items.Count == 2);
+                Assert.Equal(Color.Red, lines.Items[1].ForeColor);
             });
         }
     }

@@ -166,6 +166,14 @@ namespace DiscBurner.Tests
                 h.Click("RemoveButton_Click");
                 Assert.Empty(h.Rows);
                 Assert.Equal("", h.Get<string>("d8Q0IKQ8VF"));
+                Assert.True(h.List.AllowDrop);
+                Assert.True(h.Get<ToolStripMenuItem>("Wah0aPkKXa").Enabled);
+
+                h.Answers.Enqueue(image);
+                h.Click("OpenImageFile_Click");
+                h.Click("RemoveAllButton_Click");
+                Assert.True(h.List.AllowDrop);
+                Assert.True(h.Get<ToolStripMenuItem>("Wah0aPkKXa").Enabled);
             });
         }
     }

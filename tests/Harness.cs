@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Windows.Forms;
 using FreeDiscBurner;
@@ -199,6 +201,37 @@ namespace DiscBurner.Tests
             }
             catch (IOException)
             {
+            }
+        }
+    }
+
+    /// <summary>
+    /// Makes an object of interface T whose calls go to `handle` with the method's name and a call
+    /// on to the target, so a test can make one query of the stand-in drive fail.
+    /// </summary>
+    sealed class Intercepted<T> : RealProxy
+    {
+        readonly T target;
+        readonly Func<string, Func<object>, object> handle;
+
+        Intercepted(T target, Func<string, Func<object>, object> handle) : base(typeof(T))
+        {
+            this.target = target;
+            this.handle = handle;
+        }
+
+        public static T Make(T target, Func<string, Func<object>, object> handle) => (T)new Intercepted<T>(target, handle).GetTransparentProxy();
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            try
+            {
+                return new ReturnMessage(handle(call.MethodName, () => call.MethodBase.Invoke(target, call.Args)), null, 0, call.LogicalCallContext, call);
+            }
+            catch (Exception e)
+            {
+                return new ReturnMessage(e is TargetInvocationException ? e.InnerException : e, call);
             }
         }
     }

@@ -1,6 +1,12 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AlnoZa.DiscBurnerApi;
+using DeviceScan;
+using DiscBurning;
+using FreeDiscBurner;
+using PFbbYmLKas3WIEaESN;
 using Xunit;
 using static AlnoZa.BurnUtils.BurnAction;
 
@@ -63,6 +69,39 @@ namespace DiscBurner.Tests
                 Assert.Equal(new[] { NoDisc }, h.Actions);
                 Assert.Equal("Please insert a disc.", status.Text);
                 Assert.True(File.Exists(Path.Combine(h.Root, "drives", "H", "ejected.txt")));
+            });
+        }
+
+        [Fact]
+        public void AScanKeepsADriveWhoseQueryFailsInItsPlaceAndSurvivesAFailedCount()
+        {
+            Harness.Run(h =>
+            {
+                h.AddDrive("D", "Dvdplusrw");
+                h.AddDrive("E", "Dvdplusrw");
+                h.Start();
+                IBurnerManager failing = Intercepted<IBurnerManager>.Make(new BurnerManager(), (method, call) =>
+                {
+                    object result = call();
+                    if (method != "GetBurner" || !((IDeviceInfo)result).FriendlyName.StartsWith("D"))
+                        return result;
+                    return Intercepted<IBurner>.Make((IBurner)result, (query, ask) => query == "IsDiscInserted" ? throw new IOException("No answer.") : ask());
+                });
+                var controller = new BurnController(Main.Log, failing);
+                DeviceListEventArgs scanned = null;
+                controller.DeviceListScanned += (sender, e) => scanned = e;
+                controller.StartBurn(new BurnRequest { ListDevices = true });
+                h.WaitFor(() => scanned != null);
+                Assert.Equal(new[] { false, true }, scanned.Devices.Select(d => d.IsBurnerValid));
+                controller.EjectDisc(1);
+                Assert.True(File.Exists(Path.Combine(h.Root, "drives", "E", "ejected.txt")));
+
+                controller = new BurnController(Main.Log, Intercepted<IBurnerManager>.Make(new BurnerManager(), (method, call) => method == "GetDevicesCount" ? throw new IOException("No answer.") : call()));
+                scanned = null;
+                controller.DeviceListScanned += (sender, e) => scanned = e;
+                controller.StartBurn(new BurnRequest { ListDevices = true });
+                h.WaitFor(() => scanned != null);
+                Assert.Empty(scanned.Devices);
             });
         }
     }

@@ -153,9 +153,9 @@ namespace DiscBurning {
 
 		void bw_RunWorkerCompleted(object sender_, RunWorkerCompletedEventArgs e_) {
 			if (RunWorkerCompleted_ != null) {
-				// The worker's own result and error are dropped here; errors reach listeners only
-				// as progress reports.
-				var a = new RunWorkerCompletedEventArgs(null, null, write_is_canceled_);
+				// The worker's own result is dropped here; an error that the job did not catch is
+				// passed on.
+				var a = new RunWorkerCompletedEventArgs(null, e_.Error, write_is_canceled_);
 				RunWorkerCompleted_(null, a);
 			}
 
@@ -165,7 +165,8 @@ namespace DiscBurning {
 				is_cancel_list_request_ = false;
 				//событие DeviceListScanned
 				if (BurnerListCreated_ != null) {
-					BurnerListCreated_(null, e_.Result as DeviceListEventArgs);
+					// A scan that failed as a whole lists no drives.
+					BurnerListCreated_(null, e_.Error == null ? e_.Result as DeviceListEventArgs : new DeviceListEventArgs(new List<DeviceBurnInfo>()));
 				}
 			}
 		}
@@ -244,11 +245,13 @@ namespace DiscBurning {
 					IDeviceInfo di = Manager_.GetDeviceByIndex(i);
 					IBurner b = Manager_.GetBurner(di);
 					// Busy drives are left out of both lists, so list positions stay matched for
-					// EjectDisc and BurnerIndex.
+					// EjectDisc and BurnerIndex; a drive whose queries throw keeps its entry, with the
+					// error.
 					if (!(b.Busy)) {
 						d.DevInfo = di;
 
 						BurnerList_.Add(b);
+						devList.Add(d);
 
 						// Takes the first three characters of the friendly name; throws if the
 						// name is shorter.
@@ -278,8 +281,6 @@ namespace DiscBurning {
 							d.BurnerException = null;
 							d.OtherException = null;
 						}
-
-						devList.Add(d);
 					}
 				}
 				catch (BurnerException e1) {

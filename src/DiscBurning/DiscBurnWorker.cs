@@ -174,7 +174,7 @@ namespace DiscBurning
             case OnEraseStatusEventArgs.eEraseStatusCode.kErase_Status_Busy:
                // A Busy status starts a one-shot tick that ends the erase. Either the job finishes
                // or the burn starts.
-               this.timer.Change(0, 100);
+               this.timer.Change(0, Timeout.Infinite);
                break;
             case OnEraseStatusEventArgs.eEraseStatusCode.kErase_Status_Error:
                this.progressDlg.RemoveLastProcessString();

@@ -130,9 +130,8 @@ namespace FreeDiscBurner
                 foreach (string selname in VoP0C5wpPc.FileNames)
                     AddPath(selname);
 
-                // FileName holds the first selected file, not a folder. It is stored as the next
-                // initial directory.
-                GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), VoP0C5wpPc.FileName);
+                // The folder of the first selected file is stored as the next initial directory.
+                GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), Path.GetDirectoryName(VoP0C5wpPc.FileName));
             }
 
             // The list is refreshed even when the dialog is cancelled.

@@ -119,10 +119,11 @@ namespace FreeDiscBurner
                     }
                     TDXO9pmJ5E.DelAnyItem((MediaItem.IMediaItem) current.Tag);
                 }
-                // Start from the first selected position and step past gray rows so focus lands on
-                // the first non-gray row at or after it. Example: rows 2 and 3 are removed and row
-                // 4 is gray, so focus goes to row 5 if it exists; if none is left, nothing is
-                // focused.
+                RefreshContent();
+                // In the refreshed list, start from the first selected position and step past gray
+                // rows so focus lands on the first non-gray row at or after it. Example: rows 2 and
+                // 3 are removed and row 4 is gray, so focus goes to row 5 if it exists; if none is
+                // left, nothing is focused.
                 while (index < h0x0vZma1l.Items.Count && h0x0vZma1l.Items[index].ForeColor == SystemColors.GrayText)
                 {
                     index++;
@@ -131,7 +132,6 @@ namespace FreeDiscBurner
                 {
                     h0x0vZma1l.Items[index].Focused = true;
                 }
-                RefreshContent();
                 return;
             }
 
@@ -139,10 +139,11 @@ namespace FreeDiscBurner
             UWM0fWi4eE.Enabled = true;
             Ekm0G7NAme.Enabled = true;
             eOW0Wabnmf.Enabled = true;
-            Wah0aPkKXa.Visible = true;
-            RB701xqodN.Visible = true;
+            Wah0aPkKXa.Enabled = true;
+            RB701xqodN.Enabled = true;
             tCn0Pya6aW.Visible = true;
             h0x0vZma1l.Enabled = true;
+            h0x0vZma1l.AllowDrop = true;
             RefreshContent();
         }
 
@@ -176,10 +177,11 @@ namespace FreeDiscBurner
             UWM0fWi4eE.Enabled = true;
             Ekm0G7NAme.Enabled = true;
             eOW0Wabnmf.Enabled = true;
-            Wah0aPkKXa.Visible = true;
-            RB701xqodN.Visible = true;
+            Wah0aPkKXa.Enabled = true;
+            RB701xqodN.Enabled = true;
             tCn0Pya6aW.Visible = true;
             h0x0vZma1l.Enabled = true;
+            h0x0vZma1l.AllowDrop = true;
             RefreshContent();
         }
 

@@ -98,13 +98,16 @@ namespace FreeDiscBurner
         }
 
         /// <summary>
-        /// After a burn or erase job the progress form can be closed and the drives are scanned
-        /// again; the scan starts once BurnController has finished raising this job's events.
+        /// After a burn or erase job its uncaught error, if any, is shown, the progress form can be
+        /// closed and the drives are scanned again; the scan starts once BurnController has
+        /// finished raising this job's events.
         /// </summary>
         private void WorkCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
         {
             if (NJS0rtd0wy)
                 return;
+            if (e.Error != null)
+                xKyOBt6tgL.AddProcessString(e.Error.Message, GetRedColor());
             xKyOBt6tgL.EnableBtnClose(true);
             NJS0rtd0wy = true;
             BeginInvoke((MethodInvoker)(() => TtFOwoHcIX.StartBurn(new BurnRequest { ListDevices = true })));
