@@ -5,11 +5,10 @@ using System.Linq;
 using System.Windows.Forms;
 using AlnoZa.DiscBurnerApi.InputParams;
 using DiscBurning;
-using PFbbYmLKas3WIEaESN;
+using FreeDiscBurner;
 using Xunit;
 using static AlnoZa.BurnUtils.BurnAction;
 using static AlnoZa.DiscBurnerApi.Defs.BurnFileSystemType;
-using StringTable = po6XHRjYDHb5gh0QJb.hBB8dmqBwQSkXcCBt9;
 
 namespace DiscBurner.Tests
 {
@@ -159,8 +158,8 @@ namespace DiscBurner.Tests
 
                 h.Form.GetProvider().set("ISO9660Check", true);
                 h.Form.GetProvider().set("JolietCheck", true);
-                h.Drop(Path.GetDirectoryName(h.MakeFile(Path.Combine(StringTable.vNk0cDdWGr(4084), "a"), 1)),
-                    Path.GetDirectoryName(h.MakeFile(Path.Combine(StringTable.vNk0cDdWGr(4104), "b"), 1)));
+                h.Drop(Path.GetDirectoryName(h.MakeFile(Path.Combine(StringTable.Get(4084), "a"), 1)),
+                    Path.GetDirectoryName(h.MakeFile(Path.Combine(StringTable.Get(4104), "b"), 1)));
                 parameters = (InputParamsToBurnFiles)h.Call("GetInputParamsToBurnFiles");
                 Assert.Equal(new[] { Iso9660, Joliet }, parameters.FileSystemTypes.ToArray());
                 Assert.True(parameters.CloseMedia);

@@ -6,7 +6,6 @@ using AlnoZa.DiscBurnerApi;
 using DeviceScan;
 using DiscBurning;
 using FreeDiscBurner;
-using PFbbYmLKas3WIEaESN;
 using Xunit;
 using static AlnoZa.BurnUtils.BurnAction;
 

@@ -1,4 +1,4 @@
-namespace b {
+namespace DeviceScan {
 	using System;
 	using System.Collections.Generic;
 	using AlnoZa.DiscBurnerApi;

@@ -1,7 +1,6 @@
 namespace DeviceScan {
 	using System;
 	using System.Collections.Generic;
-	using b;
 
 	/// <summary>
 	/// Devices holds only the drives that were not busy, in the same order as the controller's

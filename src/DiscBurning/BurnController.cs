@@ -10,8 +10,6 @@ namespace DiscBurning {
 	using DeviceScan;
 	using BurnProgress;
 	using FreeDiscBurner;
-	using PFbbYmLKas3WIEaESN;
-	using b;
 
 	/// <summary>
 	/// Runs one disc job at a time on a BackgroundWorker and re-raises its results as its own

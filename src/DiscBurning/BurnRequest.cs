@@ -1,4 +1,4 @@
-namespace PFbbYmLKas3WIEaESN {
+namespace DiscBurning {
 	using AlnoZa.DiscBurnerApi.InputParams;
 
 	/// <summary>

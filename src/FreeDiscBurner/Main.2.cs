@@ -10,7 +10,7 @@ using System.IO;
 using AlnoZa.DialogForms;
 using AlnoZa.Resources;
 using AlnoZa.Utils;
-using PFbbYmLKas3WIEaESN;
+using DiscBurning;
 
 namespace FreeDiscBurner
 {

@@ -20,7 +20,7 @@ namespace FreeDiscBurner
 
             // The recorder index defaults to 0 when no value is stored, and the same lookup is
             // repeated wherever the drive index is needed.
-            b.DeviceBurnInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
+            DeviceScan.DeviceBurnInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
 
             // The action list is rebuilt from scratch on every call, and every branch below adds
             // at least one entry, so the list is never left empty.

@@ -28,7 +28,7 @@ namespace FreeDiscBurner
         /// for the inserted disc kind, and when clearGarbage is set, refills m_GarbageLayout from
         /// the disc. optionsForm must be set before this is called.
         /// </summary>
-        private void SetSpeeds(b.DeviceBurnInfo m_BurnerInfo, bool clearGarbage)
+        private void SetSpeeds(DeviceScan.DeviceBurnInfo m_BurnerInfo, bool clearGarbage)
         {
             IList<DiscWriteSpeedInfo> discSpeedsArray;
             int i, speed;

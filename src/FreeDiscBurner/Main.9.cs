@@ -12,7 +12,6 @@ using AlnoZa.DiscBurnerApi;
 using AlnoZa.DiscBurnerApi.Defs;
 using BurnProgress;
 using DiscBurning;
-using PFbbYmLKas3WIEaESN;
 using static AlnoZa.DiscBurnerApi.MediaItem;
 
 namespace FreeDiscBurner
@@ -39,7 +38,7 @@ namespace FreeDiscBurner
         private List<BurnAction> XteOzfcMkD = new List<BurnAction>();
         private string d8Q0IKQ8VF = "";
         private MediaFileLayout TDXO9pmJ5E = new MediaFileLayout();
-        private List<b.DeviceBurnInfo> LPDOXKxHDr = new List<b.DeviceBurnInfo>();
+        private List<DeviceScan.DeviceBurnInfo> LPDOXKxHDr = new List<DeviceScan.DeviceBurnInfo>();
         private IBurnerManager JZmOp6R186;
         private BurnController TtFOwoHcIX;
         private ProgressForm xKyOBt6tgL = new ProgressForm();

@@ -5,8 +5,7 @@ using System.Windows.Forms;
 using AlnoZa.AppFx;
 using BurnUtils = AlnoZa.BurnUtils;
 using DiscBurnerApi = AlnoZa.DiscBurnerApi;
-using PFbbYmLKas3WIEaESN;
-using StringTable = po6XHRjYDHb5gh0QJb.hBB8dmqBwQSkXcCBt9;
+using DiscBurning;
 
 namespace FreeDiscBurner
 {
@@ -16,7 +15,7 @@ namespace FreeDiscBurner
 		{
 			if (Main.Log.IsInfoEnabled)
 			{
-				Main.Log.Info(StringTable.vNk0cDdWGr(3160));
+				Main.Log.Info(StringTable.Get(3160));
 			}
 			// Erase starts only when the current disc state offers it. Otherwise the user is told
 			// whether the disc is missing or cannot be erased.
@@ -26,13 +25,13 @@ namespace FreeDiscBurner
 				// starts, so a second click cannot start another erase.
 				SetControlsEnabled(false);
 				DiscBurnerApi.InputParams.InputParamsToErase inputParamsToErase = new DiscBurnerApi.InputParams.InputParamsToErase();
-				inputParamsToErase.ClientName = StringTable.vNk0cDdWGr(3356);
+				inputParamsToErase.ClientName = StringTable.Get(3356);
 				inputParamsToErase.ExclusiveAccess = true;
 				inputParamsToErase.RepairUnrecognizedRwMedia = false;
 				// This always asks for a full erase and never tries to repair unrecognized
 				// rewritable media.
 				inputParamsToErase.FullErase = true;
-				inputParamsToErase.EjectMedia = this.GetProvider().Get(StringTable.vNk0cDdWGr(3386), true);
+				inputParamsToErase.EjectMedia = this.GetProvider().Get(StringTable.Get(3386), true);
 				this.xKyOBt6tgL.HideAndClear();
 				PrepareWorker();
 				// The recorder index falls back to 0 when no value is stored. The closing button
@@ -42,7 +41,7 @@ namespace FreeDiscBurner
 				this.xKyOBt6tgL.EnableBtnClose(false);
 				if (Main.Log.IsInfoEnabled)
 				{
-					Main.Log.Info(StringTable.vNk0cDdWGr(3424));
+					Main.Log.Info(StringTable.Get(3424));
 				}
 				return;
 			}
@@ -51,7 +50,7 @@ namespace FreeDiscBurner
 				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
 				if (Main.Log.IsInfoEnabled)
 				{
-					Main.Log.Info(StringTable.vNk0cDdWGr(3204));
+					Main.Log.Info(StringTable.Get(3204));
 				}
 			}
 			else
@@ -59,7 +58,7 @@ namespace FreeDiscBurner
 				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
 				if (Main.Log.IsInfoEnabled)
 				{
-					Main.Log.Info(StringTable.vNk0cDdWGr(3278));
+					Main.Log.Info(StringTable.Get(3278));
 				}
 			}
 			// Controls are re-enabled only on the paths that did not start an erase.
@@ -79,11 +78,11 @@ namespace FreeDiscBurner
 			// MB is 1.5 GB.
 			if (sizeOnDiscGb > 1d)
 			{
-				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3468), sizeOnDiscGb.ToString(StringTable.vNk0cDdWGr(3474)), StringTable.vNk0cDdWGr(3482));
+				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3468), sizeOnDiscGb.ToString(StringTable.Get(3474)), StringTable.Get(3482));
 			}
 			else
 			{
-				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3494), sizeOnDiscMb.ToString(StringTable.vNk0cDdWGr(3500)), StringTable.vNk0cDdWGr(3508));
+				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3494), sizeOnDiscMb.ToString(StringTable.Get(3500)), StringTable.Get(3508));
 			}
 			string tempDirectory = this.GetProvider().getString(Main.PN.TempDirectory.ToString());
 			DriveInfo driveInfo = new DriveInfo((string)mHTXKqhe9j7mnTO0n7n(tempDirectory));
@@ -93,11 +92,11 @@ namespace FreeDiscBurner
 			string freeSpaceText;
 			if (freeSpaceGb > 1d)
 			{
-				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3520), freeSpaceGb.ToString(StringTable.vNk0cDdWGr(3526)), StringTable.vNk0cDdWGr(3534));
+				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3520), freeSpaceGb.ToString(StringTable.Get(3526)), StringTable.Get(3534));
 			}
 			else
 			{
-				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.vNk0cDdWGr(3546), freeSpaceMb.ToString(StringTable.vNk0cDdWGr(3552)), StringTable.vNk0cDdWGr(3560));
+				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3546), freeSpaceMb.ToString(StringTable.Get(3552)), StringTable.Get(3560));
 			}
 			// The check compares raw byte counts, not the rounded text, so an exact match still
 			// passes.
@@ -107,13 +106,13 @@ namespace FreeDiscBurner
 			}
 			string[] message = new string[9];
 			message[0] = BurnUtils.StringResources.NotEnoughFreeSpace;
-			message[1] = StringTable.vNk0cDdWGr(3572);
+			message[1] = StringTable.Get(3572);
 			message[2] = BurnUtils.StringResources.FreeSpace;
 			message[3] = freeSpaceText;
-			message[4] = StringTable.vNk0cDdWGr(3580);
+			message[4] = StringTable.Get(3580);
 			message[5] = BurnUtils.StringResources.RequiredSpace;
 			message[6] = requiredSpaceText;
-			message[7] = StringTable.vNk0cDdWGr(3586);
+			message[7] = StringTable.Get(3586);
 			message[8] = BurnUtils.StringResources.ClearPlace;
 			// A Yes answer lets the burn go on even though the temp drive looks too small. Only No
 			// stops it and re-enables the controls.
@@ -123,7 +122,7 @@ namespace FreeDiscBurner
 			}
 			if (Main.Log.IsInfoEnabled)
 			{
-				Main.Log.Info(StringTable.vNk0cDdWGr(3594));
+				Main.Log.Info(StringTable.Get(3594));
 			}
 			UpdateBurnActions(false);
 			return false;
@@ -133,7 +132,7 @@ namespace FreeDiscBurner
 		{
 			if (Main.Log.IsInfoEnabled)
 			{
-				Main.Log.Info(StringTable.vNk0cDdWGr(3664));
+				Main.Log.Info(StringTable.Get(3664));
 			}
 			// Validation goes on only if the disc state allows a data write, an ISO write, or an
 			// ISO write after erasing.
@@ -144,7 +143,7 @@ namespace FreeDiscBurner
 					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
 					{
-						Main.Log.Info(StringTable.vNk0cDdWGr(3698));
+						Main.Log.Info(StringTable.Get(3698));
 					}
 				}
 				else
@@ -152,7 +151,7 @@ namespace FreeDiscBurner
 					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
 					{
-						Main.Log.Info(StringTable.vNk0cDdWGr(3746));
+						Main.Log.Info(StringTable.Get(3746));
 					}
 				}
 				return false;
@@ -169,7 +168,7 @@ namespace FreeDiscBurner
 					imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
 					{
-						Main.Log.Info(StringTable.vNk0cDdWGr(3820));
+						Main.Log.Info(StringTable.Get(3820));
 					}
 					return false;
 				}
@@ -178,7 +177,7 @@ namespace FreeDiscBurner
 					imcACDh32L8BMSKlSHC(n6u8hhhYeFu7P3kEf50(), o3yRJ0hGN8s2L72D0Ah());
 					if (Main.Log.IsInfoEnabled)
 					{
-						Main.Log.Info(StringTable.vNk0cDdWGr(3886));
+						Main.Log.Info(StringTable.Get(3886));
 					}
 					return false;
 				}
@@ -202,7 +201,7 @@ namespace FreeDiscBurner
 			}
 			if (Main.Log.IsInfoEnabled)
 			{
-				Main.Log.Info(StringTable.vNk0cDdWGr(3936));
+				Main.Log.Info(StringTable.Get(3936));
 			}
 			imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), e3cwG7hBqaj6vGQMZVH());
 			return false;
@@ -212,10 +211,10 @@ namespace FreeDiscBurner
 		{
 			if (Main.Log.IsInfoEnabled)
 			{
-				Main.Log.Info(StringTable.vNk0cDdWGr(4002));
+				Main.Log.Info(StringTable.Get(4002));
 			}
 			DiscBurnerApi.InputParams.InputParamsToBurnFiles inputParamsToBurnFiles = new DiscBurnerApi.InputParams.InputParamsToBurnFiles();
-			inputParamsToBurnFiles.ClientName = StringTable.vNk0cDdWGr(4054);
+			inputParamsToBurnFiles.ClientName = StringTable.Get(4054);
 			inputParamsToBurnFiles.ExclusiveAccess = true;
 			inputParamsToBurnFiles.EjectMedia = this.GetProvider().getBool(Main.PN.Eject.ToString());
 			inputParamsToBurnFiles.VerificationLevel = DiscBurnerApi.Defs.BurnVerificationType.None;
@@ -249,13 +248,13 @@ namespace FreeDiscBurner
 			if (this.TDXO9pmJ5E.GetRootItemCount() == 2)
 			{
 				closeMedia = (this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.vNk0cDdWGr(4084))
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4084))
 						&& this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.vNk0cDdWGr(4104)))
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4104)))
 					|| (this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.vNk0cDdWGr(4124))
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4124))
 						&& this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.vNk0cDdWGr(4144)));
+						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4144)));
 			}
 			if (closeMedia)
 			{

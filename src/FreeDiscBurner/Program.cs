@@ -169,7 +169,7 @@ namespace FreeDiscBurner
         internal static int GetBurnerInfoCount(
           object e
         ) =>
-                ((List<b.DeviceBurnInfo>)e)
+                ((List<DeviceScan.DeviceBurnInfo>)e)
               .Count;
 
         internal static object GetWantSolutionText() =>
