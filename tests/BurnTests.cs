@@ -108,7 +108,7 @@ namespace DiscBurner.Tests
                 h.Start();
                 h.Drop(h.MakeFile("big.bin", 16 << 20));
                 h.Click("_burnerForm_BtnStartClick");
-                Form progress = h.Get<Form>("xKyOBt6tgL");
+                Form progress = h.Get<Form>("progressForm");
                 h.WaitFor(() => progress.Controls.OfType<ProgressBar>().Single().Value > 0);
                 progress.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Cancel").PerformClick();
                 h.WaitForJob();
@@ -139,7 +139,7 @@ namespace DiscBurner.Tests
                 h.Recorders.SelectedIndex = 1;
                 h.Click("_burnerForm_BtnStartClick");
                 Assert.Equal(3, h.Messages.Count);
-                Assert.False(h.Get<Form>("xKyOBt6tgL").Visible);
+                Assert.False(h.Get<Form>("progressForm").Visible);
             });
         }
 
@@ -179,11 +179,11 @@ namespace DiscBurner.Tests
                 h.Click("_burnerForm_BtnStartClick");
                 h.WaitForJob();
                 Assert.Equal(new[] { "The drive is busy." }, h.ProgressLines);
-                ListView lines = h.Get<Form>("xKyOBt6tgL").Controls.OfType<ListView>().Single();
+                ListView lines = h.Get<Form>("progressForm").Controls.OfType<ListView>().Single();
                 Assert.Equal(Color.Red, lines.Items[0].ForeColor);
 
                 // A job that fails outside the drive, here on a recorder that the last scan did not list.
-                h.Get<BurnController>("TtFOwoHcIX").StartBurn(new BurnRequest { BurnerIndex = 1, BurnFiles = true });
+                h.Get<BurnController>("burnController").StartBurn(new BurnRequest { BurnerIndex = 1, BurnFiles = true });
                 h.WaitFor(() => lines.Items.Count == 2);
                 Assert.Equal(Color.Red, lines.Items[1].ForeColor);
             });

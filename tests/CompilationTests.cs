@@ -33,7 +33,7 @@ namespace DiscBurner.Tests
                 h.Form.GetProvider().set("OutputFolder", Path.GetDirectoryName(file));
                 h.Click("AddFolder_Click");
                 Assert.Equal(new[] { "music" }, h.Rows);
-                Assert.Equal(4096, h.Get<AlnoZa.DiscBurnerApi.MediaItem.MediaFileLayout>("TDXO9pmJ5E").GetSizeOnDisc());
+                Assert.Equal(4096, h.Get<AlnoZa.DiscBurnerApi.MediaItem.MediaFileLayout>("compilationLayout").GetSizeOnDisc());
             });
         }
 
@@ -118,7 +118,7 @@ namespace DiscBurner.Tests
                 h.Select("b.txt");
                 h.Click("RemoveButton_Click");
                 Assert.Equal(new[] { "a.txt", "c.txt" }, h.Rows);
-                Assert.Equal(2, h.Get<AlnoZa.DiscBurnerApi.MediaItem.MediaFileLayout>("TDXO9pmJ5E").GetRootItemCount());
+                Assert.Equal(2, h.Get<AlnoZa.DiscBurnerApi.MediaItem.MediaFileLayout>("compilationLayout").GetRootItemCount());
 
                 h.Click("OnSelectAll");
                 h.Call("OnKeyPress", h.List, new KeyPressEventArgs('.'));
@@ -143,7 +143,7 @@ namespace DiscBurner.Tests
                 Assert.Equal(new[] { "Files that are already on the disc cannot be removed.", "Files that are already on the disc cannot be removed." }, h.Messages);
 
                 h.Call("OnContextMenuOpening", h.List, new System.ComponentModel.CancelEventArgs());
-                Assert.False(h.Get<ToolStripItem>("tfI0YjKoLj").Visible);
+                Assert.False(h.Get<ToolStripItem>("removeMenuItem").Visible);
             });
         }
 
@@ -159,21 +159,21 @@ namespace DiscBurner.Tests
                 h.Answers.Enqueue(image);
                 h.Click("OpenImageFile_Click");
                 Assert.Equal(new[] { "disc.iso" }, h.Rows);
-                Assert.False(h.Get<Button>("Ekm0G7NAme").Enabled);
+                Assert.False(h.Get<Button>("btnAddFiles").Enabled);
                 Assert.False(h.List.AllowDrop);
 
                 h.Select("disc.iso");
                 h.Click("RemoveButton_Click");
                 Assert.Empty(h.Rows);
-                Assert.Equal("", h.Get<string>("d8Q0IKQ8VF"));
+                Assert.Equal("", h.Get<string>("imagePath"));
                 Assert.True(h.List.AllowDrop);
-                Assert.True(h.Get<ToolStripMenuItem>("Wah0aPkKXa").Enabled);
+                Assert.True(h.Get<ToolStripMenuItem>("addFilesMenuItem").Enabled);
 
                 h.Answers.Enqueue(image);
                 h.Click("OpenImageFile_Click");
                 h.Click("RemoveAllButton_Click");
                 Assert.True(h.List.AllowDrop);
-                Assert.True(h.Get<ToolStripMenuItem>("Wah0aPkKXa").Enabled);
+                Assert.True(h.Get<ToolStripMenuItem>("addFilesMenuItem").Enabled);
             });
         }
     }

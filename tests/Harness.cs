@@ -111,7 +111,7 @@ namespace DiscBurner.Tests
             // The dialogs open in the folder used last.
             Form.GetProvider().set("OutputFolder", Directory.CreateDirectory(Path.Combine(Root, "src")).FullName);
             Form.Show();
-            WaitFor(() => !Get<bool>("NJS0rtd0wy"));
+            WaitFor(() => !Get<bool>("isScanning"));
         }
 
         public T Get<T>(string field) => (T)typeof(Main).GetField(field, Private).GetValue(Form);
@@ -123,15 +123,15 @@ namespace DiscBurner.Tests
 
         public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
 
-        public ListView List => Get<ListView>("h0x0vZma1l");
+        public ListView List => Get<ListView>("contentList");
 
         public string[] Rows => List.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
 
-        public ComboBox Recorders => Get<ComboBox>("wxm0jwKBAt");
+        public ComboBox Recorders => Get<ComboBox>("cmbRecorders");
 
-        public AlnoZa.BurnUtils.BurnAction[] Actions => Get<List<AlnoZa.BurnUtils.BurnAction>>("XteOzfcMkD").ToArray();
+        public AlnoZa.BurnUtils.BurnAction[] Actions => Get<List<AlnoZa.BurnUtils.BurnAction>>("burnActions").ToArray();
 
-        public string[] ProgressLines => Get<Form>("xKyOBt6tgL").Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+        public string[] ProgressLines => Get<Form>("progressForm").Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
 
         public void Select(params string[] rows)
         {
@@ -153,7 +153,7 @@ namespace DiscBurner.Tests
                 if (failure != null)
                     ExceptionDispatchInfo.Capture(failure).Throw();
                 if (DateTime.Now > end)
-                    throw new TimeoutException("working=" + typeof(Main).Assembly.GetType("DiscBurning.BurnController").GetMethod("IsWorking").Invoke(Get<object>("TtFOwoHcIX"), null) + " recorders=" + Recorders.Items.Count + " cwd=" + Environment.CurrentDirectory + " sc=" + SynchronizationContext.Current);
+                    throw new TimeoutException("working=" + typeof(Main).Assembly.GetType("DiscBurning.BurnController").GetMethod("IsWorking").Invoke(Get<object>("burnController"), null) + " recorders=" + Recorders.Items.Count + " cwd=" + Environment.CurrentDirectory + " sc=" + SynchronizationContext.Current);
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
@@ -162,7 +162,7 @@ namespace DiscBurner.Tests
         /// <summary>
         /// Waits for the end of a burn or erase job and the drive scan that follows it.
         /// </summary>
-        public void WaitForJob() => WaitFor(() => Get<Control>("rBw0yWmGKI").Enabled && !Get<bool>("NJS0rtd0wy"));
+        public void WaitForJob() => WaitFor(() => Get<Control>("btnBurn").Enabled && !Get<bool>("isScanning"));
 
         void AnswerDialogs()
         {

@@ -48,7 +48,7 @@ namespace DiscBurner.Tests
                 Assert.Equal(new[] { "D/c: (no disc)", "E/c: (burner busy)", "F/c: CD-R (700 MB)", "G/c: CD-RW (700 MB)", "H/c: Unknown (4.4 GB) (probably bad)" },
                     h.Recorders.Items.Cast<object>().Select(i => i.ToString()));
                 Assert.Equal(new[] { NoDisc }, h.Actions);
-                Label status = h.Get<Label>("p5F0Lttbe0");
+                Label status = h.Get<Label>("statusLabel");
 
                 h.Recorders.SelectedIndex = 1;
                 Assert.Equal(new[] { None }, h.Actions);

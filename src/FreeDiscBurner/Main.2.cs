@@ -36,7 +36,7 @@ namespace FreeDiscBurner
 
             // Which branch runs depends on both the allowed actions and whether an image path is
             // set: an empty path means a data-file burn, a non-empty one an ISO burn.
-            if (XteOzfcMkD.Contains(BurnAction.WriteData) && d8Q0IKQ8VF == "")
+            if (burnActions.Contains(BurnAction.WriteData) && imagePath == "")
             {
                 #region Запись данных на диск
                 if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Write data");
@@ -52,33 +52,33 @@ namespace FreeDiscBurner
                 // Controls stay disabled and the progress window cannot be closed while the worker
                 // runs.
                 SetControlsEnabled(false);
-                xKyOBt6tgL.HideAndClear();
+                progressForm.HideAndClear();
                 PrepareWorker();
-                TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnFiles = true, FilesParams = GetInputParamsToBurnFiles() });
-                xKyOBt6tgL.ShowProgressForm(string.Empty, false);
-                xKyOBt6tgL.EnableBtnClose(false);
+                burnController.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnFiles = true, FilesParams = GetInputParamsToBurnFiles() });
+                progressForm.ShowProgressForm(string.Empty, false);
+                progressForm.EnableBtnClose(false);
                 return;
                 #endregion
             }
 
-            if (XteOzfcMkD.Contains(BurnAction.WriteIso) && d8Q0IKQ8VF != "")
+            if (burnActions.Contains(BurnAction.WriteIso) && imagePath != "")
             {
                 #region Запись ISO образа на диск
                 if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Write ISO image");
 
                 SetControlsEnabled(false);
-                xKyOBt6tgL.HideAndClear();
+                progressForm.HideAndClear();
                 PrepareWorker();
-                TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnIso = true, IsoParams = WriteIsoInputParams() });
-                xKyOBt6tgL.ShowProgressForm(string.Empty, false);
-                xKyOBt6tgL.EnableBtnClose(false);
+                burnController.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), BurnIso = true, IsoParams = WriteIsoInputParams() });
+                progressForm.ShowProgressForm(string.Empty, false);
+                progressForm.EnableBtnClose(false);
                 return;
                 #endregion
             }
 
             // Reached only when neither direct write applies. The disc holds data, so the user
             // must agree before an erase-then-write task is started.
-            if (XteOzfcMkD.Contains(BurnAction.NeedEraseBeforeWriteIso) && d8Q0IKQ8VF != "")
+            if (burnActions.Contains(BurnAction.NeedEraseBeforeWriteIso) && imagePath != "")
             {
                 #region Очистка диска и запись ISO образа
                 if (Log.IsInfoEnabled) Log.Info("[_burnerForm_BtnStartClick] Show ask dialog");
@@ -90,13 +90,13 @@ namespace FreeDiscBurner
 
                     // Очистка перед записью
                     SetControlsEnabled(false);
-                    xKyOBt6tgL.HideAndClear();
+                    progressForm.HideAndClear();
                     PrepareWorker();
                     // One task carries both the erase and the ISO parameters, so the erase and the
                     // write run in sequence under a single progress window.
-                    TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = EraseInputParams(), BurnIso = true, IsoParams = WriteIsoInputParams() });
-                    xKyOBt6tgL.ShowProgressForm(string.Empty, false);
-                    xKyOBt6tgL.EnableBtnClose(false);
+                    burnController.StartBurn(new BurnRequest { BurnerIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = EraseInputParams(), BurnIso = true, IsoParams = WriteIsoInputParams() });
+                    progressForm.ShowProgressForm(string.Empty, false);
+                    progressForm.EnableBtnClose(false);
                     return;
                 }
 
@@ -116,22 +116,22 @@ namespace FreeDiscBurner
         /// <param name="e"></param>
         private void _burnerForm_BtnOpenFolderClick(object sender, System.EventArgs e)
         {
-            VoP0C5wpPc = new OpenFileDialog();
-            VoP0C5wpPc.FilterIndex = 8;
-            VoP0C5wpPc.Multiselect = true;
-            VoP0C5wpPc.RestoreDirectory = true;
+            openFileDialog = new OpenFileDialog();
+            openFileDialog.FilterIndex = 8;
+            openFileDialog.Multiselect = true;
+            openFileDialog.RestoreDirectory = true;
 
             string folderPath = GetProvider().Get(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), "");
 
-            VoP0C5wpPc.InitialDirectory = folderPath;
+            openFileDialog.InitialDirectory = folderPath;
 
-            if (VoP0C5wpPc.ShowDialog() == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                foreach (string selname in VoP0C5wpPc.FileNames)
+                foreach (string selname in openFileDialog.FileNames)
                     AddPath(selname);
 
                 // The folder of the first selected file is stored as the next initial directory.
-                GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), Path.GetDirectoryName(VoP0C5wpPc.FileName));
+                GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), Path.GetDirectoryName(openFileDialog.FileName));
             }
 
             // The list is refreshed even when the dialog is cancelled.
@@ -148,7 +148,7 @@ namespace FreeDiscBurner
 
             // The recorder index is saved at once because every burn task reads it back from the
             // provider.
-            GetProvider().set(PN.RecorderIndex.ToString(), wxm0jwKBAt.SelectedIndex);
+            GetProvider().set(PN.RecorderIndex.ToString(), cmbRecorders.SelectedIndex);
 
             UpdateBurnActions(true);
 
@@ -168,7 +168,7 @@ namespace FreeDiscBurner
             #region InputParamsToBurnIso r;
 
             InputParamsToBurnIso r = new InputParamsToBurnIso();
-            r.FilePath = d8Q0IKQ8VF;
+            r.FilePath = imagePath;
             r.EjectMedia = GetProvider().getBool(PN.Eject.ToString());
             // The disc is closed and multisession is off, so no further sessions can be added
             // after this burn.
@@ -178,7 +178,7 @@ namespace FreeDiscBurner
             r.VolumeName = String.IsNullOrEmpty(GetProvider().getString(PN.DiscTitle.ToString())) ? DefaultVolumeName() : GetProvider().getString(PN.DiscTitle.ToString());
             r.VerificationLevel = BurnVerificationType.None;
             r.DiscWriteSpeed = GetProvider().getInt(PN.SpeedIndex.ToString());
-            r.MaxWaitToFinishSeconds = WJIOJT2lue;
+            r.MaxWaitToFinishSeconds = MaxWaitToFinishSeconds;
             r.ClientName = "freediscburner";
             r.ContinueMultiSession = false;
             #endregion // InputParamsToBurnIso
@@ -243,16 +243,16 @@ namespace FreeDiscBurner
 
             // If the chosen folder cannot be created, the stash folder is used, but only when it
             // already exists; otherwise the burn is refused.
-            if (!FileUtils.CreateDirectoryWithAlternate(tmpDir, JZmOp6R186.GetTempDirectoryForStashFiles()))
+            if (!FileUtils.CreateDirectoryWithAlternate(tmpDir, burnerManager.GetTempDirectoryForStashFiles()))
             {
-                if (!Directory.Exists(JZmOp6R186.GetTempDirectoryForStashFiles()))
+                if (!Directory.Exists(burnerManager.GetTempDirectoryForStashFiles()))
                 {
                     MessageBox.Show("Cannot create the temporary folder.");
                     if (Log.IsErrorEnabled) Log.Error("Error cant init temp folder" + tmpDir);
                     return false;
                 }
 
-                tmpDir = JZmOp6R186.GetTempDirectoryForStashFiles();
+                tmpDir = burnerManager.GetTempDirectoryForStashFiles();
             }
 
             // The resolved folder is written back, so the next call starts from it and no longer

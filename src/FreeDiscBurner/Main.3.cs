@@ -17,28 +17,28 @@ namespace FreeDiscBurner
     {
         void AddFolder_Click(object sender, EventArgs e)
         {
-            HU80oATcKY.SelectedPath = GetProvider().Get(Defs.PN.OutputFolder.ToString(), "");
+            folderBrowserDialog.SelectedPath = GetProvider().Get(Defs.PN.OutputFolder.ToString(), "");
             UpdateControls();
 
-            if (HU80oATcKY.ShowDialog() == DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 // The progress indicator is shown and the status text repainted before AddPath,
                 // which runs on the UI thread, so they appear while a large folder is being added.
-                Ks70T0lqxb.Visible = true;
-                nhp0ArXWum.Visible = false;
-                nhp0ArXWum.Refresh();
-                Ks70T0lqxb.Refresh();
-                p5F0Lttbe0.Text = StringResources.AddingFolder;
-                p5F0Lttbe0.Refresh();
+                busyProgressBar.Visible = true;
+                hintLabel.Visible = false;
+                hintLabel.Refresh();
+                busyProgressBar.Refresh();
+                statusLabel.Text = StringResources.AddingFolder;
+                statusLabel.Refresh();
 
-                AddPath(HU80oATcKY.SelectedPath);
+                AddPath(folderBrowserDialog.SelectedPath);
                 // The chosen folder is saved only when the dialog is confirmed; the status text
                 // and content refresh run either way.
-                GetProvider().set(Defs.PN.OutputFolder.ToString(), HU80oATcKY.SelectedPath);
+                GetProvider().set(Defs.PN.OutputFolder.ToString(), folderBrowserDialog.SelectedPath);
             }
 
-            Ks70T0lqxb.Visible = false;
-            p5F0Lttbe0.Text = AlnoZa.BurnUtils.StringResources.PleaseInsertDisc;
+            busyProgressBar.Visible = false;
+            statusLabel.Text = AlnoZa.BurnUtils.StringResources.PleaseInsertDisc;
             RefreshContent();
         }
 
@@ -61,34 +61,34 @@ namespace FreeDiscBurner
             // The compilation is cleared before the image is listed, so the list shows only the
             // chosen image file.
             ResetFolderHistory();
-            TDXO9pmJ5E.DelAll();
+            compilationLayout.DelAll();
             RefreshContent();
-            d8Q0IKQ8VF = dialog.FileName;
+            imagePath = dialog.FileName;
 
-            FileInfo info = new FileInfo(d8Q0IKQ8VF);
+            FileInfo info = new FileInfo(imagePath);
             DateTime modified = info.LastWriteTime;
             string date = modified.ToString();
             double length = info.Length;
             string size = Functions.ConvertBytesToStringWithSpace(length);
 
-            ListViewItem item = h0x0vZma1l.Items.Add(info.Name);
-            item.ImageIndex = GetIconIndex(d8Q0IKQ8VF);
-            string type = GetFileType(d8Q0IKQ8VF);
+            ListViewItem item = contentList.Items.Add(info.Name);
+            item.ImageIndex = GetIconIndex(imagePath);
+            string type = GetFileType(imagePath);
             item.SubItems.Add(date);
             item.SubItems.Add(type);
             item.SubItems.Add(size);
 
             UpdateControls();
-            Ekm0G7NAme.Enabled = false;
-            eOW0Wabnmf.Enabled = false;
-            UWM0fWi4eE.Enabled = false;
-            tfI0YjKoLj.Enabled = true;
-            MHm0UgN8B3.Enabled = true;
+            btnAddFiles.Enabled = false;
+            btnAddFolder.Enabled = false;
+            btnOpenImage.Enabled = false;
+            removeMenuItem.Enabled = true;
+            removeAllMenuItem.Enabled = true;
             // While an image is loaded, adding more content is blocked: these controls are
             // disabled and drops onto the list are refused.
-            Wah0aPkKXa.Enabled = false;
-            RB701xqodN.Enabled = false;
-            h0x0vZma1l.AllowDrop = false;
+            addFilesMenuItem.Enabled = false;
+            openMenuItem.Enabled = false;
+            contentList.AllowDrop = false;
 
             // Picking an image file sets the finalize and shut-down options, so the burn that
             // follows finalizes the disc and powers the machine off.
@@ -100,7 +100,7 @@ namespace FreeDiscBurner
         {
             int iconIndex = GetIconIndex("");
             MyFolderItem root = new MyFolderItem("", "", iconIndex, 0);
-            rypOiHL1T9.Push(root);
+            folderStack.Push(root);
         }
 
         /// <summary>
@@ -109,17 +109,17 @@ namespace FreeDiscBurner
         /// </summary>
         void FolderUp_Click(object sender, EventArgs e)
         {
-            if (rypOiHL1T9.Count == 0)
+            if (folderStack.Count == 0)
                 return;
 
-            rypOiHL1T9.Pop();
+            folderStack.Pop();
             ScanPath(GetCurrentFolder());
         }
 
         string GetCurrentFolder()
         {
-            if (rypOiHL1T9.Count != 0)
-                return ((MyFolderItem)rypOiHL1T9.Peek()).data;
+            if (folderStack.Count != 0)
+                return ((MyFolderItem)folderStack.Peek()).data;
             return "";
         }
 
@@ -129,10 +129,10 @@ namespace FreeDiscBurner
         /// </summary>
         void ResetFolderHistory()
         {
-            int count = rypOiHL1T9.Count;
+            int count = folderStack.Count;
             // Bound is count - 1, so for count 4 three pops run and one entry stays.
             for (int i = 0; i < count - 1; i++)
-                rypOiHL1T9.Pop();
+                folderStack.Pop();
         }
 
         /// <summary>
@@ -145,16 +145,16 @@ namespace FreeDiscBurner
             {
                 if (File.Exists(path))
                 {
-                    IMediaItem fileItem = TDXO9pmJ5E.SearchAnyItem(TDXO9pmJ5E.AddFile(path));
+                    IMediaItem fileItem = compilationLayout.SearchAnyItem(compilationLayout.AddFile(path));
                     ApplyDisplayNames(fileItem);
                 }
                 else if (Directory.Exists(path))
                 {
-                    IMediaItem folderItem = TDXO9pmJ5E.SearchAnyItem(TDXO9pmJ5E.AddDirectory(path));
+                    IMediaItem folderItem = compilationLayout.SearchAnyItem(compilationLayout.AddDirectory(path));
                     ApplyDisplayNames(folderItem);
                 }
 
-                h0x0vZma1l.Refresh();
+                contentList.Refresh();
             }
             catch (Exception ex)
             {
@@ -183,7 +183,7 @@ namespace FreeDiscBurner
             ScanPath(GetCurrentFolder());
             UpdateControls();
             // The control enabled here stays disabled while the compilation has no root items.
-            MHm0UgN8B3.Enabled = TDXO9pmJ5E.GetRootItemCount() != 0;
+            removeAllMenuItem.Enabled = compilationLayout.GetRootItemCount() != 0;
         }
 
         /// <summary>
@@ -192,36 +192,36 @@ namespace FreeDiscBurner
         /// </summary>
         void ContentList_ColumnClick(object sender, ColumnClickEventArgs e)
         {
-            if (e.Column == tFtO2srj2N.SortColumn)
+            if (e.Column == columnSorter.SortColumn)
             {
-                tFtO2srj2N.Order = tFtO2srj2N.Order == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+                columnSorter.Order = columnSorter.Order == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
             }
             else
             {
-                tFtO2srj2N.SortColumn = e.Column;
-                tFtO2srj2N.Order = SortOrder.Ascending;
+                columnSorter.SortColumn = e.Column;
+                columnSorter.Order = SortOrder.Ascending;
             }
 
-            h0x0vZma1l.Sort();
+            contentList.Sort();
         }
 
         void ContentList_DoubleClick(object sender, EventArgs e)
         {
-            if (h0x0vZma1l.SelectedItems.Count != 1)
+            if (contentList.SelectedItems.Count != 1)
                 return;
 
             if (GetCurrentFolder() != "")
             {
-                Ekm0G7NAme.Enabled = true;
-                eOW0Wabnmf.Enabled = true;
+                btnAddFiles.Enabled = true;
+                btnAddFolder.Enabled = true;
             }
             else
             {
-                Ekm0G7NAme.Enabled = false;
-                eOW0Wabnmf.Enabled = false;
+                btnAddFiles.Enabled = false;
+                btnAddFolder.Enabled = false;
             }
 
-            ListViewItem selected = h0x0vZma1l.SelectedItems[0];
+            ListViewItem selected = contentList.SelectedItems[0];
 
             // A row with no tag and the text ".." is the parent-folder entry; double-clicking it acts
             // like the folder-up button.
@@ -235,7 +235,7 @@ namespace FreeDiscBurner
             if (selected.Tag == null || selected.ForeColor != Color.Black)
                 return;
 
-            IMediaItem mediaItem = TDXO9pmJ5E.SearchAnyItem(((IMediaItem)selected.Tag).Path, true);
+            IMediaItem mediaItem = compilationLayout.SearchAnyItem(((IMediaItem)selected.Tag).Path, true);
             if (mediaItem == null || !mediaItem.IsDirectory)
                 return;
 
@@ -243,8 +243,8 @@ namespace FreeDiscBurner
             int iconIndex = GetIconIndex("");
             // The new stack entry records the current depth, which is the stack count before the
             // push.
-            MyFolderItem folder = new MyFolderItem(selected.Text, path, iconIndex, rypOiHL1T9.Count);
-            rypOiHL1T9.Push(folder);
+            MyFolderItem folder = new MyFolderItem(selected.Text, path, iconIndex, folderStack.Count);
+            folderStack.Push(folder);
             ScanPath(path);
         }
 
@@ -258,11 +258,11 @@ namespace FreeDiscBurner
             for (int i = 0; i < files.Length; i++)
                 AddPath(files[i]);
 
-            rBw0yWmGKI.Enabled = true;
+            btnBurn.Enabled = true;
             RefreshContent();
 
-            if (h0x0vZma1l.Items.Count != 0)
-                UWM0fWi4eE.Enabled = false;
+            if (contentList.Items.Count != 0)
+                btnOpenImage.Enabled = false;
         }
 
         void ContentList_DragEnter(object sender, DragEventArgs e)

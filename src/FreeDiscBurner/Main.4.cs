@@ -19,13 +19,13 @@ namespace FreeDiscBurner
             {
                 if (GetCurrentFolder() == "")
                 {
-                    Ekm0G7NAme.Enabled = false;
-                    eOW0Wabnmf.Enabled = false;
+                    btnAddFiles.Enabled = false;
+                    btnAddFolder.Enabled = false;
                 }
                 else
                 {
-                    Ekm0G7NAme.Enabled = true;
-                    eOW0Wabnmf.Enabled = true;
+                    btnAddFiles.Enabled = true;
+                    btnAddFolder.Enabled = true;
                 }
                 FolderUp_Click(this, null);
             }
@@ -41,7 +41,7 @@ namespace FreeDiscBurner
                 {
                     // If the selection covers every row, the whole list is cleared instead of
                     // removing the selected items one by one.
-                    if (h0x0vZma1l.SelectedIndices.Count != h0x0vZma1l.Items.Count)
+                    if (contentList.SelectedIndices.Count != contentList.Items.Count)
                     {
                         RemoveButton_Click(this, null);
                         return;
@@ -54,20 +54,20 @@ namespace FreeDiscBurner
         private void OnContextMenuOpening(object e, CancelEventArgs o)
         {
             var flag = false;
-            MHm0UgN8B3.Visible = !(h0x0vZma1l.Items.Count == 0);
-            if (h0x0vZma1l.SelectedIndices.Count == 0)
+            removeAllMenuItem.Visible = !(contentList.Items.Count == 0);
+            if (contentList.SelectedIndices.Count == 0)
             {
                 return;
             }
             // When inside a folder, row 0 is the parent-folder row, so its item options are hidden
             // and the gray check is skipped.
-            if (h0x0vZma1l.SelectedIndices[0] == 0 && GetCurrentFolder() != "")
+            if (contentList.SelectedIndices[0] == 0 && GetCurrentFolder() != "")
             {
-                tfI0YjKoLj.Visible = false;
-                RB701xqodN.Visible = false;
+                removeMenuItem.Visible = false;
+                openMenuItem.Visible = false;
                 return;
             }
-            foreach (ListViewItem item in h0x0vZma1l.SelectedItems)
+            foreach (ListViewItem item in contentList.SelectedItems)
             {
                 // Gray rows are treated as protected; one gray row in the selection hides both
                 // options.
@@ -77,23 +77,23 @@ namespace FreeDiscBurner
                     break;
                 }
             }
-            tfI0YjKoLj.Visible = !flag;
+            removeMenuItem.Visible = !flag;
             // This option is offered only for a single selected, non-gray row.
-            RB701xqodN.Visible = !flag && h0x0vZma1l.SelectedIndices.Count == 1;
+            openMenuItem.Visible = !flag && contentList.SelectedIndices.Count == 1;
         }
 
         private void RemoveButton_Click(object e, EventArgs o)
         {
-            if (h0x0vZma1l.SelectedIndices.Count == 0)
+            if (contentList.SelectedIndices.Count == 0)
             {
                 return;
             }
-            h0x0vZma1l.Focus();
+            contentList.Focus();
 
             // Removal is refused as a whole if any selected row is gray; no partial delete
             // happens.
             var hasLocked = false;
-            foreach (ListViewItem current in h0x0vZma1l.SelectedItems)
+            foreach (ListViewItem current in contentList.SelectedItems)
             {
                 if (current.ForeColor == SystemColors.GrayText)
                 {
@@ -107,43 +107,43 @@ namespace FreeDiscBurner
                 return;
             }
 
-            if (d8Q0IKQ8VF == "")
+            if (imagePath == "")
             {
-                var index = h0x0vZma1l.SelectedIndices[0];
-                foreach (ListViewItem current in h0x0vZma1l.SelectedItems)
+                var index = contentList.SelectedIndices[0];
+                foreach (ListViewItem current in contentList.SelectedItems)
                 {
                     // Rows without a Tag have no media item behind them and are skipped.
                     if (current.Tag == null)
                     {
                         continue;
                     }
-                    TDXO9pmJ5E.DelAnyItem((MediaItem.IMediaItem) current.Tag);
+                    compilationLayout.DelAnyItem((MediaItem.IMediaItem) current.Tag);
                 }
                 RefreshContent();
                 // In the refreshed list, start from the first selected position and step past gray
                 // rows so focus lands on the first non-gray row at or after it. Example: rows 2 and
                 // 3 are removed and row 4 is gray, so focus goes to row 5 if it exists; if none is
                 // left, nothing is focused.
-                while (index < h0x0vZma1l.Items.Count && h0x0vZma1l.Items[index].ForeColor == SystemColors.GrayText)
+                while (index < contentList.Items.Count && contentList.Items[index].ForeColor == SystemColors.GrayText)
                 {
                     index++;
                 }
-                if (index < h0x0vZma1l.Items.Count)
+                if (index < contentList.Items.Count)
                 {
-                    h0x0vZma1l.Items[index].Focused = true;
+                    contentList.Items[index].Focused = true;
                 }
                 return;
             }
 
-            d8Q0IKQ8VF = "";
-            UWM0fWi4eE.Enabled = true;
-            Ekm0G7NAme.Enabled = true;
-            eOW0Wabnmf.Enabled = true;
-            Wah0aPkKXa.Enabled = true;
-            RB701xqodN.Enabled = true;
-            tCn0Pya6aW.Visible = true;
-            h0x0vZma1l.Enabled = true;
-            h0x0vZma1l.AllowDrop = true;
+            imagePath = "";
+            btnOpenImage.Enabled = true;
+            btnAddFiles.Enabled = true;
+            btnAddFolder.Enabled = true;
+            addFilesMenuItem.Enabled = true;
+            openMenuItem.Enabled = true;
+            pasteMenuItem.Visible = true;
+            contentList.Enabled = true;
+            contentList.AllowDrop = true;
             RefreshContent();
         }
 
@@ -152,7 +152,7 @@ namespace FreeDiscBurner
             var hasLocked = false;
             // Every row is checked, not only the selection, so a single gray row blocks clearing
             // the list.
-            foreach (ListViewItem current in h0x0vZma1l.Items)
+            foreach (ListViewItem current in contentList.Items)
             {
                 if (current.ForeColor == SystemColors.GrayText)
                 {
@@ -165,34 +165,34 @@ namespace FreeDiscBurner
                 return;
             }
 
-            if (d8Q0IKQ8VF == "")
+            if (imagePath == "")
             {
-                TDXO9pmJ5E.DelAll();
+                compilationLayout.DelAll();
                 UpdateControls();
             }
             else
             {
-                d8Q0IKQ8VF = "";
+                imagePath = "";
             }
-            UWM0fWi4eE.Enabled = true;
-            Ekm0G7NAme.Enabled = true;
-            eOW0Wabnmf.Enabled = true;
-            Wah0aPkKXa.Enabled = true;
-            RB701xqodN.Enabled = true;
-            tCn0Pya6aW.Visible = true;
-            h0x0vZma1l.Enabled = true;
-            h0x0vZma1l.AllowDrop = true;
+            btnOpenImage.Enabled = true;
+            btnAddFiles.Enabled = true;
+            btnAddFolder.Enabled = true;
+            addFilesMenuItem.Enabled = true;
+            openMenuItem.Enabled = true;
+            pasteMenuItem.Visible = true;
+            contentList.Enabled = true;
+            contentList.AllowDrop = true;
             RefreshContent();
         }
 
         private void PasteMenuItem_Click(object e, EventArgs o)
         {
-            // Pasting works only at the top level and only while d8Q0IKQ8VF is empty.
+            // Pasting works only at the top level and only while imagePath is empty.
             if (GetCurrentFolder() != "")
             {
                 return;
             }
-            if (d8Q0IKQ8VF != "")
+            if (imagePath != "")
             {
                 return;
             }
@@ -206,35 +206,35 @@ namespace FreeDiscBurner
             {
                 AddPath(file);
             }
-            rBw0yWmGKI.Enabled = true;
+            btnBurn.Enabled = true;
             RefreshContent();
-            if (h0x0vZma1l.Items.Count != 0)
+            if (contentList.Items.Count != 0)
             {
-                d8Q0IKQ8VF = "";
-                UWM0fWi4eE.Enabled = false;
+                imagePath = "";
+                btnOpenImage.Enabled = false;
             }
             RefreshContent();
         }
 
         private void OnSelectAll(object e, EventArgs o)
         {
-            if (h0x0vZma1l.Items.Count == 0)
+            if (contentList.Items.Count == 0)
             {
                 return;
             }
             // BeginUpdate and EndUpdate keep the list from redrawing once per selected row.
-            h0x0vZma1l.BeginUpdate();
-            foreach (ListViewItem current in h0x0vZma1l.Items)
+            contentList.BeginUpdate();
+            foreach (ListViewItem current in contentList.Items)
             {
                 current.Selected = true;
             }
             // The parent-folder row is recognised by having no Tag and the text ".."; it is
             // deselected so a following remove never targets it.
-            if (h0x0vZma1l.Items[0].Tag == null && h0x0vZma1l.Items[0].Text == "..")
+            if (contentList.Items[0].Tag == null && contentList.Items[0].Text == "..")
             {
-                h0x0vZma1l.Items[0].Selected = false;
+                contentList.Items[0].Selected = false;
             }
-            h0x0vZma1l.EndUpdate();
+            contentList.EndUpdate();
         }
     }
 }

@@ -18,24 +18,24 @@ namespace FreeDiscBurner
 		{
 			// The list is only rebuilt when this field is empty; otherwise the method only
 			// re-enables the control below.
-			if (d8Q0IKQ8VF == "")
+			if (imagePath == "")
 			{
-				h0x0vZma1l.Items.Clear();
-				uMW0h1Flqn.Enabled = false;
+				contentList.Items.Clear();
+				btnRemove.Enabled = false;
 				// An empty path means the top level: shared root items are listed, then the disc's
 				// own root items. Any other path lists that folder's children under a ".." entry.
 				if (strScannedPath != "")
 				{
-					ListViewItem lvi_up = h0x0vZma1l.Items.Add("..");
+					ListViewItem lvi_up = contentList.Items.Add("..");
 					lvi_up.ImageIndex = GetIconIndex("");
 					lvi_up.Selected = true;
 					lvi_up.Focused = true;
 					// The lookup result is used without a null check, so the path must name an
 					// existing item.
-					MediaItem.IMediaItem item = TDXO9pmJ5E.SearchAnyItem(strScannedPath, true);
+					MediaItem.IMediaItem item = compilationLayout.SearchAnyItem(strScannedPath, true);
 					for(int index=0; index < item.SubItems.Length; index++)
 					{
-						ListViewItem lvi_sub = h0x0vZma1l.Items.Add(item.SubItems[index].NameDefinedByUser);
+						ListViewItem lvi_sub = contentList.Items.Add(item.SubItems[index].NameDefinedByUser);
 						lvi_sub.ImageIndex = GetIconIndex(item.SubItems[index].Path);
 						lvi_sub.SubItems.Add(File.GetLastWriteTime(item.SubItems[index].Path).ToString());
 						lvi_sub.SubItems.Add(GetFileType(item.SubItems[index].Path));
@@ -49,7 +49,7 @@ namespace FreeDiscBurner
 					// These root items are always shown greyed.
 					for(int index=0; index < m_GarbageLayout.GetRootItemCount(); index++)
 					{
-						ListViewItem lvi_fail = h0x0vZma1l.Items.Add(m_GarbageLayout.GetRootItemByIndex(index).DisplayName);
+						ListViewItem lvi_fail = contentList.Items.Add(m_GarbageLayout.GetRootItemByIndex(index).DisplayName);
 						lvi_fail.ForeColor = SystemColors.GrayText;
 						lvi_fail.ImageIndex = GetIconIndex(m_GarbageLayout.GetRootItemByIndex(index).Path);
 						lvi_fail.SubItems.Add(File.GetLastWriteTime(m_GarbageLayout.GetRootItemByIndex(index).Path).ToString());
@@ -57,17 +57,17 @@ namespace FreeDiscBurner
 						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) m_GarbageLayout.GetRootItemByIndex(index).SizeOnDisc));
 						lvi_fail.Tag = m_GarbageLayout.GetRootItemByIndex(index);
 					}
-					for(int index=0; index < TDXO9pmJ5E.GetRootItemCount(); index++)
+					for(int index=0; index < compilationLayout.GetRootItemCount(); index++)
 					{
-						ListViewItem lvi_root = h0x0vZma1l.Items.Add(TDXO9pmJ5E.GetRootItemByIndex(index).NameDefinedByUser);
+						ListViewItem lvi_root = contentList.Items.Add(compilationLayout.GetRootItemByIndex(index).NameDefinedByUser);
 						// Root items tagged -1 are shown greyed.
-						if(TDXO9pmJ5E.GetRootItemByIndex(index).Tag == -1)
+						if(compilationLayout.GetRootItemByIndex(index).Tag == -1)
 							lvi_root.ForeColor = SystemColors.GrayText;
-						lvi_root.ImageIndex = GetIconIndex(TDXO9pmJ5E.GetRootItemByIndex(index).Path);
-						lvi_root.SubItems.Add(File.GetLastWriteTime(TDXO9pmJ5E.GetRootItemByIndex(index).Path).ToString());
-						lvi_root.SubItems.Add(GetFileType(TDXO9pmJ5E.GetRootItemByIndex(index).Path));
-						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) TDXO9pmJ5E.GetRootItemByIndex(index).SizeOnDisc));
-						lvi_root.Tag = TDXO9pmJ5E.GetRootItemByIndex(index);
+						lvi_root.ImageIndex = GetIconIndex(compilationLayout.GetRootItemByIndex(index).Path);
+						lvi_root.SubItems.Add(File.GetLastWriteTime(compilationLayout.GetRootItemByIndex(index).Path).ToString());
+						lvi_root.SubItems.Add(GetFileType(compilationLayout.GetRootItemByIndex(index).Path));
+						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) compilationLayout.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_root.Tag = compilationLayout.GetRootItemByIndex(index);
 						// The first disc root item gets selection and focus, matching ".." in the
 						// folder view.
 						if(index == 0)
@@ -79,7 +79,7 @@ namespace FreeDiscBurner
 				}
 			}
 			// Runs on every path, including when the rebuild is skipped.
-			uMW0h1Flqn.Enabled = true;
+			btnRemove.Enabled = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,15 +96,15 @@ namespace FreeDiscBurner
         private void ShowToolStripMenuItem0Click(object Sender, EventArgs sd)
         {
             if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click");
-            if (UyI0OnYiid)
+            if (recorderChangedInOptions)
             {
-                wxm0jwKBAt.SelectedIndexChanged -= new EventHandler(_cmbRecorders_SelectedIndexChanged);
+                cmbRecorders.SelectedIndexChanged -= new EventHandler(_cmbRecorders_SelectedIndexChanged);
                 // Rebinding SelectedIndex would raise SelectedIndexChanged, so the handler is
                 // detached while the saved recorder index is restored and reattached afterwards;
                 // without this the restore would run the handler. The stored value defaults to 0
                 // when none is saved.
-                wxm0jwKBAt.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
-                wxm0jwKBAt.SelectedIndexChanged += new EventHandler(_cmbRecorders_SelectedIndexChanged);
+                cmbRecorders.SelectedIndex = GetProvider().Get(PN.RecorderIndex.ToString(), 0);
+                cmbRecorders.SelectedIndexChanged += new EventHandler(_cmbRecorders_SelectedIndexChanged);
                 UpdateBurnActions(false);
             }
             if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click: ");

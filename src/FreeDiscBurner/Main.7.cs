@@ -20,11 +20,11 @@ namespace FreeDiscBurner
 
             // The recorder index defaults to 0 when no value is stored, and the same lookup is
             // repeated wherever the drive index is needed.
-            DeviceScan.DeviceBurnInfo arBI = LPDOXKxHDr[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
+            DeviceScan.DeviceBurnInfo arBI = burnerInfoList[GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0)];
 
             // The action list is rebuilt from scratch on every call, and every branch below adds
             // at least one entry, so the list is never left empty.
-            XteOzfcMkD.Clear();
+            burnActions.Clear();
 
             if (Log.IsInfoEnabled)
                 Log.Info("RecorderIndex = " + GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0).ToString());
@@ -44,8 +44,8 @@ namespace FreeDiscBurner
                 if (Log.IsInfoEnabled)
                     Log.Info("burner is not valid");
                 UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
-                TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
-                XteOzfcMkD.Add(BurnAction.None);
+                burnController.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                burnActions.Add(BurnAction.None);
                 m_GarbageLayout.DelAll();
             }
             else
@@ -57,7 +57,7 @@ namespace FreeDiscBurner
                 {
                     if (Log.IsInfoEnabled)
                         Log.Info("no disc");
-                    XteOzfcMkD.Add(BurnAction.NoDisc);
+                    burnActions.Add(BurnAction.NoDisc);
                     m_GarbageLayout.DelAll();
                 }
                 else if (arBI.discResolution == DiscResolution.BurnerBusy)
@@ -66,7 +66,7 @@ namespace FreeDiscBurner
                         Log.Info("burner is busy");
                     m_GarbageLayout.DelAll();
                     UpdateStatusText(AlnoZa.DiscUtils.StringResources.DriveBusy, MessageLevel.Information);
-                    XteOzfcMkD.Add(BurnAction.None);
+                    burnActions.Add(BurnAction.None);
                 }
                 else
                 {
@@ -78,15 +78,15 @@ namespace FreeDiscBurner
                         // Converts the disc's total size from bytes to KiB with integer division.
                         // For example, 4,700,000,000 bytes becomes 4,589,843, and the remainder is
                         // dropped.
-                        igFOK7w9Bi = arBI.DiscSize.TotalSize / 1024L;
+                        discSizeKb = arBI.DiscSize.TotalSize / 1024L;
                         if (Log.IsInfoEnabled)
-                            Log.Info("    iIsoFileSize = " + igFOK7w9Bi.ToString());
+                            Log.Info("    iIsoFileSize = " + discSizeKb.ToString());
                     }
                     else if (Log.IsInfoEnabled)
                     {
                         // When the disc reports no size, the value from the previous call is kept
                         // and only logged.
-                        Log.Info("    no disc size, iIsoFileSize = " + igFOK7w9Bi.ToString());
+                        Log.Info("    no disc size, iIsoFileSize = " + discSizeKb.ToString());
                     }
 
                     switch (arBI.InsertedDiscRecorderType)
@@ -109,13 +109,13 @@ namespace FreeDiscBurner
                                 if (Log.IsInfoEnabled)
                                     Log.Info("write-once disc is writable");
                                 SetSpeeds(arBI, e);
-                                XteOzfcMkD.Add(BurnAction.WriteData);
+                                burnActions.Add(BurnAction.WriteData);
                                 // Image and DVD-video writes are offered only on a blank disc,
                                 // while data writing is offered on any writable disc.
                                 if (arBI.IsInsertedDiscBlank)
                                 {
-                                    XteOzfcMkD.Add(BurnAction.WriteIso);
-                                    XteOzfcMkD.Add(BurnAction.WriteDVDVideo);
+                                    burnActions.Add(BurnAction.WriteIso);
+                                    burnActions.Add(BurnAction.WriteDVDVideo);
                                 }
                             }
                             else
@@ -124,8 +124,8 @@ namespace FreeDiscBurner
                                     Log.Info("write-once disc is not writable");
                                 m_GarbageLayout.DelAll();
                                 UpdateStatusText(AlnoZa.BurnUtils.StringResources.DiscIsNotWriteable, MessageLevel.Warning);
-                                TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
-                                XteOzfcMkD.Add(BurnAction.NoDisc);
+                                burnController.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                                burnActions.Add(BurnAction.NoDisc);
                             }
                             break;
 
@@ -139,17 +139,17 @@ namespace FreeDiscBurner
                                 Log.Info("rewritable disc");
                             // Erase is offered for every rewritable disc before its writability is
                             // checked, so it stays available in both outcomes below.
-                            XteOzfcMkD.Add(BurnAction.Erase);
+                            burnActions.Add(BurnAction.Erase);
                             if (arBI.CanWriteDisc && arBI.IsDiscValid && arBI.discResolution == DiscResolution.Success)
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("rewritable disc is writable");
                                 SetSpeeds(arBI, e);
-                                XteOzfcMkD.Add(BurnAction.WriteData);
+                                burnActions.Add(BurnAction.WriteData);
                                 if (arBI.IsInsertedDiscBlank)
                                 {
-                                    XteOzfcMkD.Add(BurnAction.WriteIso);
-                                    XteOzfcMkD.Add(BurnAction.WriteDVDVideo);
+                                    burnActions.Add(BurnAction.WriteIso);
+                                    burnActions.Add(BurnAction.WriteDVDVideo);
                                 }
                             }
                             else
@@ -160,8 +160,8 @@ namespace FreeDiscBurner
                                 UpdateStatusText(StringResources.EraseBeforeBurning, MessageLevel.Warning);
                                 // A rewritable disc that fails the writability checks gets only
                                 // the erase-first variants, alongside the Erase entry added above.
-                                XteOzfcMkD.Add(BurnAction.NeedEraseBeforeWriteIso);
-                                XteOzfcMkD.Add(BurnAction.NeedEraseBeforeWriteDVDVideo);
+                                burnActions.Add(BurnAction.NeedEraseBeforeWriteIso);
+                                burnActions.Add(BurnAction.NeedEraseBeforeWriteDVDVideo);
                             }
                             break;
 
@@ -171,8 +171,8 @@ namespace FreeDiscBurner
                             if (Log.IsInfoEnabled)
                                 Log.Info("unknown disc type");
                             UpdateStatusText(AlnoZa.BurnUtils.StringResources.PleaseInsertDisc, MessageLevel.Information);
-                            TtFOwoHcIX.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
-                            XteOzfcMkD.Add(BurnAction.NoDisc);
+                            burnController.EjectDisc(GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0));
+                            burnActions.Add(BurnAction.NoDisc);
                             m_GarbageLayout.DelAll();
                             break;
                     }
@@ -181,7 +181,7 @@ namespace FreeDiscBurner
 
             // These final steps run on every path, after the action list has been rebuilt.
             SetControlsEnabled(true);
-            NJS0rtd0wy = false;
+            isScanning = false;
             UpdateControls();
 
             if (Log.IsInfoEnabled)

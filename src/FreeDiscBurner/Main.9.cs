@@ -34,22 +34,22 @@ namespace FreeDiscBurner
             FinalizeDisc
         }
 
-        private const int WJIOJT2lue = 60;
-        private List<BurnAction> XteOzfcMkD = new List<BurnAction>();
-        private string d8Q0IKQ8VF = "";
-        private MediaFileLayout TDXO9pmJ5E = new MediaFileLayout();
-        private List<DeviceScan.DeviceBurnInfo> LPDOXKxHDr = new List<DeviceScan.DeviceBurnInfo>();
-        private IBurnerManager JZmOp6R186;
-        private BurnController TtFOwoHcIX;
-        private ProgressForm xKyOBt6tgL = new ProgressForm();
-        private OpenFileDialog VoP0C5wpPc;
-        private Stack rypOiHL1T9 = new Stack();
-        private ListViewColumnSorter tFtO2srj2N = new ListViewColumnSorter();
-        private long igFOK7w9Bi;
+        private const int MaxWaitToFinishSeconds = 60;
+        private List<BurnAction> burnActions = new List<BurnAction>();
+        private string imagePath = "";
+        private MediaFileLayout compilationLayout = new MediaFileLayout();
+        private List<DeviceScan.DeviceBurnInfo> burnerInfoList = new List<DeviceScan.DeviceBurnInfo>();
+        private IBurnerManager burnerManager;
+        private BurnController burnController;
+        private ProgressForm progressForm = new ProgressForm();
+        private OpenFileDialog openFileDialog;
+        private Stack folderStack = new Stack();
+        private ListViewColumnSorter columnSorter = new ListViewColumnSorter();
+        private long discSizeKb;
         // True from the start of a drive scan until its result is shown.
-        private bool NJS0rtd0wy;
+        private bool isScanning;
         // True once the options window's recorder list has changed the saved recorder.
-        private bool UyI0OnYiid;
+        private bool recorderChangedInOptions;
 
         public Main()
         {
@@ -60,40 +60,40 @@ namespace FreeDiscBurner
             m_GarbageLayout = new MediaFileLayout();
             optionsForm = new OptionsForm();
             PushRootFolder();
-            h0x0vZma1l.ListViewItemSorter = tFtO2srj2N;
+            contentList.ListViewItemSorter = columnSorter;
 
-            JZmOp6R186 = new BurnerManager();
-            TtFOwoHcIX = new BurnController(Log, JZmOp6R186);
-            TtFOwoHcIX.DeviceListScanned += BurnerInfoHandler;
-            TtFOwoHcIX.Progress += BurnProgressHandler;
-            TtFOwoHcIX.TaskComplete += TaskCompleteHandler;
-            TtFOwoHcIX.WorkCompleted += WorkCompletedHandler;
-            xKyOBt6tgL.CancelClick += (sender, e) => TtFOwoHcIX.CancelBurn();
+            burnerManager = new BurnerManager();
+            burnController = new BurnController(Log, burnerManager);
+            burnController.DeviceListScanned += BurnerInfoHandler;
+            burnController.Progress += BurnProgressHandler;
+            burnController.TaskComplete += TaskCompleteHandler;
+            burnController.WorkCompleted += WorkCompletedHandler;
+            progressForm.CancelClick += (sender, e) => burnController.CancelBurn();
 
-            NJS0rtd0wy = true;
-            TtFOwoHcIX.StartBurn(new BurnRequest { ListDevices = true });
+            isScanning = true;
+            burnController.StartBurn(new BurnRequest { ListDevices = true });
         }
 
         private void BurnProgressHandler(object sender, ProgressChangedEventArgs e)
         {
-            xKyOBt6tgL.SetProgress(GetProgressPercentage(e));
+            progressForm.SetProgress(GetProgressPercentage(e));
             BurnProgressInfo info = GetProgressUserState(e) as BurnProgressInfo;
             if (info == null)
                 return;
             if (info.burnerError != null)
-                xKyOBt6tgL.AddProcessString(info.burnerError.Message, GetRedColor());
+                progressForm.AddProcessString(info.burnerError.Message, GetRedColor());
             else if (info.OtherException != null)
-                xKyOBt6tgL.AddProcessString(info.OtherException.Message, GetRedColor());
+                progressForm.AddProcessString(info.OtherException.Message, GetRedColor());
         }
 
         private void TaskCompleteHandler(object sender, TaskCompleteEventArgs e)
         {
             if (e.Cancelled)
-                xKyOBt6tgL.AddProcessString((string)GetCancelledText(), GetRedColor());
+                progressForm.AddProcessString((string)GetCancelledText(), GetRedColor());
             else if (e.TaskKind == BurnWriteActionType.FormattingMedia)
-                xKyOBt6tgL.AddProcessString(StringResources.EraseComplete, GetWindowTextColor());
+                progressForm.AddProcessString(StringResources.EraseComplete, GetWindowTextColor());
             else
-                xKyOBt6tgL.AddProcessString(StringResources.BurnComplete, GetWindowTextColor());
+                progressForm.AddProcessString(StringResources.BurnComplete, GetWindowTextColor());
         }
 
         /// <summary>
@@ -103,13 +103,13 @@ namespace FreeDiscBurner
         /// </summary>
         private void WorkCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (NJS0rtd0wy)
+            if (isScanning)
                 return;
             if (e.Error != null)
-                xKyOBt6tgL.AddProcessString(e.Error.Message, GetRedColor());
-            xKyOBt6tgL.EnableBtnClose(true);
-            NJS0rtd0wy = true;
-            BeginInvoke((MethodInvoker)(() => TtFOwoHcIX.StartBurn(new BurnRequest { ListDevices = true })));
+                progressForm.AddProcessString(e.Error.Message, GetRedColor());
+            progressForm.EnableBtnClose(true);
+            isScanning = true;
+            BeginInvoke((MethodInvoker)(() => burnController.StartBurn(new BurnRequest { ListDevices = true })));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace FreeDiscBurner
         /// </summary>
         private void PrepareWorker()
         {
-            while (TtFOwoHcIX.IsWorking())
+            while (burnController.IsWorking())
             {
                 Application.DoEvents();
                 SleepThread(10);
@@ -127,13 +127,13 @@ namespace FreeDiscBurner
 
         private void SetControlsEnabled(bool enable)
         {
-            wxm0jwKBAt.Enabled = enable;
-            h0x0vZma1l.Enabled = enable;
-            rBw0yWmGKI.Enabled = enable;
+            cmbRecorders.Enabled = enable;
+            contentList.Enabled = enable;
+            btnBurn.Enabled = enable;
             btnErase.Enabled = enable;
-            uMW0h1Flqn.Enabled = enable;
-            Ekm0G7NAme.Enabled = enable;
-            eOW0Wabnmf.Enabled = enable;
+            btnRemove.Enabled = enable;
+            btnAddFiles.Enabled = enable;
+            btnAddFolder.Enabled = enable;
         }
 
         /// <summary>
@@ -143,15 +143,15 @@ namespace FreeDiscBurner
         private void UpdateControls()
         {
             ScanPath(GetCurrentFolder());
-            h0x0vZma1l.Sort();
-            Ekm0G7NAme.Enabled = GetCurrentFolder() == "" && d8Q0IKQ8VF == "";
-            eOW0Wabnmf.Enabled = GetCurrentFolder() == "" && d8Q0IKQ8VF == "";
+            contentList.Sort();
+            btnAddFiles.Enabled = GetCurrentFolder() == "" && imagePath == "";
+            btnAddFolder.Enabled = GetCurrentFolder() == "" && imagePath == "";
         }
 
         private void UpdateStatusText(string text, MessageLevel level)
         {
-            p5F0Lttbe0.Text = text;
-            p5F0Lttbe0.ForeColor = level == MessageLevel.Warning ? GetRedColor() : GetControlTextColor();
+            statusLabel.Text = text;
+            statusLabel.ForeColor = level == MessageLevel.Warning ? GetRedColor() : GetControlTextColor();
         }
 
         private string DefaultVolumeName()
@@ -165,9 +165,9 @@ namespace FreeDiscBurner
         /// </summary>
         private int GetIconIndex(string path)
         {
-            if (h0x0vZma1l.SmallImageList == null)
-                h0x0vZma1l.SmallImageList = new ImageList();
-            object images = GetImageListImages(h0x0vZma1l.SmallImageList);
+            if (contentList.SmallImageList == null)
+                contentList.SmallImageList = new ImageList();
+            object images = GetImageListImages(contentList.SmallImageList);
             bool isFile = File.Exists(path);
             string key = isFile ? "*" + GetPathExtension(path) : "folder";
             if (!ImagesContainKey(images, key))
@@ -182,10 +182,10 @@ namespace FreeDiscBurner
             return (((string)GetPathExtension(path)).TrimStart('.').ToUpperInvariant() + " " + StringResources.File).Trim();
         }
 
-        private void OUvO66AmXu(object sender, EventArgs e)
+        private void OptionsDriveCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
             GetProvider().set(PN.RecorderIndex.ToString(), optionsForm.DriveCombo.SelectedIndex);
-            UyI0OnYiid = true;
+            recorderChangedInOptions = true;
         }
     }
 }

@@ -10,26 +10,26 @@ namespace FreeDiscBurner
             this.menuStrip = new MenuStrip();
             this.showMenuItem = new ToolStripMenuItem();
             this.checkForUpdateMenuItem = new ToolStripMenuItem();
-            this.wxm0jwKBAt = new ComboBox();
-            this.Ekm0G7NAme = new Button();
-            this.eOW0Wabnmf = new Button();
-            this.UWM0fWi4eE = new Button();
+            this.cmbRecorders = new ComboBox();
+            this.btnAddFiles = new Button();
+            this.btnAddFolder = new Button();
+            this.btnOpenImage = new Button();
             this.btnUp = new Button();
-            this.uMW0h1Flqn = new Button();
-            this.rBw0yWmGKI = new Button();
+            this.btnRemove = new Button();
+            this.btnBurn = new Button();
             this.btnErase = new Button();
-            this.h0x0vZma1l = new ListView();
+            this.contentList = new ListView();
             this.contextMenu = new ContextMenuStrip();
-            this.RB701xqodN = new ToolStripMenuItem();
-            this.Wah0aPkKXa = new ToolStripMenuItem();
-            this.tfI0YjKoLj = new ToolStripMenuItem();
-            this.MHm0UgN8B3 = new ToolStripMenuItem();
-            this.tCn0Pya6aW = new ToolStripMenuItem();
+            this.openMenuItem = new ToolStripMenuItem();
+            this.addFilesMenuItem = new ToolStripMenuItem();
+            this.removeMenuItem = new ToolStripMenuItem();
+            this.removeAllMenuItem = new ToolStripMenuItem();
+            this.pasteMenuItem = new ToolStripMenuItem();
             this.selectAllMenuItem = new ToolStripMenuItem();
-            this.p5F0Lttbe0 = new Label();
-            this.nhp0ArXWum = new Label();
-            this.Ks70T0lqxb = new ProgressBar();
-            this.HU80oATcKY = new FolderBrowserDialog();
+            this.statusLabel = new Label();
+            this.hintLabel = new Label();
+            this.busyProgressBar = new ProgressBar();
+            this.folderBrowserDialog = new FolderBrowserDialog();
             this.SuspendLayout();
             //
             // menuStrip
@@ -40,98 +40,98 @@ namespace FreeDiscBurner
             this.checkForUpdateMenuItem.Text = "Check for updates";
             this.checkForUpdateMenuItem.Click += new System.EventHandler(this.CheckForUpdateMenuItemClick);
             //
-            // wxm0jwKBAt: the recorders
+            // cmbRecorders: the recorders
             //
-            this.wxm0jwKBAt.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.wxm0jwKBAt.Location = new Point(8, 32);
-            this.wxm0jwKBAt.Size = new Size(400, 21);
-            this.wxm0jwKBAt.SelectedIndexChanged += new System.EventHandler(this._cmbRecorders_SelectedIndexChanged);
+            this.cmbRecorders.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbRecorders.Location = new Point(8, 32);
+            this.cmbRecorders.Size = new Size(400, 21);
+            this.cmbRecorders.SelectedIndexChanged += new System.EventHandler(this._cmbRecorders_SelectedIndexChanged);
             //
             // buttons
             //
-            this.Ekm0G7NAme.Text = "Add files";
-            this.Ekm0G7NAme.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
-            this.eOW0Wabnmf.Text = "Add folder";
-            this.eOW0Wabnmf.Click += new System.EventHandler(this.AddFolder_Click);
-            this.UWM0fWi4eE.Text = "Open image";
-            this.UWM0fWi4eE.Click += new System.EventHandler(this.OpenImageFile_Click);
+            this.btnAddFiles.Text = "Add files";
+            this.btnAddFiles.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
+            this.btnAddFolder.Text = "Add folder";
+            this.btnAddFolder.Click += new System.EventHandler(this.AddFolder_Click);
+            this.btnOpenImage.Text = "Open image";
+            this.btnOpenImage.Click += new System.EventHandler(this.OpenImageFile_Click);
             this.btnUp.Text = "Up";
             this.btnUp.Click += new System.EventHandler(this.FolderUp_Click);
-            this.uMW0h1Flqn.Text = "Remove";
-            this.uMW0h1Flqn.Click += new System.EventHandler(this.RemoveButton_Click);
-            this.rBw0yWmGKI.Text = "Burn";
-            this.rBw0yWmGKI.Click += new System.EventHandler(this._burnerForm_BtnStartClick);
+            this.btnRemove.Text = "Remove";
+            this.btnRemove.Click += new System.EventHandler(this.RemoveButton_Click);
+            this.btnBurn.Text = "Burn";
+            this.btnBurn.Click += new System.EventHandler(this._burnerForm_BtnStartClick);
             this.btnErase.Text = "Erase";
             this.btnErase.Click += new System.EventHandler(this.btnErase_Click);
-            Button[] buttons = { this.Ekm0G7NAme, this.eOW0Wabnmf, this.UWM0fWi4eE, this.btnUp, this.uMW0h1Flqn, this.rBw0yWmGKI, this.btnErase };
+            Button[] buttons = { this.btnAddFiles, this.btnAddFolder, this.btnOpenImage, this.btnUp, this.btnRemove, this.btnBurn, this.btnErase };
             for (int i = 0; i < buttons.Length; i++)
             {
                 buttons[i].Location = new Point(8 + i * 88, 60);
                 buttons[i].Size = new Size(84, 24);
             }
             //
-            // h0x0vZma1l: the compilation
+            // contentList: the compilation
             //
-            this.h0x0vZma1l.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.h0x0vZma1l.Location = new Point(8, 92);
-            this.h0x0vZma1l.Size = new Size(624, 260);
-            this.h0x0vZma1l.View = View.Details;
-            this.h0x0vZma1l.ForeColor = Color.Black;
-            this.h0x0vZma1l.FullRowSelect = true;
-            this.h0x0vZma1l.AllowDrop = true;
-            this.h0x0vZma1l.ContextMenuStrip = this.contextMenu;
-            this.h0x0vZma1l.Columns.Add("Name", 260);
-            this.h0x0vZma1l.Columns.Add("Date", 140);
-            this.h0x0vZma1l.Columns.Add("Type", 100);
-            this.h0x0vZma1l.Columns.Add("Size", 100);
-            this.h0x0vZma1l.ColumnClick += new ColumnClickEventHandler(this.ContentList_ColumnClick);
-            this.h0x0vZma1l.DoubleClick += new System.EventHandler(this.ContentList_DoubleClick);
-            this.h0x0vZma1l.DragDrop += new DragEventHandler(this.ContentList_DragDrop);
-            this.h0x0vZma1l.DragEnter += new DragEventHandler(this.ContentList_DragEnter);
-            this.h0x0vZma1l.KeyPress += new KeyPressEventHandler(this.OnKeyPress);
+            this.contentList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.contentList.Location = new Point(8, 92);
+            this.contentList.Size = new Size(624, 260);
+            this.contentList.View = View.Details;
+            this.contentList.ForeColor = Color.Black;
+            this.contentList.FullRowSelect = true;
+            this.contentList.AllowDrop = true;
+            this.contentList.ContextMenuStrip = this.contextMenu;
+            this.contentList.Columns.Add("Name", 260);
+            this.contentList.Columns.Add("Date", 140);
+            this.contentList.Columns.Add("Type", 100);
+            this.contentList.Columns.Add("Size", 100);
+            this.contentList.ColumnClick += new ColumnClickEventHandler(this.ContentList_ColumnClick);
+            this.contentList.DoubleClick += new System.EventHandler(this.ContentList_DoubleClick);
+            this.contentList.DragDrop += new DragEventHandler(this.ContentList_DragDrop);
+            this.contentList.DragEnter += new DragEventHandler(this.ContentList_DragEnter);
+            this.contentList.KeyPress += new KeyPressEventHandler(this.OnKeyPress);
             //
             // contextMenu
             //
-            this.contextMenu.Items.AddRange(new ToolStripItem[] { this.RB701xqodN, this.Wah0aPkKXa, this.tfI0YjKoLj, this.MHm0UgN8B3, this.tCn0Pya6aW, this.selectAllMenuItem });
+            this.contextMenu.Items.AddRange(new ToolStripItem[] { this.openMenuItem, this.addFilesMenuItem, this.removeMenuItem, this.removeAllMenuItem, this.pasteMenuItem, this.selectAllMenuItem });
             this.contextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.OnContextMenuOpening);
-            this.RB701xqodN.Text = "Open";
-            this.RB701xqodN.Click += new System.EventHandler(this.ContentList_DoubleClick);
-            this.Wah0aPkKXa.Text = "Add files";
-            this.Wah0aPkKXa.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
-            this.tfI0YjKoLj.Text = "Remove";
-            this.tfI0YjKoLj.Click += new System.EventHandler(this.RemoveButton_Click);
-            this.MHm0UgN8B3.Text = "Remove all";
-            this.MHm0UgN8B3.Click += new System.EventHandler(this.RemoveAllButton_Click);
-            this.tCn0Pya6aW.Text = "Paste";
-            this.tCn0Pya6aW.Click += new System.EventHandler(this.PasteMenuItem_Click);
+            this.openMenuItem.Text = "Open";
+            this.openMenuItem.Click += new System.EventHandler(this.ContentList_DoubleClick);
+            this.addFilesMenuItem.Text = "Add files";
+            this.addFilesMenuItem.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
+            this.removeMenuItem.Text = "Remove";
+            this.removeMenuItem.Click += new System.EventHandler(this.RemoveButton_Click);
+            this.removeAllMenuItem.Text = "Remove all";
+            this.removeAllMenuItem.Click += new System.EventHandler(this.RemoveAllButton_Click);
+            this.pasteMenuItem.Text = "Paste";
+            this.pasteMenuItem.Click += new System.EventHandler(this.PasteMenuItem_Click);
             this.selectAllMenuItem.Text = "Select all";
             this.selectAllMenuItem.Click += new System.EventHandler(this.OnSelectAll);
             //
             // status: the text, the hint and the busy indicator in its place
             //
-            this.p5F0Lttbe0.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.p5F0Lttbe0.Location = new Point(8, 360);
-            this.p5F0Lttbe0.Size = new Size(624, 20);
-            this.nhp0ArXWum.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.nhp0ArXWum.Location = new Point(8, 384);
-            this.nhp0ArXWum.Size = new Size(624, 20);
-            this.nhp0ArXWum.Text = (string)GetDragAndDropFilesHereText();
-            this.Ks70T0lqxb.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            this.Ks70T0lqxb.Location = new Point(8, 384);
-            this.Ks70T0lqxb.Size = new Size(200, 16);
-            this.Ks70T0lqxb.Style = ProgressBarStyle.Marquee;
-            this.Ks70T0lqxb.Visible = false;
+            this.statusLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.statusLabel.Location = new Point(8, 360);
+            this.statusLabel.Size = new Size(624, 20);
+            this.hintLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.hintLabel.Location = new Point(8, 384);
+            this.hintLabel.Size = new Size(624, 20);
+            this.hintLabel.Text = (string)GetDragAndDropFilesHereText();
+            this.busyProgressBar.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            this.busyProgressBar.Location = new Point(8, 384);
+            this.busyProgressBar.Size = new Size(200, 16);
+            this.busyProgressBar.Style = ProgressBarStyle.Marquee;
+            this.busyProgressBar.Visible = false;
             //
             // Main
             //
             this.ClientSize = new Size(640, 412);
             this.Controls.Add(this.menuStrip);
-            this.Controls.Add(this.wxm0jwKBAt);
+            this.Controls.Add(this.cmbRecorders);
             this.Controls.AddRange(buttons);
-            this.Controls.Add(this.h0x0vZma1l);
-            this.Controls.Add(this.p5F0Lttbe0);
-            this.Controls.Add(this.nhp0ArXWum);
-            this.Controls.Add(this.Ks70T0lqxb);
+            this.Controls.Add(this.contentList);
+            this.Controls.Add(this.statusLabel);
+            this.Controls.Add(this.hintLabel);
+            this.Controls.Add(this.busyProgressBar);
             this.MainMenuStrip = this.menuStrip;
             this.Text = StringResources.DiscBurnerAppTitle;
             this.ResumeLayout(false);
@@ -141,25 +141,25 @@ namespace FreeDiscBurner
         private MenuStrip menuStrip;
         private ToolStripMenuItem showMenuItem;
         private ToolStripMenuItem checkForUpdateMenuItem;
-        private ComboBox wxm0jwKBAt;
-        private Button Ekm0G7NAme;
-        private Button eOW0Wabnmf;
-        private Button UWM0fWi4eE;
+        private ComboBox cmbRecorders;
+        private Button btnAddFiles;
+        private Button btnAddFolder;
+        private Button btnOpenImage;
         private Button btnUp;
-        private Button uMW0h1Flqn;
-        private Button rBw0yWmGKI;
+        private Button btnRemove;
+        private Button btnBurn;
         private Button btnErase;
-        private ListView h0x0vZma1l;
+        private ListView contentList;
         private ContextMenuStrip contextMenu;
-        private ToolStripMenuItem RB701xqodN;
-        private ToolStripMenuItem Wah0aPkKXa;
-        private ToolStripMenuItem tfI0YjKoLj;
-        private ToolStripMenuItem MHm0UgN8B3;
-        private ToolStripMenuItem tCn0Pya6aW;
+        private ToolStripMenuItem openMenuItem;
+        private ToolStripMenuItem addFilesMenuItem;
+        private ToolStripMenuItem removeMenuItem;
+        private ToolStripMenuItem removeAllMenuItem;
+        private ToolStripMenuItem pasteMenuItem;
         private ToolStripMenuItem selectAllMenuItem;
-        private Label p5F0Lttbe0;
-        private Label nhp0ArXWum;
-        private ProgressBar Ks70T0lqxb;
-        private FolderBrowserDialog HU80oATcKY;
+        private Label statusLabel;
+        private Label hintLabel;
+        private ProgressBar busyProgressBar;
+        private FolderBrowserDialog folderBrowserDialog;
     }
 }

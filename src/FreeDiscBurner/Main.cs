@@ -19,7 +19,7 @@ namespace FreeDiscBurner
 			}
 			// Erase starts only when the current disc state offers it. Otherwise the user is told
 			// whether the disc is missing or cannot be erased.
-			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.Erase))
+			if (this.burnActions.Contains(BurnUtils.BurnAction.Erase))
 			{
 				// The controls are disabled and the progress form is cleared before the task
 				// starts, so a second click cannot start another erase.
@@ -32,20 +32,20 @@ namespace FreeDiscBurner
 				// rewritable media.
 				inputParamsToErase.FullErase = true;
 				inputParamsToErase.EjectMedia = this.GetProvider().Get(StringTable.Get(3386), true);
-				this.xKyOBt6tgL.HideAndClear();
+				this.progressForm.HideAndClear();
 				PrepareWorker();
 				// The recorder index falls back to 0 when no value is stored. The closing button
 				// stays disabled while the task runs.
-				this.TtFOwoHcIX.StartBurn(new BurnRequest { BurnerIndex = this.GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = inputParamsToErase });
-				this.xKyOBt6tgL.ShowProgressForm(string.Empty, false);
-				this.xKyOBt6tgL.EnableBtnClose(false);
+				this.burnController.StartBurn(new BurnRequest { BurnerIndex = this.GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0), EraseMedia = true, EraseParams = inputParamsToErase });
+				this.progressForm.ShowProgressForm(string.Empty, false);
+				this.progressForm.EnableBtnClose(false);
 				if (Main.Log.IsInfoEnabled)
 				{
 					Main.Log.Info(StringTable.Get(3424));
 				}
 				return;
 			}
-			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NoDisc))
+			if (this.burnActions.Contains(BurnUtils.BurnAction.NoDisc))
 			{
 				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
 				if (Main.Log.IsInfoEnabled)
@@ -70,7 +70,7 @@ namespace FreeDiscBurner
 			// Integer division by 1024 truncates before the double conversion, so sizes below 1 KB
 			// count as 0 here. The raw byte count is still used for the real comparison further
 			// down.
-			double sizeOnDiscKb = this.TDXO9pmJ5E.GetSizeOnDisc() / 1024L;
+			double sizeOnDiscKb = this.compilationLayout.GetSizeOnDisc() / 1024L;
 			double sizeOnDiscMb = sizeOnDiscKb / 1024d;
 			double sizeOnDiscGb = sizeOnDiscMb / 1024d;
 			string requiredSpaceText;
@@ -100,7 +100,7 @@ namespace FreeDiscBurner
 			}
 			// The check compares raw byte counts, not the rounded text, so an exact match still
 			// passes.
-			if (lecY9JhFHQt3Sc59Foi(driveInfo) >= this.TDXO9pmJ5E.GetSizeOnDisc())
+			if (lecY9JhFHQt3Sc59Foi(driveInfo) >= this.compilationLayout.GetSizeOnDisc())
 			{
 				return true;
 			}
@@ -136,9 +136,9 @@ namespace FreeDiscBurner
 			}
 			// Validation goes on only if the disc state allows a data write, an ISO write, or an
 			// ISO write after erasing.
-			if (!this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteData) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteIso) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
+			if (!this.burnActions.Contains(BurnUtils.BurnAction.WriteData) && !this.burnActions.Contains(BurnUtils.BurnAction.WriteIso) && !this.burnActions.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
 			{
-				if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NoDisc))
+				if (this.burnActions.Contains(BurnUtils.BurnAction.NoDisc))
 				{
 					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
@@ -156,14 +156,14 @@ namespace FreeDiscBurner
 				}
 				return false;
 			}
-			// The data path is taken only when d8Q0IKQ8VF passes pCZq3IhLJCvB6jKtZJ3. Otherwise
+			// The data path is taken only when imagePath passes pCZq3IhLJCvB6jKtZJ3. Otherwise
 			// control falls through to the ISO checks.
-			if (this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteData) && pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
+			if (this.burnActions.Contains(BurnUtils.BurnAction.WriteData) && pCZq3IhLJCvB6jKtZJ3(this.imagePath))
 			{
 				// Data written together with the content from m_GarbageLayout must stay strictly below
 				// the disc capacity, so an exact fit is refused. The ISO check further down allows
 				// an exact fit (<=).
-				if (this.TDXO9pmJ5E.GetSizeOnDisc() + this.m_GarbageLayout.GetSizeOnDisc() >= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+				if (this.compilationLayout.GetSizeOnDisc() + this.m_GarbageLayout.GetSizeOnDisc() >= this.burnerInfoList[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
 				{
 					imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), zKIJ29h8WymbHwU71Gj());
 					if (Main.Log.IsInfoEnabled)
@@ -172,7 +172,7 @@ namespace FreeDiscBurner
 					}
 					return false;
 				}
-				if (this.TDXO9pmJ5E.GetRootItemCount() == 0)
+				if (this.compilationLayout.GetRootItemCount() == 0)
 				{
 					imcACDh32L8BMSKlSHC(n6u8hhhYeFu7P3kEf50(), o3yRJ0hGN8s2L72D0Ah());
 					if (Main.Log.IsInfoEnabled)
@@ -185,17 +185,17 @@ namespace FreeDiscBurner
 			}
 			// The disc state allows a data write, but no data path was taken and no ISO action is
 			// available, so nothing more is checked.
-			if (!this.XteOzfcMkD.Contains(BurnUtils.BurnAction.WriteIso) && !this.XteOzfcMkD.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
+			if (!this.burnActions.Contains(BurnUtils.BurnAction.WriteIso) && !this.burnActions.Contains(BurnUtils.BurnAction.NeedEraseBeforeWriteIso))
 			{
 				return true;
 			}
-			// When d8Q0IKQ8VF passes pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
+			// When imagePath passes pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
 			// check is skipped and validation passes.
-			if (pCZq3IhLJCvB6jKtZJ3(this.d8Q0IKQ8VF))
+			if (pCZq3IhLJCvB6jKtZJ3(this.imagePath))
 			{
 				return true;
 			}
-			if (KdK3Tgh95QKBI1NihCo(new FileInfo(this.d8Q0IKQ8VF)) <= this.LPDOXKxHDr[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+			if (KdK3Tgh95QKBI1NihCo(new FileInfo(this.imagePath)) <= this.burnerInfoList[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
 			{
 				return true;
 			}
@@ -241,20 +241,20 @@ namespace FreeDiscBurner
 				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Udf);
 			}
 			inputParamsToBurnFiles.FileSystemTypes = list;
-			inputParamsToBurnFiles.MediaItems = this.TDXO9pmJ5E;
+			inputParamsToBurnFiles.MediaItems = this.compilationLayout;
 			bool closeMedia = false;
 			// A layout of exactly two root folders with the names checked here, in either order,
 			// forces the disc to be closed. That overrides the finalize setting.
-			if (this.TDXO9pmJ5E.GetRootItemCount() == 2)
+			if (this.compilationLayout.GetRootItemCount() == 2)
 			{
-				closeMedia = (this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4084))
-						&& this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4104)))
-					|| (this.TDXO9pmJ5E.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4124))
-						&& this.TDXO9pmJ5E.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.TDXO9pmJ5E.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4144)));
+				closeMedia = (this.compilationLayout.GetRootItemByIndex(0).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4084))
+						&& this.compilationLayout.GetRootItemByIndex(1).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4104)))
+					|| (this.compilationLayout.GetRootItemByIndex(1).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4124))
+						&& this.compilationLayout.GetRootItemByIndex(0).IsDirectory
+						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4144)));
 			}
 			if (closeMedia)
 			{
