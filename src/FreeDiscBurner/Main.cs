@@ -47,7 +47,7 @@ namespace FreeDiscBurner
 			}
 			if (this.burnActions.Contains(BurnUtils.BurnAction.NoDisc))
 			{
-				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
+				ShowMessage(BurnUtils.StringResources.PleaseInsertDisc, GetAppTitleText());
 				if (Main.Log.IsInfoEnabled)
 				{
 					Main.Log.Info(StringTable.Get(3204));
@@ -55,7 +55,7 @@ namespace FreeDiscBurner
 			}
 			else
 			{
-				imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
+				ShowMessage(BurnUtils.StringResources.DiscIsNotEraseable, GetAppTitleText());
 				if (Main.Log.IsInfoEnabled)
 				{
 					Main.Log.Info(StringTable.Get(3278));
@@ -78,29 +78,29 @@ namespace FreeDiscBurner
 			// MB is 1.5 GB.
 			if (sizeOnDiscGb > 1d)
 			{
-				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3468), sizeOnDiscGb.ToString(StringTable.Get(3474)), StringTable.Get(3482));
+				requiredSpaceText = (string)ConcatStrings(StringTable.Get(3468), sizeOnDiscGb.ToString(StringTable.Get(3474)), StringTable.Get(3482));
 			}
 			else
 			{
-				requiredSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3494), sizeOnDiscMb.ToString(StringTable.Get(3500)), StringTable.Get(3508));
+				requiredSpaceText = (string)ConcatStrings(StringTable.Get(3494), sizeOnDiscMb.ToString(StringTable.Get(3500)), StringTable.Get(3508));
 			}
 			string tempDirectory = this.GetProvider().getString(Main.PN.TempDirectory.ToString());
-			DriveInfo driveInfo = new DriveInfo((string)mHTXKqhe9j7mnTO0n7n(tempDirectory));
-			double freeSpaceKb = lecY9JhFHQt3Sc59Foi(driveInfo) / 1024L;
+			DriveInfo driveInfo = new DriveInfo((string)GetPathRoot(tempDirectory));
+			double freeSpaceKb = GetAvailableFreeSpace(driveInfo) / 1024L;
 			double freeSpaceMb = freeSpaceKb / 1024d;
 			double freeSpaceGb = freeSpaceMb / 1024d;
 			string freeSpaceText;
 			if (freeSpaceGb > 1d)
 			{
-				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3520), freeSpaceGb.ToString(StringTable.Get(3526)), StringTable.Get(3534));
+				freeSpaceText = (string)ConcatStrings(StringTable.Get(3520), freeSpaceGb.ToString(StringTable.Get(3526)), StringTable.Get(3534));
 			}
 			else
 			{
-				freeSpaceText = (string)E3dbJyhxTdtkTQhh0NB(StringTable.Get(3546), freeSpaceMb.ToString(StringTable.Get(3552)), StringTable.Get(3560));
+				freeSpaceText = (string)ConcatStrings(StringTable.Get(3546), freeSpaceMb.ToString(StringTable.Get(3552)), StringTable.Get(3560));
 			}
 			// The check compares raw byte counts, not the rounded text, so an exact match still
 			// passes.
-			if (lecY9JhFHQt3Sc59Foi(driveInfo) >= this.compilationLayout.GetSizeOnDisc())
+			if (GetAvailableFreeSpace(driveInfo) >= this.compilationLayout.GetSizeOnDisc())
 			{
 				return true;
 			}
@@ -116,7 +116,7 @@ namespace FreeDiscBurner
 			message[8] = BurnUtils.StringResources.ClearPlace;
 			// A Yes answer lets the burn go on even though the temp drive looks too small. Only No
 			// stops it and re-enables the controls.
-			if (ToD6ZHhXnbNkPYLAk3I(SUormthHsAKNdU5nIFy(message), wlCRuShNUDIqw8n0DZ1(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			if (ShowMessageBox(ConcatStringArray(message), GetAppTitleText(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				return true;
 			}
@@ -140,7 +140,7 @@ namespace FreeDiscBurner
 			{
 				if (this.burnActions.Contains(BurnUtils.BurnAction.NoDisc))
 				{
-					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.PleaseInsertDisc, zKIJ29h8WymbHwU71Gj());
+					ShowMessage(BurnUtils.StringResources.PleaseInsertDisc, GetAppTitleText());
 					if (Main.Log.IsInfoEnabled)
 					{
 						Main.Log.Info(StringTable.Get(3698));
@@ -148,7 +148,7 @@ namespace FreeDiscBurner
 				}
 				else
 				{
-					imcACDh32L8BMSKlSHC(BurnUtils.StringResources.DiscIsNotEraseable, zKIJ29h8WymbHwU71Gj());
+					ShowMessage(BurnUtils.StringResources.DiscIsNotEraseable, GetAppTitleText());
 					if (Main.Log.IsInfoEnabled)
 					{
 						Main.Log.Info(StringTable.Get(3746));
@@ -156,16 +156,16 @@ namespace FreeDiscBurner
 				}
 				return false;
 			}
-			// The data path is taken only when imagePath passes pCZq3IhLJCvB6jKtZJ3. Otherwise
+			// The data path is taken only when no image is open (imagePath is empty). Otherwise
 			// control falls through to the ISO checks.
-			if (this.burnActions.Contains(BurnUtils.BurnAction.WriteData) && pCZq3IhLJCvB6jKtZJ3(this.imagePath))
+			if (this.burnActions.Contains(BurnUtils.BurnAction.WriteData) && IsNullOrEmpty(this.imagePath))
 			{
 				// Data written together with the content from m_GarbageLayout must stay strictly below
 				// the disc capacity, so an exact fit is refused. The ISO check further down allows
 				// an exact fit (<=).
 				if (this.compilationLayout.GetSizeOnDisc() + this.m_GarbageLayout.GetSizeOnDisc() >= this.burnerInfoList[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
 				{
-					imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), zKIJ29h8WymbHwU71Gj());
+					ShowMessage(GetNotEnoughSpaceOnDiscText(), GetAppTitleText());
 					if (Main.Log.IsInfoEnabled)
 					{
 						Main.Log.Info(StringTable.Get(3820));
@@ -174,7 +174,7 @@ namespace FreeDiscBurner
 				}
 				if (this.compilationLayout.GetRootItemCount() == 0)
 				{
-					imcACDh32L8BMSKlSHC(n6u8hhhYeFu7P3kEf50(), o3yRJ0hGN8s2L72D0Ah());
+					ShowMessage(GetNoFilesToBurnText(), GetAppTitleText());
 					if (Main.Log.IsInfoEnabled)
 					{
 						Main.Log.Info(StringTable.Get(3886));
@@ -189,13 +189,13 @@ namespace FreeDiscBurner
 			{
 				return true;
 			}
-			// When imagePath passes pCZq3IhLJCvB6jKtZJ3, there is no file to measure, so the size
-			// check is skipped and validation passes.
-			if (pCZq3IhLJCvB6jKtZJ3(this.imagePath))
+			// When imagePath is empty, there is no file to measure, so the size check is skipped
+			// and validation passes.
+			if (IsNullOrEmpty(this.imagePath))
 			{
 				return true;
 			}
-			if (KdK3Tgh95QKBI1NihCo(new FileInfo(this.imagePath)) <= this.burnerInfoList[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
+			if (GetFileLength(new FileInfo(this.imagePath)) <= this.burnerInfoList[this.GetProvider().getInt(Main.PN.RecorderIndex.ToString())].DiscSize.TotalSize)
 			{
 				return true;
 			}
@@ -203,7 +203,7 @@ namespace FreeDiscBurner
 			{
 				Main.Log.Info(StringTable.Get(3936));
 			}
-			imcACDh32L8BMSKlSHC(saVfTNhrDxIWMyyU6fO(), e3cwG7hBqaj6vGQMZVH());
+			ShowMessage(GetNotEnoughSpaceOnDiscText(), GetAppTitleText());
 			return false;
 		}
 
@@ -219,7 +219,7 @@ namespace FreeDiscBurner
 			inputParamsToBurnFiles.EjectMedia = this.GetProvider().getBool(Main.PN.Eject.ToString());
 			inputParamsToBurnFiles.VerificationLevel = DiscBurnerApi.Defs.BurnVerificationType.None;
 			// When no disc title is stored, the volume name comes from DefaultVolumeName.
-			inputParamsToBurnFiles.VolumeName = pCZq3IhLJCvB6jKtZJ3(this.GetProvider().getString(Main.PN.DiscTitle.ToString())) ? DefaultVolumeName() : this.GetProvider().getString(Main.PN.DiscTitle.ToString());
+			inputParamsToBurnFiles.VolumeName = IsNullOrEmpty(this.GetProvider().getString(Main.PN.DiscTitle.ToString())) ? DefaultVolumeName() : this.GetProvider().getString(Main.PN.DiscTitle.ToString());
 			inputParamsToBurnFiles.DiscWriteSpeed = this.GetProvider().getInt(Main.PN.SpeedIndex.ToString());
 			List<DiscBurnerApi.Defs.BurnFileSystemType> list = new List<DiscBurnerApi.Defs.BurnFileSystemType>();
 			if (this.GetProvider().getBool(Main.PN.ISO9660Check.ToString()))
@@ -236,7 +236,7 @@ namespace FreeDiscBurner
 			}
 			// When no file system is ticked, the list falls back to UDF alone, so the burner never
 			// gets an empty list.
-			if (rbcT2mhONokaBgTnwDZ(list) == 0)
+			if (GetFileSystemTypeCount(list) == 0)
 			{
 				list.Add(DiscBurnerApi.Defs.BurnFileSystemType.Udf);
 			}
@@ -248,13 +248,13 @@ namespace FreeDiscBurner
 			if (this.compilationLayout.GetRootItemCount() == 2)
 			{
 				closeMedia = (this.compilationLayout.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4084))
+						&& StringsEqual(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4084))
 						&& this.compilationLayout.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4104)))
+						&& StringsEqual(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4104)))
 					|| (this.compilationLayout.GetRootItemByIndex(1).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4124))
+						&& StringsEqual(this.compilationLayout.GetRootItemByIndex(1).NameDefinedByUser, StringTable.Get(4124))
 						&& this.compilationLayout.GetRootItemByIndex(0).IsDirectory
-						&& BP1fkIhbMTs9FNkCpjI(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4144)));
+						&& StringsEqual(this.compilationLayout.GetRootItemByIndex(0).NameDefinedByUser, StringTable.Get(4144)));
 			}
 			if (closeMedia)
 			{

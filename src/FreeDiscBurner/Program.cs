@@ -27,9 +27,9 @@ namespace FreeDiscBurner
         /// InvalidCastException.
         /// </summary>
         internal static object GetListItemsEnumerator(
-          object e
+          object items
         ) =>
-                ((ListView.ListViewItemCollection)e).GetEnumerator();
+                ((ListView.ListViewItemCollection)items).GetEnumerator();
 
         /// <summary>
         /// Clipboard access needs an STA thread; calling it from a worker thread throws.
@@ -41,9 +41,9 @@ namespace FreeDiscBurner
                 Clipboard.GetFileDropList();
 
         internal static object GetStringCollectionEnumerator(
-          object e
+          object collection
         ) =>
-                ((StringCollection)e)
+                ((StringCollection)collection)
               .GetEnumerator();
 
         /// <summary>
@@ -51,75 +51,75 @@ namespace FreeDiscBurner
         /// end, Current throws.
         /// </summary>
         internal static object GetStringEnumeratorCurrent(
-          object e
+          object enumerator
         ) =>
-                ((StringEnumerator)e).Current;
+                ((StringEnumerator)enumerator).Current;
 
         internal static bool MoveStringEnumeratorNext(
-          object e
+          object enumerator
         ) =>
-                ((StringEnumerator)e).MoveNext();
+                ((StringEnumerator)enumerator).MoveNext();
 
         /// <summary>
         /// An existing directory is not an error: its DirectoryInfo is returned and nothing is
         /// changed.
         /// </summary>
         internal static object CreateDirectory(
-          object e
+          object path
         ) =>
                 Directory.CreateDirectory(
-              (string)e
+              (string)path
             );
 
         internal static object GetNewFolderText() =>
                 CommonData.NewFolder;
 
         internal static int GetStringLength(
-          object e
+          object text
         ) =>
-                ((string)e).Length;
+                ((string)text).Length;
 
         /// <summary>
-        /// o must be in 0..Length-1, else IndexOutOfRangeException; a null string throws
+        /// index must be in 0..Length-1, else IndexOutOfRangeException; a null string throws
         /// NullReferenceException.
         /// </summary>
         internal static char GetCharAt(
-          object e,
-          int o
+          object text,
+          int index
         ) =>
-                ((string)e)[o];
+                ((string)text)[index];
 
         /// <summary>
         /// Each call needs a matching EndListViewUpdate, or the list stops repainting; calls nest
         /// and drawing resumes only when the count is back to zero.
         /// </summary>
         internal static void BeginListViewUpdate(
-          object e
+          object listView
         ) =>
-                ((ListView)e).BeginUpdate();
+                ((ListView)listView).BeginUpdate();
 
         /// <summary>
         /// Changing selection raises the list's selection events.
         /// </summary>
         internal static void SetListItemSelected(
-          object e,
-          bool o
+          object item,
+          bool selected
         ) =>
-                ((ListViewItem)e)
-              .Selected = o;
+                ((ListViewItem)item)
+              .Selected = selected;
 
         internal static void EndListViewUpdate(
-          object e
+          object listView
         ) =>
-                ((ListView)e).EndUpdate();
+                ((ListView)listView).EndUpdate();
 
         /// <summary>
         /// Takes the item collection, not the ListView itself.
         /// </summary>
         internal static void ClearListItems(
-          object e
+          object items
         ) =>
-                ((ListView.ListViewItemCollection)e)
+                ((ListView.ListViewItemCollection)items)
               .Clear();
 
         /// <summary>
@@ -127,49 +127,49 @@ namespace FreeDiscBurner
         /// throwing.
         /// </summary>
         internal static DateTime GetFileLastWriteTime(
-          object e
+          object path
         ) =>
                 File.GetLastWriteTime(
-              (string)e
+              (string)path
             );
 
         internal static void SetListItemTag(
-          object e,
-          object o
+          object item,
+          object tag
         ) =>
-                ((ListViewItem)e).Tag = o;
+                ((ListViewItem)item).Tag = tag;
 
         internal static int GetMediaItemCount(
-          object e
+          object items
         ) =>
-                ((ICollection<MediaItem.IMediaItem>)e)
+                ((ICollection<MediaItem.IMediaItem>)items)
               .Count;
 
         internal static void SetListItemForeColor(
-          object e,
-          Color o
+          object item,
+          Color color
         ) =>
-                ((ListViewItem)e)
-              .ForeColor = o;
+                ((ListViewItem)item)
+              .ForeColor = color;
 
         internal static object GetComboBoxItems(
-          object e
+          object comboBox
         ) =>
-                ((ComboBox)e).Items;
+                ((ComboBox)comboBox).Items;
 
         /// <summary>
         /// Takes the Items collection from GetComboBoxItems, not the ComboBox.
         /// </summary>
         internal static void ClearComboBoxItems(
-          object e
+          object items
         ) =>
-                ((ComboBox.ObjectCollection)e)
+                ((ComboBox.ObjectCollection)items)
               .Clear();
 
         internal static int GetBurnerInfoCount(
-          object e
+          object list
         ) =>
-                ((List<DeviceScan.DeviceBurnInfo>)e)
+                ((List<DeviceScan.DeviceBurnInfo>)list)
               .Count;
 
         internal static object GetWantSolutionText() =>
@@ -183,16 +183,16 @@ namespace FreeDiscBurner
         /// Start.
         /// </summary>
         internal static object GetProcessStartInfo(
-          object e
+          object process
         ) =>
-                ((Process)e).StartInfo;
+                ((Process)process).StartInfo;
 
         internal static void SetStartInfoFileName(
-          object e,
-          object o
+          object startInfo,
+          object fileName
         ) =>
-                ((ProcessStartInfo)e)
-              .FileName = (string)o;
+                ((ProcessStartInfo)startInfo)
+              .FileName = (string)fileName;
 
         /// <summary>
         /// Start returns false, without throwing, when an existing process resource is reused
@@ -200,28 +200,28 @@ namespace FreeDiscBurner
         /// started.
         /// </summary>
         internal static bool StartProcess(
-          object e
+          object process
         ) =>
-                ((Process)e).Start();
+                ((Process)process).Start();
 
         /// <summary>
-        /// Blocks the calling thread for e milliseconds; on the UI thread the window stops
+        /// Blocks the calling thread for the given milliseconds; on the UI thread the window stops
         /// repainting meanwhile. -1 waits forever and other negative values throw.
         /// </summary>
         internal static void SleepThread(
-          int e
+          int milliseconds
         ) =>
-                Thread.Sleep(e);
+                Thread.Sleep(milliseconds);
 
         /// <summary>
         /// Ends the process with this exit code at once; the form's FormClosing handlers do not
         /// run.
         /// </summary>
         internal static void ExitEnvironment(
-          int e
+          int exitCode
         ) =>
                 Environment.Exit(
-              e
+              exitCode
             );
 
         /// <summary>
@@ -229,38 +229,38 @@ namespace FreeDiscBurner
         /// gives 0.
         /// </summary>
         internal static int AddComboBoxItem(
-          object e,
-          object o
+          object items,
+          object item
         ) =>
-                ((ComboBox.ObjectCollection)e)
-              .Add(o);
+                ((ComboBox.ObjectCollection)items)
+              .Add(item);
 
         internal static void ClearBurnActions(
-          object e
+          object actions
         ) =>
-                ((List<BurnAction>)e).Clear();
+                ((List<BurnAction>)actions).Clear();
 
         internal static int GetWriteSpeedCount(
-          object e
+          object speeds
         ) =>
-                ((ICollection<DiscWriteSpeedInfo>)e)
+                ((ICollection<DiscWriteSpeedInfo>)speeds)
               .Count;
 
         /// <summary>
         /// UserState is null when the report carried no state.
         /// </summary>
         internal static object GetProgressUserState(
-          object e
+          object args
         ) =>
-                ((ProgressChangedEventArgs)e).UserState;
+                ((ProgressChangedEventArgs)args).UserState;
 
         /// <summary>
         /// The value is passed through as reported, with no clamping to 0..100.
         /// </summary>
         internal static int GetProgressPercentage(
-          object e
+          object args
         ) =>
-                ((ProgressChangedEventArgs)e)
+                ((ProgressChangedEventArgs)args)
               .ProgressPercentage;
 
         internal static object GetCancelledText() =>
@@ -271,26 +271,26 @@ namespace FreeDiscBurner
         /// ArgumentException, and null throws.
         /// </summary>
         internal static int GetMarshalSize(
-          object e
+          object structure
         ) =>
-                Marshal.SizeOf(e);
+                Marshal.SizeOf(structure);
 
         /// <summary>
         /// Icon.FromHandle does not take ownership of the native icon, so disposing the result
         /// leaves the handle alive and the handle must outlive the Icon.
         /// </summary>
         internal static object GetIconFromHandle(
-          IntPtr e
+          IntPtr handle
         ) =>
-                Icon.FromHandle(e);
+                Icon.FromHandle(handle);
 
         /// <summary>
         /// The clone is a separate Icon object, so disposing one does not dispose the other.
         /// </summary>
         internal static object CloneIcon(
-          object e
+          object icon
         ) =>
-                ((Icon)e).Clone();
+                ((Icon)icon).Clone();
 
         /// <summary>
         /// System colours follow the user's Windows colour scheme.
@@ -305,107 +305,107 @@ namespace FreeDiscBurner
                 Color.Red;
 
         internal static void SetControlForeColor(
-          object e,
-          Color o
+          object control,
+          Color color
         ) =>
-                ((Control)e).ForeColor = o;
+                ((Control)control).ForeColor = color;
 
         internal static int GetControlWidth(
-          object e
+          object control
         ) =>
-                ((Control)e).Width;
+                ((Control)control).Width;
 
         internal static void SetControlBackColor(
-          object e,
-          Color o
+          object control,
+          Color color
         ) =>
-                ((Control)e).BackColor = o;
+                ((Control)control).BackColor = color;
 
         internal static Color GetWhiteColor() =>
                 Color.White;
 
         internal static void SetControlWidth(
-          object e,
-          int o
+          object control,
+          int width
         ) =>
-                ((Control)e).Width = o;
+                ((Control)control).Width = width;
 
         internal static int GetControlLeft(
-          object e
+          object control
         ) =>
-                ((Control)e).Left;
+                ((Control)control).Left;
 
         /// <summary>
         /// Right is Left + Width: Left 10 and Width 100 give 110.
         /// </summary>
         internal static int GetControlRight(
-          object e
+          object control
         ) =>
-                ((Control)e).Right;
+                ((Control)control).Right;
 
         internal static int GetControlTop(
-          object e
+          object control
         ) =>
-                ((Control)e).Top;
+                ((Control)control).Top;
 
         /// <summary>
         /// Bottom is Top + Height: Top 20 and Height 30 give 50.
         /// </summary>
         internal static int GetControlBottom(
-          object e
+          object control
         ) =>
-                ((Control)e).Bottom;
+                ((Control)control).Bottom;
 
         internal static void SetControlLocation(
-          object e,
-          Point o
+          object control,
+          Point location
         ) =>
-                ((Control)e).Location = o;
+                ((Control)control).Location = location;
 
         /// <summary>
         /// A null argument throws NullReferenceException.
         /// </summary>
         internal static Type GetObjectType(
-          object e
+          object instance
         ) =>
-                e.GetType();
+                instance.GetType();
 
         internal static void SetColumnHeaderText(
-          object e,
-          object o
+          object header,
+          object text
         ) =>
-                ((ColumnHeader)e)
-              .Text = (string)o;
+                ((ColumnHeader)header)
+              .Text = (string)text;
 
         internal static void BringControlToFront(
-          object e
+          object control
         ) =>
-                ((Control)e)
+                ((Control)control)
               .BringToFront();
 
         internal static object GetSpecialFolderPath(
-          Environment.SpecialFolder e
+          Environment.SpecialFolder folder
         ) =>
                 Environment.GetFolderPath(
-              e
+              folder
             );
 
         internal static object GetImageListImages(
-          object e
+          object imageList
         ) =>
-                ((ImageList)e).Images;
+                ((ImageList)imageList).Images;
 
         internal static void AddIconToImages(
-          object e,
-          object o
+          object images,
+          object icon
         ) =>
-                ((ImageList.ImageCollection)e)
-              .Add((Icon)o);
+                ((ImageList.ImageCollection)images)
+              .Add((Icon)icon);
 
         internal static bool AreImagesEmpty(
-          object e
+          object images
         ) =>
-                ((ImageList.ImageCollection)e)
+                ((ImageList.ImageCollection)images)
               .Empty;
 
         /// <summary>
@@ -413,47 +413,47 @@ namespace FreeDiscBurner
         /// gives an empty string, and null gives null.
         /// </summary>
         internal static object GetPathExtension(
-          object e
+          object path
         ) =>
                 Path.GetExtension(
-              (string)e
+              (string)path
             );
 
         internal static int GetImagesCount(
-          object e
+          object images
         ) =>
-                ((ImageList.ImageCollection)e)
+                ((ImageList.ImageCollection)images)
               .Count;
 
         /// <summary>
         /// Image keys are matched ignoring case, so ".ISO" and ".iso" find the same image.
         /// </summary>
         internal static bool ImagesContainKey(
-          object e,
-          object o
+          object images,
+          object key
         ) =>
-                ((ImageList.ImageCollection)e)
-              .ContainsKey((string)o);
+                ((ImageList.ImageCollection)images)
+              .ContainsKey((string)key);
 
         internal static void AddKeyedIconToImages(
-          object e,
-          object o,
-          object u
+          object images,
+          object key,
+          object icon
         ) =>
-                ((ImageList.ImageCollection)e)
-              .Add((string)o,
-                (Icon)u);
+                ((ImageList.ImageCollection)images)
+              .Add((string)key,
+                (Icon)icon);
 
         /// <summary>
         /// Returns -1 when no image has this key.
         /// </summary>
         internal static int GetImageIndexOfKey(
-          object e,
-          object o
+          object images,
+          object key
         ) =>
-                ((ImageList.ImageCollection)e)
+                ((ImageList.ImageCollection)images)
               .IndexOfKey(
-              (string)o);
+              (string)key);
 
         internal static DateTime GetNow() =>
                 DateTime.Now;
@@ -462,75 +462,75 @@ namespace FreeDiscBurner
         /// Layout stays suspended until a matching ResumeLayout; calls nest.
         /// </summary>
         internal static void SuspendControlLayout(
-          object e
+          object control
         ) =>
-                ((Control)e)
+                ((Control)control)
               .SuspendLayout();
 
         /// <summary>
         /// Must be paired with EndInit before the component is used.
         /// </summary>
         internal static void BeginComponentInit(
-          object e
+          object component
         ) =>
-                ((ISupportInitialize)e).BeginInit();
+                ((ISupportInitialize)component).BeginInit();
 
         internal static void SuspendFormLayout(
-          object e
+          object form
         ) =>
-                ((Control)e)
+                ((Control)form)
               .SuspendLayout();
 
         /// <summary>
-        /// Looks up resources named after u for the current UI culture: u "x" sets Text from
+        /// Looks up resources named after name for the current UI culture: name "x" sets Text from
         /// "x.Text", Location from "x.Location" and so on.
         /// </summary>
         internal static void ApplyComponentResources(
-          object e,
-          object o,
-          object u
+          object resources,
+          object component,
+          object name
         ) =>
                 ((ComponentResourceManager)
-                  e)
-              .ApplyResources(o,
-                (string)u);
+                  resources)
+              .ApplyResources(component,
+                (string)name);
 
         internal static void SetControlName(
-          object e,
-          object o
+          object control,
+          object name
         ) =>
-                ((Control)e).Name = (string)o;
+                ((Control)control).Name = (string)name;
 
         internal static void SetUseVisualStyleBackColor(
-          object e,
-          bool o
+          object button,
+          bool use
         ) =>
-                ((ButtonBase)e)
-              .UseVisualStyleBackColor = o;
+                ((ButtonBase)button)
+              .UseVisualStyleBackColor = use;
 
         /// <summary>
         /// Each of these Add…Handler helpers needs a delegate of exactly the event's type, or the
         /// cast throws; adding the same handler twice makes it run twice, and null adds nothing.
         /// </summary>
         internal static void AddControlClickHandler(
-          object e,
-          object o
+          object control,
+          object handler
         ) =>
-                ((Control)e).Click +=
+                ((Control)control).Click +=
               (
-                EventHandler)o;
+                EventHandler)handler;
 
         internal static object GetControlControls(
-          object e
+          object control
         ) =>
-                ((Control)e).Controls;
+                ((Control)control).Controls;
 
         internal static void AddControlToCollection(
-          object e,
-          object o
+          object controls,
+          object control
         ) =>
-                ((Control.ControlCollection)e)
-              .Add((Control)o);
+                ((Control.ControlCollection)controls)
+              .Add((Control)control);
 
         internal static Color GetTransparentColor() =>
                 Color.Transparent;
@@ -539,48 +539,48 @@ namespace FreeDiscBurner
         /// Size.Empty means no maximum; a width or height of 0 leaves that side unlimited.
         /// </summary>
         internal static void SetControlMaximumSize(
-          object e,
-          Size o
+          object control,
+          Size size
         ) =>
-                ((Control)e)
-              .MaximumSize = o;
+                ((Control)control)
+              .MaximumSize = size;
 
         /// <summary>
         /// Each part must be 0..255, else ArgumentException; alpha is always 255, so the colour is
         /// opaque.
         /// </summary>
         internal static Color ColorFromRgb(
-          int e,
-          int o,
-          int u
+          int red,
+          int green,
+          int blue
         ) =>
-                Color.FromArgb(e, o, u);
+                Color.FromArgb(red, green, blue);
 
         internal static void SetPanelBorderStyle(
-          object e,
-          BorderStyle o
+          object panel,
+          BorderStyle style
         ) =>
-                ((Panel)e).BorderStyle = o;
+                ((Panel)panel).BorderStyle = style;
 
         /// <summary>
         /// Size.Empty means no minimum.
         /// </summary>
         internal static void SetControlMinimumSize(
-          object e,
-          Size o
+          object control,
+          Size size
         ) =>
-                ((Control)e)
-              .MinimumSize = o;
+                ((Control)control)
+              .MinimumSize = size;
 
         internal static Color GetMaroonColor() =>
                 Color.Maroon;
 
         internal static void SetPictureBoxTabStop(
-          object e,
-          bool o
+          object pictureBox,
+          bool tabStop
         ) =>
-                ((PictureBox)e)
-              .TabStop = o;
+                ((PictureBox)pictureBox)
+              .TabStop = tabStop;
 
         internal static Color GetControlTextColor() =>
                 SystemColors.ControlText;
@@ -592,283 +592,274 @@ namespace FreeDiscBurner
                 SystemColors.Window;
 
         internal static void SetPictureBoxBorderStyle(
-          object e,
-          BorderStyle o
+          object pictureBox,
+          BorderStyle style
         ) =>
-                ((PictureBox)e).BorderStyle = o;
+                ((PictureBox)pictureBox).BorderStyle = style;
 
         /// <summary>
         /// A null array throws ArgumentNullException.
         /// </summary>
         internal static void AddColumnHeaders(
-          object e,
-          object o
+          object columns,
+          object headers
         ) =>
                 ((ListView.ColumnHeaderCollection)
-                  e)
+                  columns)
               .AddRange(
-              (ColumnHeader[])o);
+              (ColumnHeader[])headers);
 
         /// <summary>
         /// Passing null removes the control's context menu.
         /// </summary>
         internal static void SetControlContextMenuStrip(
-          object e,
-          object o
+          object control,
+          object menu
         ) =>
-                ((Control)e).ContextMenuStrip = (ContextMenuStrip)o;
+                ((Control)control).ContextMenuStrip = (ContextMenuStrip)menu;
 
         internal static void SetListViewFullRowSelect(
-          object e,
-          bool o
+          object listView,
+          bool fullRowSelect
         ) =>
-                ((ListView)e).FullRowSelect = o;
+                ((ListView)listView).FullRowSelect = fullRowSelect;
 
         /// <summary>
         /// This list supplies item icons in every view except LargeIcon.
         /// </summary>
         internal static void SetListViewSmallImageList(
-          object e,
-          object o
+          object listView,
+          object imageList
         ) =>
-                ((ListView)e).SmallImageList = (ImageList)o;
+                ((ListView)listView).SmallImageList = (ImageList)imageList;
 
         internal static void SetListViewCompatibleStateImageBehavior(
-          object e,
-          bool o
+          object listView,
+          bool compatible
         ) =>
-                ((ListView)e).UseCompatibleStateImageBehavior = o;
+                ((ListView)listView).UseCompatibleStateImageBehavior = compatible;
 
         internal static void SetListViewView(
-          object e,
-          View o
+          object listView,
+          View view
         ) =>
-                ((ListView)e).View = o;
+                ((ListView)listView).View = view;
 
         internal static void AddListViewColumnClickHandler(
-          object e,
-          object o
+          object listView,
+          object handler
         ) =>
-                ((ListView)e).ColumnClick +=
+                ((ListView)listView).ColumnClick +=
               (
-                ColumnClickEventHandler)o;
+                ColumnClickEventHandler)handler;
 
         internal static void AddDragDropHandler(
-          object e,
-          object o
+          object control,
+          object handler
         ) =>
-                ((Control)e).DragDrop +=
+                ((Control)control).DragDrop +=
               (
-                DragEventHandler)o;
+                DragEventHandler)handler;
 
         internal static void AddDragEnterHandler(
-          object e,
-          object o
+          object control,
+          object handler
         ) =>
-                ((Control)e).DragEnter +=
+                ((Control)control).DragEnter +=
               (
-                DragEventHandler)o;
+                DragEventHandler)handler;
 
         internal static void AddDoubleClickHandler(
-          object e,
-          object o
+          object control,
+          object handler
         ) =>
-                ((Control)e).DoubleClick +=
+                ((Control)control).DoubleClick +=
               (
-                EventHandler)o;
+                EventHandler)handler;
 
         internal static void AddKeyPressHandler(
-          object e,
-          object o
+          object control,
+          object handler
         ) =>
-                ((Control)e).KeyPress +=
+                ((Control)control).KeyPress +=
               (
-                KeyPressEventHandler)o;
+                KeyPressEventHandler)handler;
 
         internal static object GetToolStripItems(
-          object e
+          object toolStrip
         ) =>
-                ((ToolStrip)e).Items;
+                ((ToolStrip)toolStrip).Items;
 
         internal static void AddToolStripItems(
-          object e,
-          object o
+          object items,
+          object newItems
         ) =>
                 ((ToolStripItemCollection)
-                  e)
+                  items)
               .AddRange(
-              (ToolStripItem[])o);
+              (ToolStripItem[])newItems);
 
         /// <summary>
-        /// e must be the drop-down itself, not the item owning it; a handler setting Cancel keeps
-        /// it closed.
+        /// dropDown must be the drop-down itself, not the item owning it; a handler setting Cancel
+        /// keeps it closed.
         /// </summary>
         internal static void AddDropDownOpeningHandler(
-          object e,
-          object o
+          object dropDown,
+          object handler
         ) =>
-                ((ToolStripDropDown)e)
+                ((ToolStripDropDown)dropDown)
               .Opening +=
               (
                 System.ComponentModel
-                  .CancelEventHandler)o;
+                  .CancelEventHandler)handler;
 
         internal static void SetToolStripItemName(
-          object e,
-          object o
+          object item,
+          object name
         ) =>
-                ((ToolStripItem)e).Name = (string)o;
+                ((ToolStripItem)item).Name = (string)name;
 
         internal static void AddToolStripItemClickHandler(
-          object e,
-          object o
+          object item,
+          object handler
         ) =>
-                ((ToolStripItem)e)
+                ((ToolStripItem)item)
               .Click +=
               (
-                EventHandler)o;
+                EventHandler)handler;
 
         internal static object GetDropDownItems(
-          object e
+          object item
         ) =>
-                ((ToolStripDropDownItem)e)
+                ((ToolStripDropDownItem)item)
               .DropDownItems;
 
         internal static void SetImageListColorDepth(
-          object e,
-          ColorDepth o
+          object imageList,
+          ColorDepth depth
         ) =>
-                ((ImageList)e).ColorDepth = o;
+                ((ImageList)imageList).ColorDepth = depth;
 
         internal static void SetImageListTransparentColor(
-          object e,
-          Color o
+          object imageList,
+          Color color
         ) =>
-                ((ImageList)e)
-              .TransparentColor = o;
+                ((ImageList)imageList)
+              .TransparentColor = color;
 
         internal static void SetComboBoxDropDownStyle(
-          object e,
-          ComboBoxStyle o
+          object comboBox,
+          ComboBoxStyle style
         ) =>
-                ((ComboBox)e).DropDownStyle = o;
+                ((ComboBox)comboBox).DropDownStyle = style;
 
         internal static void SetFormattingEnabled(
-          object e,
-          bool o
+          object control,
+          bool enabled
         ) =>
-                ((ListControl)e)
-              .FormattingEnabled = o;
+                ((ListControl)control)
+              .FormattingEnabled = enabled;
 
         internal static Color GetControlDarkColor() =>
                 SystemColors.ControlDark;
 
         internal static void SetAutoScaleMode(
-          object e,
-          AutoScaleMode o
+          object control,
+          AutoScaleMode mode
         ) =>
-                ((ContainerControl)e)
-              .AutoScaleMode = o;
+                ((ContainerControl)control)
+              .AutoScaleMode = mode;
 
         internal static object GetFormControls(
-          object e
+          object form
         ) =>
-                ((Control)e).Controls;
+                ((Control)form).Controls;
 
         internal static void SetFormName(
-          object e,
-          object o
+          object form,
+          object name
         ) =>
-                ((Control)e).Name = (string)o;
+                ((Control)form).Name = (string)name;
 
         internal static void AddFormClosingHandler(
-          object e,
-          object o
+          object form,
+          object handler
         ) =>
-                ((Form)e).FormClosing +=
+                ((Form)form).FormClosing +=
               (
-                FormClosingEventHandler)o;
+                FormClosingEventHandler)handler;
 
         internal static void AddFormLoadHandler(
-          object e,
-          object o
+          object form,
+          object handler
         ) =>
-                ((Form)e).Load += (EventHandler)o;
+                ((Form)form).Load += (EventHandler)handler;
 
-        internal static object imcACDh32L8BMSKlSHC(
-          object e,
-          object o
+        internal static object ShowMessage(
+          object text,
+          object caption
         ) =>
-                MessageBox.Show((string)e, (string)o);
+                MessageBox.Show((string)text, (string)caption);
 
-        internal static object zKIJ29h8WymbHwU71Gj() =>
+        internal static object GetAppTitleText() =>
                 StringResources.DiscBurnerAppTitle;
 
-        internal static object o3yRJ0hGN8s2L72D0Ah() =>
-                StringResources.DiscBurnerAppTitle;
-
-        internal static object e3cwG7hBqaj6vGQMZVH() =>
-                StringResources.DiscBurnerAppTitle;
-
-        internal static object wlCRuShNUDIqw8n0DZ1() =>
-                StringResources.DiscBurnerAppTitle;
-
-        internal static object saVfTNhrDxIWMyyU6fO() =>
+        internal static object GetNotEnoughSpaceOnDiscText() =>
                 StringResources.NotEnoughSpaceOnDisc;
 
-        internal static object n6u8hhhYeFu7P3kEf50() =>
+        internal static object GetNoFilesToBurnText() =>
                 StringResources.NoFilesToBurn;
 
-        internal static object E3dbJyhxTdtkTQhh0NB(
-          object e,
-          object o,
-          object u
+        internal static object ConcatStrings(
+          object first,
+          object second,
+          object third
         ) =>
-                string.Concat(e, o, u);
+                string.Concat(first, second, third);
 
-        internal static object SUormthHsAKNdU5nIFy(
-          object e
+        internal static object ConcatStringArray(
+          object parts
         ) =>
-                string.Concat((string[])e);
+                string.Concat((string[])parts);
 
-        internal static object mHTXKqhe9j7mnTO0n7n(
-          object e
+        internal static object GetPathRoot(
+          object path
         ) =>
-                Path.GetPathRoot((string)e);
+                Path.GetPathRoot((string)path);
 
-        internal static long lecY9JhFHQt3Sc59Foi(
-          object e
+        internal static long GetAvailableFreeSpace(
+          object drive
         ) =>
-                ((DriveInfo)e).AvailableFreeSpace;
+                ((DriveInfo)drive).AvailableFreeSpace;
 
-        internal static DialogResult ToD6ZHhXnbNkPYLAk3I(
-          object e,
-          object o,
-          MessageBoxButtons u,
-          MessageBoxIcon v
+        internal static DialogResult ShowMessageBox(
+          object text,
+          object caption,
+          MessageBoxButtons buttons,
+          MessageBoxIcon icon
         ) =>
-                MessageBox.Show((string)e, (string)o, u, v);
+                MessageBox.Show((string)text, (string)caption, buttons, icon);
 
-        internal static bool pCZq3IhLJCvB6jKtZJ3(
-          object e
+        internal static bool IsNullOrEmpty(
+          object text
         ) =>
-                string.IsNullOrEmpty((string)e);
+                string.IsNullOrEmpty((string)text);
 
-        internal static long KdK3Tgh95QKBI1NihCo(
-          object e
+        internal static long GetFileLength(
+          object file
         ) =>
-                ((FileInfo)e).Length;
+                ((FileInfo)file).Length;
 
-        internal static int rbcT2mhONokaBgTnwDZ(
-          object e
+        internal static int GetFileSystemTypeCount(
+          object types
         ) =>
-                ((List<AlnoZa.DiscBurnerApi.Defs.BurnFileSystemType>)e)
+                ((List<AlnoZa.DiscBurnerApi.Defs.BurnFileSystemType>)types)
               .Count;
 
-        internal static bool BP1fkIhbMTs9FNkCpjI(
-          object e,
-          object o
+        internal static bool StringsEqual(
+          object first,
+          object second
         ) =>
-                (string)e == (string)o;
+                (string)first == (string)second;
     }
 }
