@@ -10,8 +10,8 @@ namespace DeviceScan {
 
 		public List<DeviceBurnInfo> Devices;
 
-		public DeviceListEventArgs(List<DeviceBurnInfo> listBurnerIniformation) {
-			this.Devices = listBurnerIniformation;
+		public DeviceListEventArgs(List<DeviceBurnInfo> listBurnerInformation) {
+			this.Devices = listBurnerInformation;
 		}
 	}
 }

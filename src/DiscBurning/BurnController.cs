@@ -28,7 +28,7 @@ namespace DiscBurning {
 
 		List<IBurner> BurnerList_;
 		IBurner CurrBurner_;
-		volatile bool is_cancel_list_request_;
+		volatile bool is_list_request_;
 		bool write_is_canceled_;//запрос на отмену записи
 		
 
@@ -67,7 +67,7 @@ namespace DiscBurning {
 			bw.WorkerReportsProgress = true;
 			bw.WorkerSupportsCancellation = true;
 
-			is_cancel_list_request_ = false;
+			is_list_request_ = false;
 
 			Manager_ = manager_;
 			BurnerList_ = new List<IBurner>();
@@ -159,8 +159,8 @@ namespace DiscBurning {
 
 			// Only a scan sets this flag, so DeviceListScanned follows scans alone and not burn
 			// jobs.
-			if (is_cancel_list_request_) {
-				is_cancel_list_request_ = false;
+			if (is_list_request_) {
+				is_list_request_ = false;
 				//событие DeviceListScanned
 				if (BurnerListCreated_ != null) {
 					// A scan that failed as a whole lists no drives.
@@ -232,7 +232,7 @@ namespace DiscBurning {
 
 		DeviceListEventArgs ScanDevices() {
 			// Marks the run as a scan so the completed handler raises DeviceListScanned.
-			is_cancel_list_request_ = true;
+			is_list_request_ = true;
 
 			// Clears the drive list, so indexes from an earlier scan are no longer valid.
 			BurnerList_.Clear();

@@ -46,9 +46,9 @@ namespace DiscBurning
       private TimerCallback timerCallback;
       private EventWaitHandle doneEvent;
 
-      public DiscBurnWorker(Log x)
+      public DiscBurnWorker(Log log)
       {
-         this.log = x;
+         this.log = log;
          this.worker = new BackgroundWorker();
          this.worker.DoWork += new DoWorkEventHandler(this.DoWork);
          this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.OnWorkerCompleted);
@@ -69,37 +69,37 @@ namespace DiscBurning
          public const string ErrorIcon = "errorIcon";
       }
 
-      private static void SetUICulture(string x)
-      { Thread.CurrentThread.CurrentUICulture = new CultureInfo(x); }
+      private static void SetUICulture(string cultureName)
+      { Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultureName); }
 
-      public int Start(IProgressDlg x, Z6n2KSKh7h9rN85fdH.BurnRequest y)
+      public int Start(IProgressDlg progressDlg, Z6n2KSKh7h9rN85fdH.BurnRequest request)
       {
-         this.progressDlg = x;
-         this.worker.RunWorkerAsync((object) y);
+         this.progressDlg = progressDlg;
+         this.worker.RunWorkerAsync(request);
          return 0;
       }
 
-      private void DoWork(object x, DoWorkEventArgs y)
+      private void DoWork(object sender, DoWorkEventArgs e)
       {
          // Polls every 100 ms until the dialog can take entries. If the dialog never becomes
          // ready, this loops forever.
          while (!this.progressDlg.Ready)
          { Thread.Sleep(100); }
-         this.cultureName = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).dHgIhSSln;
+         this.cultureName = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).dHgIhSSln;
          DiscBurnWorker.SetUICulture(this.cultureName);
          this.progressDlg.SetCaptionBase(string.Empty, true);
          this.eraseStarted  = false;
          this.cancelled  = false;
-         this.device  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).vRtjKeH6K;
-         this.engine  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).H8WFkaTgr;
-         this.dataImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).F5wpgbN3v;
-         this.fileLayout          = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).mq078DDEG;
-         this.eraseOnly  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).f1kTI72Hi;
-         this.quickErase  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).au;
-         this.verifyAfterBurn  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).QlMN5J74l;
-         this.ejectWhenDone  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).av;
-         this.burnFromImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).yORPwSDE4;
-         this.imageFilePath  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).aw;
+         this.device  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).vRtjKeH6K;
+         this.engine  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).H8WFkaTgr;
+         this.dataImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).F5wpgbN3v;
+         this.fileLayout          = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).mq078DDEG;
+         this.eraseOnly  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).f1kTI72Hi;
+         this.quickErase  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).au;
+         this.verifyAfterBurn  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).QlMN5J74l;
+         this.ejectWhenDone  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).av;
+         this.burnFromImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).yORPwSDE4;
+         this.imageFilePath  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).aw;
          IDiscInfo discInfo = this.device.GetDiscInfo();
          BurnerTypes.DiscInfo discTypeInfo = BurnerTypes.GetDiscTypeInfo(discInfo.GetMediaType());
          Icon driveIcon;
@@ -127,7 +127,7 @@ namespace DiscBurning
          // Every path that ends the job goes through Finish or CloseCancelled, and both unlock the
          // device.
          this.device.Lock();
-         if (((Z6n2KSKh7h9rN85fdH.BurnRequest)y.Argument).Gbe1pFQeT)
+         if (((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).Gbe1pFQeT)
          { this.StartErase(); }
          else
          { this.StartBurn(); }
@@ -164,12 +164,12 @@ namespace DiscBurning
          }
       }
 
-      public void OnEraseStatus(object x, OnEraseStatusEventArgs y)
+      public void OnEraseStatus(object sender, OnEraseStatusEventArgs e)
       {
          // UI culture is per thread, so every handler sets it again before reading localized
          // strings.
          DiscBurnWorker.SetUICulture(this.cultureName);
-         switch (y.status)
+         switch (e.status)
          {
             case OnEraseStatusEventArgs.eEraseStatusCode.kErase_Status_Busy:
                // A Busy status starts a one-shot tick that ends the erase. Either the job finishes
@@ -181,7 +181,7 @@ namespace DiscBurning
                this.Finish(false, StringResources.ErasingError);
                break;
             case OnEraseStatusEventArgs.eEraseStatusCode.kErase_Status_Progress:
-               int progress = y.progress;
+               int progress = e.progress;
                // A quick erase that a burn follows is scaled into 0–9%, so 50 shows as 5. The burn
                // then fills 10–100% (see OnWriteStatus). An erase-only job shows the raw value.
                if (this.quickErase && progress > 0 && progress < 90)
@@ -195,11 +195,11 @@ namespace DiscBurning
          }
       }
 
-      public void OnTimerTick(object x)
+      public void OnTimerTick(object state)
       {
          DiscBurnWorker.SetUICulture(this.cultureName);
          // Disarm the timer first so the erase is never handled twice by repeated ticks.
-         this.timer.Change(-1, 0);
+         this.timer.Change(Timeout.Infinite, 0);
          if (this.eraseOnly)
          {
             this.progressDlg.RemoveLastProcessString();
@@ -244,10 +244,10 @@ namespace DiscBurning
          }
       }
 
-      public void OnWriteStatus(object x, OnWriteStatusEventArgs y)
+      public void OnWriteStatus(object sender, OnWriteStatusEventArgs e)
       {
          DiscBurnWorker.SetUICulture(this.cultureName);
-         switch (y.status.GetWriteStatusCode())
+         switch (e.status.GetWriteStatusCode())
          {
             case IWriteStatus.eWriteStatusCode.kWriteStatusCloseTrack:
                this.progressDlg.EnableBtnClose(false);
@@ -268,13 +268,13 @@ namespace DiscBurning
                   this.progressDlg.GetColor(ProgressColorKind.Current), true));
                break;
             case IWriteStatus.eWriteStatusCode.kWriteStatusRunning:
-               int imageProgress = y.status.GetImageProgress();
+               int imageProgress = e.status.GetImageProgress();
                // After an erase the burn maps onto 10–100%. For example, image progress 50 gives
                // 10 + 0.5 × 90 = 55.
-               double num = this.eraseStarted
-                  ? 10.0 + (double)imageProgress / 100.0 * 90.0
-                  : (double)imageProgress;
-               this.progressDlg.SetProgress(num);
+               double percent = this.eraseStarted
+                  ? 10.0 + imageProgress / 100.0 * 90.0
+                  : imageProgress;
+               this.progressDlg.SetProgress(percent);
                // The first running status of an image burn replaces the "prepare" line with the
                // image path and an image-burning line. The flag makes this happen once.
                if (this.burnFromImage && this.imageBurnPending)
@@ -303,28 +303,28 @@ namespace DiscBurning
             case IWriteStatus.eWriteStatusCode.kWriteStatusError:
                this.progressDlg.RemoveLastProcessString();
                // The track number is read but not used.
-               y.status.GetCurrentTrack();
+               e.status.GetCurrentTrack();
                this.isBurning = false;
                this.Finish(false, StringResources.BurningError);
                break;
          }
       }
 
-      private void ShowProcessString(ProcessingString x)
+      private void ShowProcessString(ProcessingString line)
       {
          // After Cancel the dialog already shows the cancel notice, so later updates are dropped.
          // A null entry removes the last line.
          if (this.cancelled)
          { return; }
-         if (x == null)
+         if (line == null)
          {
             this.progressDlg.RemoveLastProcessString();
          }
          else
-         { this.progressDlg.AddProcessString(x); }
+         { this.progressDlg.AddProcessString(line); }
       }
 
-      public void OnTrackFileStatus(object x, OnTrackFileStatusEventArgs y)
+      public void OnTrackFileStatus(object sender, OnTrackFileStatusEventArgs e)
       {
          DiscBurnWorker.SetUICulture(this.cultureName);
          // On the first file, the "prepare" line is replaced. On a change of file, the status and
@@ -333,27 +333,27 @@ namespace DiscBurning
          // nothing.
          if (this.currentFileName.Equals(string.Empty))
          {
-            this.currentFileName = y.status.GetFileName();
+            this.currentFileName = e.status.GetFileName();
             this.ShowProcessString(null);
             this.ShowProcessString(new ProcessingString(this.currentFileName,
                this.progressDlg.GetColor(ProgressColorKind.Current)));
             this.ShowProcessString(new ProcessingString(StringResources.FileBurning,
                this.progressDlg.GetColor(ProgressColorKind.Current), true));
          }
-         else if (!this.currentFileName.Equals(y.status.GetFileName()))
+         else if (!this.currentFileName.Equals(e.status.GetFileName()))
          {
             this.ShowProcessString(null);
             this.ShowProcessString(null);
             this.ShowProcessString(new ProcessingString(this.currentFileName));
-            this.ShowProcessString(new ProcessingString(y.status.GetFileName(),
+            this.ShowProcessString(new ProcessingString(e.status.GetFileName(),
                this.progressDlg.GetColor(ProgressColorKind.Current)));
             this.ShowProcessString(new ProcessingString(StringResources.FileBurning,
                this.progressDlg.GetColor(ProgressColorKind.Current), true));
-            this.currentFileName = y.status.GetFileName();
+            this.currentFileName = e.status.GetFileName();
          }
       }
 
-      public void OnVerifyStart(object x, DataImage_OnFileVerifyStartEventArgs y)
+      public void OnVerifyStart(object sender, DataImage_OnFileVerifyStartEventArgs e)
       {
          this.progressDlg.SetCaptionBase(StringResources.Verification, true);
          this.progressDlg.SetProgress(0);
@@ -367,20 +367,20 @@ namespace DiscBurning
          this.progressDlg.EnableBtnClose(true);
       }
 
-      public void OnVerifyFile(object x, DataImage_OnFileVerifyEventArgs y)
+      public void OnVerifyFile(object sender, DataImage_OnFileVerifyEventArgs e)
       {
-         IDataItem dataItem = y.dataItem;
+         IDataItem dataItem = e.dataItem;
          if (this.cancelled)
          {
             this.progressDlg.RemoveLastProcessString();
             this.progressDlg.RemoveLastProcessString();
             this.progressDlg.RemoveLastProcessString();
-            y.cancel = true;
+            e.cancel = true;
             Application.DoEvents();
          }
          else
          {
-            switch (y.fvStatus)
+            switch (e.fvStatus)
             {
                case DataImage_OnFileVerifyEventArgs.eFileVerifyStatusCode.kFileVerify_Status_FileNotFound:
                case DataImage_OnFileVerifyEventArgs.eFileVerifyStatusCode.kFileVerify_Status_FileMissmatch:
@@ -389,7 +389,7 @@ namespace DiscBurning
                   // Any of these ends verification and makes the result a failure. Other statuses
                   // let it continue.
                   this.verifyFailed = true;
-                  y.cancel = true;
+                  e.cancel = true;
                   break;
             }
 
@@ -410,18 +410,18 @@ namespace DiscBurning
             // fileIndex is one-based; 0 would wrap the unsigned subtraction. For example, file 3
             // of 4 with half its bytes compared gives 2/4 × 100 + 0.5/4 × 100 = 62.5. A file with
             // zero total bytes adds nothing of its own.
-            double num1 = (double)(y.fileIndex - 1U) / (double)y.fileCount * 100.0 +
-                         (y.fileBytesTotal == 0.0
+            double percent = (double)(e.fileIndex - 1U) / e.fileCount * 100.0 +
+                         (e.fileBytesTotal == 0.0
                             ? 0.0
-                            : (double)y.fileBytesCompared / y.fileBytesTotal /
-                              (double)y.fileCount * 100.0);
-            this.progressDlg.SetProgress(num1);
+                            : (double)e.fileBytesCompared / e.fileBytesTotal /
+                              e.fileCount * 100.0);
+            this.progressDlg.SetProgress(percent);
             this.firstVerifyFile = false;
             Application.DoEvents();
          }
       }
 
-      public void OnVerifyComplete(object x, DataImage_OnFileVerifyCompleteEventArgs y)
+      public void OnVerifyComplete(object sender, DataImage_OnFileVerifyCompleteEventArgs e)
       {
          if (this.cancelled)
          {
@@ -433,7 +433,7 @@ namespace DiscBurning
             this.progressDlg.RemoveLastProcessString();
             this.progressDlg.RemoveLastProcessString();
             // Success needs every file matched and no failure status along the way.
-            if (y.matchedFiles == y.fileCount && !this.verifyFailed)
+            if (e.matchedFiles == e.fileCount && !this.verifyFailed)
             {
                this.Finish(true, StringResources.BurningAndVerifySuccess);
             }
@@ -444,7 +444,7 @@ namespace DiscBurning
          }
       }
 
-      private void OnWorkerCompleted(object x, RunWorkerCompletedEventArgs y)
+      private void OnWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
       { }
 
       /// <summary>
@@ -475,29 +475,29 @@ namespace DiscBurning
       }
 
       /// <summary>
-      /// x is the outcome and y the message shown. The eject happens only after a successful burn.
-      /// An erase-only job or a failure refreshes the drive instead.
+      /// success is the outcome and message the text shown. The eject happens only after a
+      /// successful burn. An erase-only job or a failure refreshes the drive instead.
       /// </summary>
-      public void Finish(bool x, string y)
+      public void Finish(bool success, string message)
       {
          this.device.Unlock();
          this.progressDlg.DisplayMode = ProgressDisplayMode.Completed;
-         if (this.ejectWhenDone && !this.eraseOnly && x)
+         if (this.ejectWhenDone && !this.eraseOnly && success)
          { this.device.Eject(true); }
          else
          { this.device.Refresh(true); }
-         Functions.PlayFinishSound(x ? Functions.FinishSound.Success : Functions.FinishSound.Error);
-         Icon image = !x ? Resources.errorIcon : Resources.successIcon;
-         string str = !x ? b.ResourceStrings.vRtjKeH6K(38) : b.ResourceStrings.vRtjKeH6K(60);
-         Color prColor = !x
+         Functions.PlayFinishSound(success ? Functions.FinishSound.Success : Functions.FinishSound.Error);
+         Icon image = !success ? Resources.errorIcon : Resources.successIcon;
+         string str = !success ? b.ResourceStrings.vRtjKeH6K(38) : b.ResourceStrings.vRtjKeH6K(60);
+         Color prColor = !success
             ? this.progressDlg.GetColor(ProgressColorKind.Error)
             : this.progressDlg.GetColor(ProgressColorKind.Success);
-         this.progressDlg.AddProcessString(new ProcessingString(y, image, str, prColor));
+         this.progressDlg.AddProcessString(new ProcessingString(message, image, str, prColor));
          // Releases DoWork, which ends the background work.
          this.doneEvent.Set();
       }
 
-      private void OnProgressChanged(object x, ProgressChangedEventArgs y)
+      private void OnProgressChanged(object sender, ProgressChangedEventArgs e)
       { }
 
       public void StopWorker()

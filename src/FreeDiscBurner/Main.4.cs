@@ -11,11 +11,11 @@ namespace FreeDiscBurner
 {
     public partial class Main : DvsMain
     {
-        private void OnKeyPress(object e, KeyPressEventArgs o)
+        private void OnKeyPress(object sender, KeyPressEventArgs e)
         {
             // Backspace (8) goes up one folder; the two controls are enabled only when a current
             // folder is set.
-            if (o.KeyChar == 8)
+            if (e.KeyChar == 8)
             {
                 if (GetCurrentFolder() == "")
                 {
@@ -32,12 +32,12 @@ namespace FreeDiscBurner
             else
             {
                 // Enter (13) acts like the add button.
-                if (o.KeyChar == 13)
+                if (e.KeyChar == 13)
                 {
                     _burnerForm_BtnOpenFolderClick(this, null);
                     return;
                 }
-                if (o.KeyChar == '.')
+                if (e.KeyChar == '.')
                 {
                     // If the selection covers every row, the whole list is cleared instead of
                     // removing the selected items one by one.
@@ -51,7 +51,7 @@ namespace FreeDiscBurner
             }
         }
 
-        private void OnContextMenuOpening(object e, CancelEventArgs o)
+        private void OnContextMenuOpening(object sender, CancelEventArgs e)
         {
             var flag = false;
             removeAllMenuItem.Visible = !(contentList.Items.Count == 0);
@@ -82,7 +82,7 @@ namespace FreeDiscBurner
             openMenuItem.Visible = !flag && contentList.SelectedIndices.Count == 1;
         }
 
-        private void RemoveButton_Click(object e, EventArgs o)
+        private void RemoveButton_Click(object sender, EventArgs e)
         {
             if (contentList.SelectedIndices.Count == 0)
             {
@@ -147,7 +147,7 @@ namespace FreeDiscBurner
             RefreshContent();
         }
 
-        private void RemoveAllButton_Click(object e, EventArgs o)
+        private void RemoveAllButton_Click(object sender, EventArgs e)
         {
             var hasLocked = false;
             // Every row is checked, not only the selection, so a single gray row blocks clearing
@@ -185,7 +185,7 @@ namespace FreeDiscBurner
             RefreshContent();
         }
 
-        private void PasteMenuItem_Click(object e, EventArgs o)
+        private void PasteMenuItem_Click(object sender, EventArgs e)
         {
             // Pasting works only at the top level and only while imagePath is empty.
             if (GetCurrentFolder() != "")
@@ -216,7 +216,7 @@ namespace FreeDiscBurner
             RefreshContent();
         }
 
-        private void OnSelectAll(object e, EventArgs o)
+        private void OnSelectAll(object sender, EventArgs e)
         {
             if (contentList.Items.Count == 0)
             {

@@ -83,17 +83,17 @@ namespace FreeDiscBurner
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddTextToFolderMessage(String m)
+		private void ChangeCulture(String cultureName)
 		{
-			if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("AddTextToFolderMessage");
+			if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ChangeCulture");
 			// The current culture is written before the new one is applied.
 			locMgr.WriteCurrentCulture();
-            locMgr.ApplyCultureForAll(m);
-            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("AddTextToFolderMessage: after ChangeCulture/XXX");
+            locMgr.ApplyCultureForAll(cultureName);
+            if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ChangeCulture: after ChangeCulture/XXX");
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ShowToolStripMenuItem0Click(object Sender, EventArgs sd)
+        private void ShowToolStripMenuItem0Click(object sender, EventArgs e)
         {
             if (DvsMain.Log.IsInfoEnabled) DvsMain.Log.Info("ShowToolStripMenuItem0Click");
             if (recorderChangedInOptions)

@@ -13,7 +13,7 @@ namespace FreeDiscBurner
     public partial class Main : DvsMain
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void UpdateBurnActions(bool e = true)
+        private void UpdateBurnActions(bool clearGarbage = true)
         {
             if (Log.IsInfoEnabled)
                 Log.Info("UpdateBurnActions");
@@ -30,7 +30,7 @@ namespace FreeDiscBurner
                 Log.Info("RecorderIndex = " + GetProvider().Get(Main.PN.RecorderIndex.ToString(), 0).ToString());
 
             // The speed list is emptied and disabled on every call. Only the writable branches
-            // call SetSpeeds, passing e along.
+            // call SetSpeeds, passing clearGarbage along.
             if (optionsForm.SpeedCombo != null)
             {
                 optionsForm.SpeedCombo.Items.Clear();
@@ -108,7 +108,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("write-once disc is writable");
-                                SetSpeeds(arBI, e);
+                                SetSpeeds(arBI, clearGarbage);
                                 burnActions.Add(BurnAction.WriteData);
                                 // Image and DVD-video writes are offered only on a blank disc,
                                 // while data writing is offered on any writable disc.
@@ -144,7 +144,7 @@ namespace FreeDiscBurner
                             {
                                 if (Log.IsInfoEnabled)
                                     Log.Info("rewritable disc is writable");
-                                SetSpeeds(arBI, e);
+                                SetSpeeds(arBI, clearGarbage);
                                 burnActions.Add(BurnAction.WriteData);
                                 if (arBI.IsInsertedDiscBlank)
                                 {
