@@ -119,7 +119,7 @@ namespace FreeDiscBurner
         string GetCurrentFolder()
         {
             if (folderStack.Count != 0)
-                return ((MyFolderItem)folderStack.Peek()).data;
+                return ((MyFolderItem)folderStack.Peek()).path;
             return "";
         }
 

@@ -5,11 +5,11 @@ namespace FreeDiscBurner
     /// </summary>
     class MyFolderItem
     {
-        public string data;
+        public string path;
 
-        public MyFolderItem(string text, string data, int iconIndex, int depth)
+        public MyFolderItem(string text, string path, int iconIndex, int depth)
         {
-            this.data = data;
+            this.path = path;
         }
     }
 }
