@@ -153,8 +153,7 @@ namespace DiscBurning {
 			if (RunWorkerCompleted_ != null) {
 				// The worker's own result is dropped here; an error that the job did not catch is
 				// passed on.
-				var a = new RunWorkerCompletedEventArgs(null, e_.Error, write_is_canceled_);
-				RunWorkerCompleted_(null, a);
+				RunWorkerCompleted_(null, new RunWorkerCompletedEventArgs(null, e_.Error, write_is_canceled_));
 			}
 
 			// Only a scan sets this flag, so DeviceListScanned follows scans alone and not burn
@@ -186,7 +185,7 @@ namespace DiscBurning {
 		void OnDoingErase(object sender_, string message_, int currentSector_, int totalSector_) {
 			// Throws DivideByZeroException if totalSector_ is 0. Example: sector 250 of 1000 gives
 			// 25.
-			bw.ReportProgress((currentSector_ - 0) * 100 / (totalSector_ - 0), new BurnProgressInfo(true, null, null, null, write_is_canceled_));
+			bw.ReportProgress(currentSector_ * 100 / totalSector_, new BurnProgressInfo(true, null, null, null, write_is_canceled_));
 		}
 
 		void OnCompleteErase(object sender_, string message_) {
@@ -291,8 +290,7 @@ namespace DiscBurning {
 				}
 
 			}
-			DeviceListEventArgs retVal = new DeviceListEventArgs(devList);
-			return retVal;
+			return new DeviceListEventArgs(devList);
 		}
 	}
 }

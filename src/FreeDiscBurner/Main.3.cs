@@ -66,17 +66,12 @@ namespace FreeDiscBurner
             imagePath = dialog.FileName;
 
             FileInfo info = new FileInfo(imagePath);
-            DateTime modified = info.LastWriteTime;
-            string date = modified.ToString();
-            double length = info.Length;
-            string size = Functions.ConvertBytesToStringWithSpace(length);
 
             ListViewItem item = contentList.Items.Add(info.Name);
             item.ImageIndex = GetIconIndex(imagePath);
-            string type = GetFileType(imagePath);
-            item.SubItems.Add(date);
-            item.SubItems.Add(type);
-            item.SubItems.Add(size);
+            item.SubItems.Add(info.LastWriteTime.ToString());
+            item.SubItems.Add(GetFileType(imagePath));
+            item.SubItems.Add(Functions.ConvertBytesToStringWithSpace(info.Length));
 
             UpdateControls();
             btnAddFiles.Enabled = false;
@@ -92,8 +87,8 @@ namespace FreeDiscBurner
 
             // Picking an image file sets the finalize and shut-down options, so the burn that
             // follows finalizes the disc and powers the machine off.
-            GetProvider().set(Main.PN.FinalizeDisc.ToString(), (object)true);
-            GetProvider().set(Defs.PN.ShutDown.ToString(), (object)true);
+            GetProvider().set(Main.PN.FinalizeDisc.ToString(), true);
+            GetProvider().set(Defs.PN.ShutDown.ToString(), true);
         }
 
         void PushRootFolder()

@@ -13,9 +13,9 @@ namespace FreeDiscBurner
     {
         private void OnKeyPress(object sender, KeyPressEventArgs e)
         {
-            // Backspace (8) goes up one folder; the two controls are enabled only when a current
+            // Backspace goes up one folder; the two controls are enabled only when a current
             // folder is set.
-            if (e.KeyChar == 8)
+            if (e.KeyChar == (char)Keys.Back)
             {
                 if (GetCurrentFolder() == "")
                 {
@@ -31,8 +31,8 @@ namespace FreeDiscBurner
             }
             else
             {
-                // Enter (13) acts like the add button.
-                if (e.KeyChar == 13)
+                // Enter acts like the add button.
+                if (e.KeyChar == (char)Keys.Enter)
                 {
                     _burnerForm_BtnOpenFolderClick(this, null);
                     return;

@@ -39,7 +39,7 @@ namespace FreeDiscBurner
 						lvi_sub.ImageIndex = GetIconIndex(item.SubItems[index].Path);
 						lvi_sub.SubItems.Add(File.GetLastWriteTime(item.SubItems[index].Path).ToString());
 						lvi_sub.SubItems.Add(GetFileType(item.SubItems[index].Path));
-						lvi_sub.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) item.SubItems[index].SizeOnDisc));
+						lvi_sub.SubItems.Add(Functions.ConvertBytesToStringWithSpace(item.SubItems[index].SizeOnDisc));
 						// Tag holds the media item so later handlers can reach it from the row.
 						lvi_sub.Tag = item.SubItems[index];
 					}
@@ -54,7 +54,7 @@ namespace FreeDiscBurner
 						lvi_fail.ImageIndex = GetIconIndex(m_GarbageLayout.GetRootItemByIndex(index).Path);
 						lvi_fail.SubItems.Add(File.GetLastWriteTime(m_GarbageLayout.GetRootItemByIndex(index).Path).ToString());
 						lvi_fail.SubItems.Add(GetFileType(m_GarbageLayout.GetRootItemByIndex(index).Path));
-						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) m_GarbageLayout.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_fail.SubItems.Add(Functions.ConvertBytesToStringWithSpace(m_GarbageLayout.GetRootItemByIndex(index).SizeOnDisc));
 						lvi_fail.Tag = m_GarbageLayout.GetRootItemByIndex(index);
 					}
 					for(int index=0; index < compilationLayout.GetRootItemCount(); index++)
@@ -66,7 +66,7 @@ namespace FreeDiscBurner
 						lvi_root.ImageIndex = GetIconIndex(compilationLayout.GetRootItemByIndex(index).Path);
 						lvi_root.SubItems.Add(File.GetLastWriteTime(compilationLayout.GetRootItemByIndex(index).Path).ToString());
 						lvi_root.SubItems.Add(GetFileType(compilationLayout.GetRootItemByIndex(index).Path));
-						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace((double) compilationLayout.GetRootItemByIndex(index).SizeOnDisc));
+						lvi_root.SubItems.Add(Functions.ConvertBytesToStringWithSpace(compilationLayout.GetRootItemByIndex(index).SizeOnDisc));
 						lvi_root.Tag = compilationLayout.GetRootItemByIndex(index);
 						// The first disc root item gets selection and focus, matching ".." in the
 						// folder view.
