@@ -85,21 +85,21 @@ namespace DiscBurning
          // ready, this loops forever.
          while (!this.progressDlg.Ready)
          { Thread.Sleep(100); }
-         this.cultureName = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).dHgIhSSln;
+         this.cultureName = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).CultureName;
          DiscBurnWorker.SetUICulture(this.cultureName);
          this.progressDlg.SetCaptionBase(string.Empty, true);
          this.eraseStarted  = false;
          this.cancelled  = false;
-         this.device  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).vRtjKeH6K;
-         this.engine  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).H8WFkaTgr;
-         this.dataImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).F5wpgbN3v;
-         this.fileLayout          = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).mq078DDEG;
-         this.eraseOnly  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).f1kTI72Hi;
-         this.quickErase  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).au;
-         this.verifyAfterBurn  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).QlMN5J74l;
-         this.ejectWhenDone  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).av;
-         this.burnFromImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).yORPwSDE4;
-         this.imageFilePath  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).aw;
+         this.device  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).Device;
+         this.engine  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).Engine;
+         this.dataImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).DataImage;
+         this.fileLayout          = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).FileLayout;
+         this.eraseOnly  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).EraseOnly;
+         this.quickErase  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).QuickErase;
+         this.verifyAfterBurn  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).VerifyAfterBurn;
+         this.ejectWhenDone  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).EjectWhenDone;
+         this.burnFromImage  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).BurnFromImage;
+         this.imageFilePath  = ((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).ImageFilePath;
          IDiscInfo discInfo = this.device.GetDiscInfo();
          BurnerTypes.DiscInfo discTypeInfo = BurnerTypes.GetDiscTypeInfo(discInfo.GetMediaType());
          Icon driveIcon;
@@ -127,7 +127,7 @@ namespace DiscBurning
          // Every path that ends the job goes through Finish or CloseCancelled, and both unlock the
          // device.
          this.device.Lock();
-         if (((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).Gbe1pFQeT)
+         if (((Z6n2KSKh7h9rN85fdH.BurnRequest)e.Argument).Erase)
          { this.StartErase(); }
          else
          { this.StartBurn(); }
