@@ -108,13 +108,13 @@ namespace FreeDiscBurner
         }
         #endregion
 
-        #region private void _burnerForm_BtnOpenFolderClick(object sender, System.EventArgs e)
+        #region private void _burnerForm_BtnAddFilesClick(object sender, System.EventArgs e)
         /// <summary>
-        /// Click на Btn Open Folder 
+        /// Click на Btn Add Files 
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void _burnerForm_BtnOpenFolderClick(object sender, System.EventArgs e)
+        private void _burnerForm_BtnAddFilesClick(object sender, System.EventArgs e)
         {
             openFileDialog = new OpenFileDialog();
             openFileDialog.FilterIndex = 8;

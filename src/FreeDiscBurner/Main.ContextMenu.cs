@@ -34,7 +34,7 @@ namespace FreeDiscBurner
                 // Enter acts like the add button.
                 if (e.KeyChar == (char)Keys.Enter)
                 {
-                    _burnerForm_BtnOpenFolderClick(this, null);
+                    _burnerForm_BtnAddFilesClick(this, null);
                     return;
                 }
                 if (e.KeyChar == '.')

@@ -50,7 +50,7 @@ namespace FreeDiscBurner
             // buttons
             //
             this.btnAddFiles.Text = "Add files";
-            this.btnAddFiles.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
+            this.btnAddFiles.Click += new System.EventHandler(this._burnerForm_BtnAddFilesClick);
             this.btnAddFolder.Text = "Add folder";
             this.btnAddFolder.Click += new System.EventHandler(this.AddFolder_Click);
             this.btnOpenImage.Text = "Open image";
@@ -97,7 +97,7 @@ namespace FreeDiscBurner
             this.openMenuItem.Text = "Open";
             this.openMenuItem.Click += new System.EventHandler(this.ContentList_DoubleClick);
             this.addFilesMenuItem.Text = "Add files";
-            this.addFilesMenuItem.Click += new System.EventHandler(this._burnerForm_BtnOpenFolderClick);
+            this.addFilesMenuItem.Click += new System.EventHandler(this._burnerForm_BtnAddFilesClick);
             this.removeMenuItem.Text = "Remove";
             this.removeMenuItem.Click += new System.EventHandler(this.RemoveButton_Click);
             this.removeAllMenuItem.Text = "Remove all";
